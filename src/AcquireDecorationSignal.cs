@@ -1,0 +1,6 @@
+using Zenject;
+
+/// <summary>
+/// Carries one int argument to every listener.
+/// </summary>
+public class AcquireDecorationSignal : Signal<int> { }

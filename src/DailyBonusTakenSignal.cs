@@ -1,0 +1,6 @@
+using Zenject;
+
+/// <summary>
+/// Carries the DailyBonus.Reward value to listeners.
+/// </summary>
+public class DailyBonusTakenSignal : Signal<DailyBonus.Reward> { }

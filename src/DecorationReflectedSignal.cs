@@ -1,0 +1,7 @@
+using ObroMex.Meta;
+using Zenject;
+
+/// <summary>
+/// Carries the decoration that the fired notice refers to.
+/// </summary>
+public class DecorationReflectedSignal : Signal<Decoration> { }

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Uptime through the Android API, so it works only on Android.
+/// </summary>
+public static class DeviceUptime
+ {
+     private static ulong GetDeviceUptime()
+     {
+         using (var clock = new AndroidJavaObject("android.os.SystemClock"))
+         {
+             // elapsedRealtime is in milliseconds since boot and includes deep sleep.
+             var t = clock.CallStatic<long>("elapsedRealtime");
+             return (ulong)t;
+         }
+     }
+     public static ulong GetSystemUptime()
+     {
+         return GetDeviceUptime();
+     }
+ }

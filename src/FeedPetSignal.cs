@@ -1,0 +1,6 @@
+using Zenject;
+
+/// <summary>
+/// Has no payload; listeners only learn that it fired.
+/// </summary>
+public class FeedPetSignal : Signal { }

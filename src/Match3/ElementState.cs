@@ -1,0 +1,14 @@
+namespace ObroMex.Match3 {
+    /// <summary>
+    /// Members have implicit ordinals from zero, so reordering them changes any stored or compared
+    /// value.
+    /// </summary>
+    public enum ElementState
+    {
+        Idle,
+        Removed,
+        Moving,
+        Custom,
+        Catched
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObroMex.Match3 {
+    /// <summary>
+    /// Members have implicit ordinals from zero, so reordering them changes any stored or compared
+    /// value.
+    /// </summary>
+    public enum ExitNodeType
+    {
+        Portal,
+        Side,
+        Primary
+    }
+}

@@ -1,0 +1,33 @@
+using Zenject;
+
+namespace ObroMex.Meta
+{
+    public class NewLocationWindowMediator : Mediator<NewLocationWindow>
+    {
+        [Inject]
+        private MetaGame _metaGame;
+        [Inject]
+        private LoadWorldSignal _loadWorldSignal;
+
+        public override void OnRegister()
+        {
+            View.UnlockButtonClicked += OnUnlockButtonClicked;
+        }
+
+        public override void OnRemove()
+        {
+            View.UnlockButtonClicked -= OnUnlockButtonClicked;
+        }
+
+        /// <summary>
+        /// Reads the world back from the window options, so the id loaded is the one the window was
+        /// opened with.
+        /// </summary>
+        private void OnUnlockButtonClicked()
+        {
+            var world = (NewLocationWindowOptions)View.Options;
+            _loadWorldSignal.Fire(world.World.Id);
+            View.Close();
+        }
+    }
+}
