@@ -1,4 +1,5 @@
 using Zenject;
+using ObroMex.Meta;
 
 /// <summary>
 /// Carries the DailyBonus.Reward value to listeners.

@@ -1,3 +1,5 @@
+using ObroMex;
+using ObroMex.Meta;
 using UnityEngine;
 using Zenject;
 

@@ -1,3 +1,4 @@
+using ObroMex;
 using ObroMex.Meta;
 using Zenject;
 using UnityEngine;

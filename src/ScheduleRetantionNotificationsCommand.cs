@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.SimpleAndroidNotifications;
+using Zenject;
 
 namespace ObroMex
 {
