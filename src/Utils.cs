@@ -11,7 +11,7 @@ namespace ObroMex
         /// Fisher-Yates shuffle in place: each slot n, from the end down, swaps with a random index
         /// in 0..n, so every order is equally likely. Empty and one-item arrays are left unchanged.
         /// </summary>
-        public static void Shuffle<T>(T[] items)
+        public static void Shuffle<T>(this T[] items)
         {
             int n = items.Length;
             while (n > 1)

@@ -6,7 +6,7 @@ namespace ObroMex.Match3 {
     /// new type needs an entry in both methods.
     /// </summary>
     public static class BoosterHelpers {
-        public static string GetBoosterSloganTextByBoosterType(BoosterType boosterType) {
+        public static string GetBoosterSloganTextByBoosterType(this BoosterType boosterType) {
             if (boosterType == BoosterType.StartWithSun) {
                 // The msgid is the catalogue key, line breaks included. Changing the text breaks
                 // existing translations.
@@ -28,7 +28,7 @@ namespace ObroMex.Match3 {
             throw new Exception("Unknown booster type");
         }
 
-        public static string GetBoosterIconNameByBoosterType(BoosterType boosterType) {
+        public static string GetBoosterIconNameByBoosterType(this BoosterType boosterType) {
             if (boosterType == BoosterType.StartWithSun) {
                 return "start_with_sun";
             }

@@ -67,7 +67,7 @@ namespace ObroMex.Meta {
                 var boosterCountPerType = starReward.BoostersTypes
                                                     .GroupBy(type => type)
                                                     .Select(@group =>
-                                                        new fn<BoosterType, int>(@group.Key, @group.Count()))
+                                                        new { Type = @group.Key, Count = @group.Count() })
                                                     .ToArray();
 
                 if (boosterCountPerType.Length == 0) {
