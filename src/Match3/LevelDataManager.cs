@@ -183,9 +183,9 @@ namespace ObroMex.Match3 {
 
       bool manifestUpdated = false;
 
-      foreach( var item in remoteManifest ) {
+      foreach( var item in remoteManifest.BundleHashes ) {
         var remoteChecksum = item.Value;
-        var localChecksum = localManifest.ContainsKey(item.Key) ? localManifest[item.Key] : string.Empty;
+        var localChecksum = localManifest.BundleHashes.ContainsKey(item.Key) ? localManifest.BundleHashes[item.Key] : string.Empty;
 
         if( remoteChecksum.Equals(localChecksum) ) {
           continue;
@@ -204,7 +204,7 @@ namespace ObroMex.Match3 {
         if (!success) {
           continue;
         }
-        localManifest [item.Key] = item.Value;
+        localManifest.BundleHashes [item.Key] = item.Value;
         manifestUpdated = true;
       }
 

@@ -27,9 +27,9 @@ namespace ObroMex.Match3
             {
                 _game.Animate(true);
 
-                // Replay mode goes on to the next level; other modes reload the same level.
+                // Chain mode goes on to the next level; Single mode reloads the same level.
                 var levelData = await _levelDataManager.LoadLevelDataCachedAsync(
-                    _game.BotMode == BotMode.Replay ? _game.Level + 1 : _game.Level, _player.Cohort, _player.Chain);
+                    _game.BotMode == BotMode.Chain ? _game.Level + 1 : _game.Level, _player.Cohort, _player.Chain);
                 if (levelData != null)
                 {
                     _switchToGameSignal.Fire(new StartGameOptions(levelData, new BoosterType[0], _game.BotMode));

@@ -13,7 +13,7 @@ namespace ObroMex.Match3
 		{
 		}
 
-		public StartGameOptions(Level levelData, BoosterType[] boosters, BotMode? botMode)
+		public StartGameOptions(Level levelData, BoosterType[] boosters, BotMode? botMode = null)
 		{
 			LevelData = levelData;
 			Boosters = boosters;

@@ -87,7 +87,7 @@ namespace ObroMex.Match3
         /// </summary>
         public static string GetTaskDescriptionByTaskData(LevelData.Task task)
         {
-            if (task.Type == LevelData.TaskType.CollectFloorTileTask)
+            if (task.Type == LevelData.TaskType.CollectFloorTilesTask)
             {
                 return T.GetString("Clear all the grassy tiles");
             }
@@ -125,7 +125,7 @@ namespace ObroMex.Match3
         /// </summary>
         public static string GetTaskIconByTaskData(LevelData.Task task)
         {
-            if (task.Type == LevelData.TaskType.CollectFloorTileTask)
+            if (task.Type == LevelData.TaskType.CollectFloorTilesTask)
             {
                 return "task_grass";
             }

@@ -1,0 +1,9 @@
+namespace ObroMex.Match3
+{
+    public class Rock : LeveledElement
+    {
+        public Rock(int level) : base(level)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObroMex.Match3
+{
+    public class RopeDecorator : CoveringDecorator
+    {
+        public RopeDecorator(int level) : base(level)
+        {
+        }
+    }
+}
