@@ -1,0 +1,1377 @@
+// Stand-in for Unity's player loop: the driver the host and tests call (objects, messages, frames, coroutines, scenes).
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.StandIn
+{
+    public static class Engine
+    {
+        private sealed class SceneData
+        {
+            public int Handle;
+            public string Name;
+            public int BuildIndex;
+            public bool Loaded;
+        }
+
+        private sealed class PendingSceneOp
+        {
+            public bool Load;
+            public string Name;
+            public LoadSceneMode Mode;
+            public int Handle;
+            public AsyncOperation Operation;
+        }
+
+        private sealed class LoopContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<(SendOrPostCallback, object)> _queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (Thread.CurrentThread == _loopThread)
+                {
+                    d(state);
+                    return;
+                }
+                using (var done = new ManualResetEventSlim())
+                {
+                    Post(s =>
+                    {
+                        try
+                        {
+                            d(s);
+                        }
+                        finally
+                        {
+                            done.Set();
+                        }
+                    }, state);
+                    done.Wait();
+                }
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
+
+            public void Clear()
+            {
+                while (_queue.TryDequeue(out _))
+                {
+                }
+            }
+
+            // Runs what was queued before this call; work queued meanwhile waits for the next frame.
+            public void Drain()
+            {
+                int count = _queue.Count;
+                for (int i = 0; i < count && _queue.TryDequeue(out var item); i++)
+                {
+                    try
+                    {
+                        item.Item1(item.Item2);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        private const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        private static readonly LoopContext Context = new LoopContext();
+        private static Thread _loopThread;
+
+        private static readonly List<GameObject> Objects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        private static readonly List<Object> PendingDestroy = new List<Object>();
+        private static readonly List<(Object obj, float due)> TimedDestroy = new List<(Object, float)>();
+        private static readonly List<Component> Deferred = new List<Component>();
+        private static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
+
+        private static readonly Dictionary<int, SceneData> Scenes = new Dictionary<int, SceneData>();
+        private static readonly List<int> Loaded = new List<int>();
+        private static readonly Dictionary<string, Action> Registry = new Dictionary<string, Action>();
+        private static readonly List<string> RegistryOrder = new List<string>();
+        private static readonly List<PendingSceneOp> SceneOps = new List<PendingSceneOp>();
+        private static int _nextSceneHandle;
+        private static int _activeScene;
+        private static int _dontDestroyScene;
+        private static int _buildScene;
+
+        private static int _deferDepth;
+        private static bool _creatingAsset;
+        [ThreadStatic] private static GameObject _constructingFor;
+        private static double _lastFrameTime = -1;
+        private static float _fixedAccumulator;
+        private static int _fixedStep;
+
+        /// <summary>URLs passed to Application.OpenURL, oldest first.</summary>
+        public static readonly List<string> OpenedUrls = new List<string>();
+
+        /// <summary>Exceptions logged (Debug.LogException, and exceptions thrown by messages, coroutines and posted continuations).</summary>
+        public static readonly List<Exception> LoggedExceptions = new List<Exception>();
+
+        /// <summary>Set by Application.Quit().</summary>
+        public static bool QuitRequested { get; set; }
+
+        /// <summary>What Application.internetReachability answers.</summary>
+        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>When above 0, every frame lasts this many seconds of unscaled game time instead of the real elapsed time.</summary>
+        public static float FixedFrameTime { get; set; }
+
+        internal static GameObject ConstructingFor => _constructingFor;
+
+        // ---------------------------------------------------------------- driver API
+
+        /// <summary>Runs build; objects and components created inside get Awake/OnEnable only after it returns, in creation order.</summary>
+        public static void Build(Action build)
+        {
+            _deferDepth++;
+            try
+            {
+                build();
+            }
+            finally
+            {
+                EndDefer();
+            }
+        }
+
+        /// <summary>Registers what a scene holds at its root; SceneManager.LoadSceneAsync(name) runs build inside Build.</summary>
+        public static void RegisterScene(string name, Action build)
+        {
+            if (!Registry.ContainsKey(name))
+            {
+                RegistryOrder.Add(name);
+            }
+            Registry[name] = build;
+        }
+
+        /// <summary>Loads a registered scene now, as Unity loads build index 0 (single mode).</summary>
+        public static void LoadFirstScene(string name)
+        {
+            if (!Registry.ContainsKey(name))
+            {
+                throw new ArgumentException("Scene '" + name + "' is not registered", nameof(name));
+            }
+            DoLoad(new PendingSceneOp { Load = true, Name = name, Mode = LoadSceneMode.Single, Operation = new AsyncOperation() });
+        }
+
+        /// <summary>One frame: scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys, async continuations.</summary>
+        public static void Frame()
+        {
+            EnsureLoopThread();
+            AdvanceTime();
+
+            RunSceneOps();
+            RunStarts();
+            RunFixedSteps();
+            CallOnAll("Update");
+            RunCoroutines();
+            CallOnAll("LateUpdate");
+            CallOnAll("OnGUI");
+            RunEndOfFrame();
+            RunDestroys();
+            Context.Drain();
+        }
+
+        /// <summary>Runs frames (about 1 ms apart) until done() or the real-time timeout; returns done().</summary>
+        public static bool RunUntil(Func<bool> done, float timeoutSeconds)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.Elapsed.TotalSeconds > timeoutSeconds)
+                {
+                    return done();
+                }
+                Frame();
+                Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        /// <summary>Runs frames for the given real time.</summary>
+        public static void RunFor(float seconds)
+        {
+            var watch = Stopwatch.StartNew();
+            do
+            {
+                Frame();
+                Thread.Sleep(1);
+            }
+            while (watch.Elapsed.TotalSeconds < seconds);
+        }
+
+        /// <summary>Sends OnApplicationPause(paused) to the behaviours of active objects.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var mb in Behaviours.ToArray())
+            {
+                if (!mb._destroyed && mb._gameObject.activeInHierarchy)
+                {
+                    Send(mb, "OnApplicationPause", paused);
+                }
+            }
+        }
+
+        /// <summary>Sends OnApplicationQuit to the behaviours of active objects.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in Behaviours.ToArray())
+            {
+                if (!mb._destroyed && mb._gameObject.activeInHierarchy)
+                {
+                    Send(mb, "OnApplicationQuit");
+                }
+            }
+        }
+
+        /// <summary>Forgets every object, scene, coroutine and queued continuation; resets Time; reloads PlayerPrefs; installs the loop's SynchronizationContext on this thread.</summary>
+        public static void Reset()
+        {
+            foreach (var go in Objects)
+            {
+                go._destroyed = true;
+                foreach (var c in go._components)
+                {
+                    c._destroyed = true;
+                }
+            }
+            Objects.Clear();
+            Behaviours.Clear();
+            foreach (var co in Coroutines)
+            {
+                co._done = true;
+            }
+            Coroutines.Clear();
+            PendingDestroy.Clear();
+            TimedDestroy.Clear();
+            Deferred.Clear();
+            Scenes.Clear();
+            Loaded.Clear();
+            Registry.Clear();
+            RegistryOrder.Clear();
+            SceneOps.Clear();
+            _activeScene = 0;
+            _dontDestroyScene = 0;
+            _buildScene = 0;
+            _deferDepth = 0;
+            _creatingAsset = false;
+            _fixedAccumulator = 0f;
+            _fixedStep = 0;
+            Context.Clear();
+            Time.ResetAll();
+            _lastFrameTime = Time.realtimeSinceStartup;
+            Resources.ClearCache();
+            PlayerPrefs.Reload();
+            QuitRequested = false;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            lock (OpenedUrls)
+            {
+                OpenedUrls.Clear();
+            }
+            lock (LoggedExceptions)
+            {
+                LoggedExceptions.Clear();
+            }
+            _loopThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(Context);
+        }
+
+        // ---------------------------------------------------------------- loop internals
+
+        private static void EnsureLoopThread()
+        {
+            if (_loopThread != Thread.CurrentThread || SynchronizationContext.Current != Context)
+            {
+                _loopThread = Thread.CurrentThread;
+                SynchronizationContext.SetSynchronizationContext(Context);
+            }
+        }
+
+        internal static void PostToLoop(Action action) => Context.Post(_ => action(), null);
+
+        internal static void RecordException(Exception e)
+        {
+            lock (LoggedExceptions)
+            {
+                LoggedExceptions.Add(e);
+            }
+        }
+
+        private static void AdvanceTime()
+        {
+            double now = Time.realtimeSinceStartup;
+            float unscaled = FixedFrameTime > 0f ? FixedFrameTime : (float)Math.Min(0.1, Math.Max(0.0, now - _lastFrameTime));
+            _lastFrameTime = now;
+            Time._frameCount++;
+            Time._unscaledDeltaTime = unscaled;
+            Time._unscaledTime += unscaled;
+            Time._deltaTime = unscaled * Time._timeScale;
+            Time._time += Time._deltaTime;
+        }
+
+        private static void RunStarts()
+        {
+            foreach (var mb in Behaviours.ToArray())
+            {
+                if (mb._started || mb._destroyed || !mb._enabledCalled)
+                {
+                    continue;
+                }
+                mb._started = true;
+                if (Send(mb, "Start") is IEnumerator routine)
+                {
+                    StartCoroutine(mb, routine);
+                }
+            }
+        }
+
+        private static void RunFixedSteps()
+        {
+            _fixedAccumulator += Time._deltaTime;
+            int steps = 0;
+            while (Time._fixedDeltaTime > 0f && _fixedAccumulator >= Time._fixedDeltaTime && steps < 10)
+            {
+                _fixedAccumulator -= Time._fixedDeltaTime;
+                steps++;
+                _fixedStep++;
+                Time._fixedTime += Time._fixedDeltaTime;
+                Time._inFixedStep = true;
+                try
+                {
+                    CallOnAll("FixedUpdate");
+                    foreach (var co in Coroutines.ToArray())
+                    {
+                        if (!co._done && co._waitFor is WaitForFixedUpdate && co._yieldStep < _fixedStep)
+                        {
+                            Advance(co);
+                        }
+                    }
+                }
+                finally
+                {
+                    Time._inFixedStep = false;
+                }
+            }
+            if (steps == 10)
+            {
+                _fixedAccumulator = 0f;
+            }
+        }
+
+        private static void CallOnAll(string message)
+        {
+            foreach (var mb in Behaviours.ToArray())
+            {
+                if (mb._started && mb._enabledCalled && !mb._destroyed && FindMessage(mb.GetType(), message) != null)
+                {
+                    Send(mb, message);
+                }
+            }
+        }
+
+        private static void RunCoroutines()
+        {
+            foreach (var co in Coroutines.ToArray())
+            {
+                if (co._done || co._yieldFrame >= Time._frameCount)
+                {
+                    continue;
+                }
+                bool ready;
+                switch (co._waitFor)
+                {
+                    case WaitForEndOfFrame _:
+                    case WaitForFixedUpdate _:
+                        ready = false;
+                        break;
+                    case WaitForSeconds _:
+                        ready = Time._time >= co._resumeTime;
+                        break;
+                    case YieldInstruction instruction:
+                        ready = !instruction.KeepWaiting;
+                        break;
+                    default:
+                        ready = true;
+                        break;
+                }
+                if (ready)
+                {
+                    Advance(co);
+                }
+            }
+            Coroutines.RemoveAll(c => c._done);
+        }
+
+        private static void RunEndOfFrame()
+        {
+            foreach (var co in Coroutines.ToArray())
+            {
+                if (!co._done && co._waitFor is WaitForEndOfFrame)
+                {
+                    Advance(co);
+                }
+            }
+        }
+
+        private static void RunDestroys()
+        {
+            for (int i = TimedDestroy.Count - 1; i >= 0; i--)
+            {
+                if (TimedDestroy[i].due <= Time._time)
+                {
+                    QueueDestroy(TimedDestroy[i].obj, 0f);
+                    TimedDestroy.RemoveAt(i);
+                }
+            }
+            while (PendingDestroy.Count > 0)
+            {
+                var batch = PendingDestroy.ToArray();
+                PendingDestroy.Clear();
+                foreach (var obj in batch)
+                {
+                    DestroyNow(obj);
+                }
+            }
+            Compact();
+        }
+
+        private static void Compact()
+        {
+            Objects.RemoveAll(o => o._destroyed);
+            Behaviours.RemoveAll(b => b._destroyed);
+            Coroutines.RemoveAll(c => c._done);
+        }
+
+        // ---------------------------------------------------------------- messages
+
+        private static MethodInfo FindMessage(Type type, string name)
+        {
+            var key = (type, name);
+            if (MessageCache.TryGetValue(key, out var cached))
+            {
+                return cached;
+            }
+            MethodInfo found = null;
+            Type[] parameters = name == "OnApplicationPause" ? new[] { typeof(bool) } : Type.EmptyTypes;
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+            {
+                found = t.GetMethod(name, InstanceAll, null, parameters, null);
+            }
+            MessageCache[key] = found;
+            return found;
+        }
+
+        private static object Send(MonoBehaviour mb, string message, params object[] args)
+        {
+            var method = FindMessage(mb.GetType(), message);
+            if (method == null)
+            {
+                return null;
+            }
+            try
+            {
+                return method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args.Length == 0 ? null : args, null);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return null;
+            }
+        }
+
+        // ---------------------------------------------------------------- objects and components
+
+        internal static void RegisterGameObject(GameObject go)
+        {
+            if (_creatingAsset)
+            {
+                go._isAsset = true;
+                return;
+            }
+            go._sceneHandle = _buildScene != 0 ? _buildScene : EnsureActiveScene();
+            Objects.Add(go);
+        }
+
+        private static bool IsAsset(GameObject go)
+        {
+            for (var t = go._transform; t != null; t = t._parent)
+            {
+                if (t._gameObject._isAsset)
+                {
+                    return true;
+                }
+            }
+            return go._isAsset;
+        }
+
+        internal static GameObject CreatePrefabPlaceholder(string name, Type componentType)
+        {
+            bool previous = _creatingAsset;
+            _creatingAsset = true;
+            try
+            {
+                var go = new GameObject(name, typeof(RectTransform));
+                if (componentType != null && componentType != typeof(Transform) && componentType != typeof(RectTransform))
+                {
+                    go.AddComponent(componentType);
+                }
+                return go;
+            }
+            finally
+            {
+                _creatingAsset = previous;
+            }
+        }
+
+        internal static Component AddComponent(GameObject go, Type type)
+        {
+            if (go == null || go._destroyed)
+            {
+                throw new NullReferenceException("AddComponent on a destroyed GameObject");
+            }
+            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + type);
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type == typeof(RectTransform) && !(go._transform is RectTransform))
+                {
+                    SwapToRectTransform(go);
+                }
+                return go._transform;
+            }
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (require.m_Type0 != null && go.GetComponent(require.m_Type0) == null)
+                {
+                    AddComponent(go, require.m_Type0);
+                }
+            }
+            var component = CreateComponent(go, type);
+            Sync(component);
+            return component;
+        }
+
+        private static Component CreateComponent(GameObject go, Type type)
+        {
+            var previous = _constructingFor;
+            _constructingFor = go;
+            Component component;
+            try
+            {
+                component = (Component)Activator.CreateInstance(type, true);
+            }
+            finally
+            {
+                _constructingFor = previous;
+            }
+            component._gameObject = go;
+            go._components.Add(component);
+            if (component is MonoBehaviour mb && !IsAsset(go))
+            {
+                Behaviours.Add(mb);
+            }
+            return component;
+        }
+
+        private static void SwapToRectTransform(GameObject go)
+        {
+            var old = go._transform;
+            var previous = _constructingFor;
+            _constructingFor = go;
+            RectTransform rt;
+            try
+            {
+                rt = new RectTransform();
+            }
+            finally
+            {
+                _constructingFor = previous;
+            }
+            rt._gameObject = go;
+            rt._parent = old._parent;
+            rt._localPosition = old._localPosition;
+            rt._localScale = old._localScale;
+            rt._localEulerAngles = old._localEulerAngles;
+            rt._children.AddRange(old._children);
+            foreach (var child in rt._children)
+            {
+                child._parent = rt;
+            }
+            if (old._parent != null)
+            {
+                int index = old._parent._children.IndexOf(old);
+                old._parent._children[index] = rt;
+            }
+            int at = go._components.IndexOf(old);
+            go._components[at] = rt;
+            go._transform = rt;
+            old._destroyed = true;
+        }
+
+        // Brings a behaviour's Awake/OnEnable/OnDisable state in line with its object's activity.
+        internal static void Sync(Component component)
+        {
+            if (!(component is MonoBehaviour mb) || mb._destroyed || IsAsset(mb._gameObject))
+            {
+                return;
+            }
+            if (_deferDepth > 0)
+            {
+                if (!mb._pendingSync)
+                {
+                    mb._pendingSync = true;
+                    Deferred.Add(mb);
+                }
+                return;
+            }
+            bool active = mb._gameObject.activeInHierarchy;
+            if (active && !mb._awoken)
+            {
+                mb._awoken = true;
+                Send(mb, "Awake");
+                if (mb._destroyed)
+                {
+                    return;
+                }
+                active = mb._gameObject.activeInHierarchy;
+            }
+            bool enable = active && mb._enabled;
+            if (enable && !mb._enabledCalled)
+            {
+                mb._enabledCalled = true;
+                Send(mb, "OnEnable");
+            }
+            else if (!enable && mb._enabledCalled)
+            {
+                mb._enabledCalled = false;
+                Send(mb, "OnDisable");
+            }
+        }
+
+        private static void EndDefer()
+        {
+            _deferDepth--;
+            if (_deferDepth > 0)
+            {
+                return;
+            }
+            _deferDepth = 0;
+            while (Deferred.Count > 0)
+            {
+                var batch = Deferred.ToArray();
+                Deferred.Clear();
+                foreach (var c in batch)
+                {
+                    c._pendingSync = false;
+                    Sync(c);
+                }
+            }
+        }
+
+        private static void CollectTree(Transform t, List<GameObject> into)
+        {
+            into.Add(t._gameObject);
+            foreach (var child in t._children)
+            {
+                CollectTree(child, into);
+            }
+        }
+
+        private static void SyncTree(GameObject go, bool stopCoroutinesIfInactive)
+        {
+            var tree = new List<GameObject>();
+            CollectTree(go._transform, tree);
+            foreach (var g in tree)
+            {
+                foreach (var c in g._components.ToArray())
+                {
+                    if (stopCoroutinesIfInactive && c is MonoBehaviour mb && !g.activeInHierarchy)
+                    {
+                        StopAllCoroutines(mb);
+                    }
+                    Sync(c);
+                }
+            }
+        }
+
+        internal static void SetActive(GameObject go, bool value)
+        {
+            if (go._destroyed || go._activeSelf == value)
+            {
+                return;
+            }
+            go._activeSelf = value;
+            SyncTree(go, !value);
+        }
+
+        internal static void SetParent(Transform t, Transform parent, bool worldPositionStays)
+        {
+            if (t._parent == parent)
+            {
+                return;
+            }
+            for (var p = parent; p != null; p = p._parent)
+            {
+                if (p == t)
+                {
+                    Debug.LogError("SetParent would make " + t.name + " its own ancestor");
+                    return;
+                }
+            }
+            bool wasActive = t._gameObject.activeInHierarchy;
+            int scene = t.root._gameObject._sceneHandle;
+            Vector3 worldPosition = t.position;
+            Vector3 worldScale = t.lossyScale;
+            Vector3 worldEuler = t.eulerAngles;
+            t._parent?._children.Remove(t);
+            t._parent = parent;
+            if (parent != null)
+            {
+                parent._children.Add(t);
+                SetSceneOfTree(t, parent.root._gameObject._sceneHandle);
+            }
+            else
+            {
+                t._gameObject._sceneHandle = scene;
+            }
+            if (worldPositionStays)
+            {
+                t.position = worldPosition;
+                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                t._localScale = new Vector3(SafeDiv(worldScale.x, parentScale.x), SafeDiv(worldScale.y, parentScale.y), SafeDiv(worldScale.z, parentScale.z));
+                t.eulerAngles = worldEuler;
+            }
+            if (wasActive != t._gameObject.activeInHierarchy)
+            {
+                SyncTree(t._gameObject, wasActive);
+            }
+        }
+
+        private static float SafeDiv(float a, float b) => b == 0f ? 0f : a / b;
+
+        private static void SetSceneOfTree(Transform t, int scene)
+        {
+            t._gameObject._sceneHandle = scene;
+            foreach (var child in t._children)
+            {
+                SetSceneOfTree(child, scene);
+            }
+        }
+
+        internal static void MoveToDontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?._gameObject;
+            if (go == null || go._destroyed)
+            {
+                return;
+            }
+            if (go._transform._parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            if (_dontDestroyScene == 0)
+            {
+                _dontDestroyScene = NewScene("DontDestroyOnLoad", -1).Handle;
+            }
+            SetSceneOfTree(go._transform, _dontDestroyScene);
+        }
+
+        // ---------------------------------------------------------------- destroy
+
+        internal static void QueueDestroy(Object obj, float delay)
+        {
+            if (ReferenceEquals(obj, null) || obj._destroyed)
+            {
+                return;
+            }
+            if (delay > 0f)
+            {
+                TimedDestroy.Add((obj, Time._time + delay));
+                return;
+            }
+            if (!obj._destroyQueued)
+            {
+                obj._destroyQueued = true;
+                PendingDestroy.Add(obj);
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (ReferenceEquals(obj, null) || obj._destroyed)
+            {
+                return;
+            }
+            switch (obj)
+            {
+                case GameObject go:
+                    DestroyGameObject(go);
+                    break;
+                case Transform t:
+                    Debug.LogError("Can't destroy Transform component of '" + t.name + "'. Destroy the GameObject instead.");
+                    obj._destroyQueued = false;
+                    break;
+                case Component c:
+                    DestroyComponent(c);
+                    break;
+                default:
+                    obj._destroyed = true;
+                    break;
+            }
+        }
+
+        private static void DestroyGameObject(GameObject go)
+        {
+            var tree = new List<GameObject>();
+            CollectTree(go._transform, tree);
+            foreach (var g in tree)
+            {
+                foreach (var c in g._components.ToArray())
+                {
+                    if (c is MonoBehaviour mb)
+                    {
+                        StopAllCoroutines(mb);
+                        if (mb._enabledCalled)
+                        {
+                            mb._enabledCalled = false;
+                            Send(mb, "OnDisable");
+                        }
+                    }
+                }
+            }
+            foreach (var g in tree)
+            {
+                foreach (var c in g._components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && mb._awoken)
+                    {
+                        Send(mb, "OnDestroy");
+                    }
+                }
+            }
+            go._transform._parent?._children.Remove(go._transform);
+            foreach (var g in tree)
+            {
+                g._destroyed = true;
+                foreach (var c in g._components)
+                {
+                    c._destroyed = true;
+                }
+            }
+        }
+
+        private static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                StopAllCoroutines(mb);
+                if (mb._enabledCalled)
+                {
+                    mb._enabledCalled = false;
+                    Send(mb, "OnDisable");
+                }
+                if (mb._awoken)
+                {
+                    Send(mb, "OnDestroy");
+                }
+            }
+            c._gameObject?._components.Remove(c);
+            c._destroyed = true;
+        }
+
+        // ---------------------------------------------------------------- instantiate
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+        {
+            if (ReferenceEquals(original, null) || original._destroyed)
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            GameObject source = original as GameObject ?? (original as Component)?._gameObject;
+            if (source == null)
+            {
+                return original.CloneAsset();
+            }
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            _deferDepth++;
+            try
+            {
+                bool previousAsset = _creatingAsset;
+                _creatingAsset = false;
+                GameObject root;
+                try
+                {
+                    root = CloneTree(source, map);
+                }
+                finally
+                {
+                    _creatingAsset = previousAsset;
+                }
+                root.name = source.name + "(Clone)";
+                foreach (var pair in map.ToArray())
+                {
+                    if (pair.Key is Component from && !(from is Transform))
+                    {
+                        CopyFields(from, (Component)pair.Value, map);
+                    }
+                }
+                if (parent != null)
+                {
+                    root._transform._localPosition = source._transform._localPosition;
+                    SetParent(root._transform, parent, worldPositionStays);
+                }
+                else
+                {
+                    root._transform._localPosition = source._transform.position;
+                    root._transform._localScale = source._transform.lossyScale;
+                    root._transform._localEulerAngles = source._transform.eulerAngles;
+                }
+            }
+            finally
+            {
+                EndDefer();
+            }
+            return (Object)map[original];
+        }
+
+        private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
+        {
+            var go = new GameObject(source.name);
+            if (source._transform is RectTransform sourceRect)
+            {
+                SwapToRectTransform(go);
+                var rt = (RectTransform)go._transform;
+                rt._sizeDelta = sourceRect._sizeDelta;
+                rt._pivot = sourceRect._pivot;
+            }
+            go._activeSelf = source._activeSelf;
+            go.tag = source.tag;
+            var t = go._transform;
+            t._localPosition = source._transform._localPosition;
+            t._localScale = source._transform._localScale;
+            t._localEulerAngles = source._transform._localEulerAngles;
+            map[source] = go;
+            map[source._transform] = t;
+            foreach (var c in source._components)
+            {
+                if (c is Transform || c._destroyed)
+                {
+                    continue;
+                }
+                var copy = CreateComponent(go, c.GetType());
+                if (c is Behaviour b)
+                {
+                    ((Behaviour)copy)._enabled = b._enabled;
+                }
+                map[c] = copy;
+                Sync(copy);
+            }
+            foreach (var child in source._transform._children)
+            {
+                var childCopy = CloneTree(child._gameObject, map);
+                childCopy._transform._parent = t;
+                t._children.Add(childCopy._transform);
+                childCopy._sceneHandle = go._sceneHandle;
+            }
+            return go;
+        }
+
+        private static readonly object Skip = new object();
+
+        private static void CopyFields(object from, object to, Dictionary<object, object> map, int depth = 0)
+        {
+            for (var t = from.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            {
+                bool standIn = t.Assembly == typeof(Engine).Assembly;
+                foreach (var field in t.GetFields(InstanceAll))
+                {
+                    bool serialized = standIn || (field.IsPublic && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))) || field.IsDefined(typeof(SerializeField));
+                    if (!serialized)
+                    {
+                        continue;
+                    }
+                    var value = CloneValue(field.GetValue(from), map, depth, standIn);
+                    if (!ReferenceEquals(value, Skip))
+                    {
+                        field.SetValue(to, value);
+                    }
+                }
+            }
+        }
+
+        private static object CloneValue(object value, Dictionary<object, object> map, int depth, bool standIn)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case Object o:
+                    return map.TryGetValue(o, out var mapped) ? mapped : o;
+                case string _:
+                    return value;
+                case Delegate _:
+                case UnityEventBase _:
+                    return Skip;
+            }
+            var type = value.GetType();
+            if (type.IsValueType)
+            {
+                return value;
+            }
+            if (value is Array array)
+            {
+                var copy = Array.CreateInstance(type.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    var element = CloneValue(array.GetValue(i), map, depth + 1, standIn);
+                    copy.SetValue(ReferenceEquals(element, Skip) ? null : element, i);
+                }
+                return copy;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in (IList)value)
+                {
+                    var element = CloneValue(item, map, depth + 1, standIn);
+                    list.Add(ReferenceEquals(element, Skip) ? null : element);
+                }
+                return list;
+            }
+            if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsGenericType && type.Namespace != "System" && depth < 8)
+            {
+                var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true)
+                    : RuntimeHelpers.GetUninitializedObject(type);
+                CopyFields(value, copy, map, depth + 1);
+                return copy;
+            }
+            return standIn ? value : Skip;
+        }
+
+        // ---------------------------------------------------------------- find
+
+        internal static GameObject FindGameObject(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            bool rooted = name.StartsWith("/", StringComparison.Ordinal);
+            var parts = name.Trim('/').Split('/');
+            foreach (var go in Objects.ToArray())
+            {
+                if (go._destroyed || go.name != parts[0] || (rooted && go._transform._parent != null) || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                var found = Descend(go._transform, parts, 1);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private static GameObject Descend(Transform t, string[] parts, int index)
+        {
+            if (index == parts.Length)
+            {
+                return t._gameObject.activeInHierarchy ? t._gameObject : null;
+            }
+            foreach (var child in t._children)
+            {
+                if (child._gameObject.name == parts[index])
+                {
+                    var found = Descend(child, parts, index + 1);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
+        internal static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Objects.Where(go => !go._destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
+
+        // ---------------------------------------------------------------- coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (routine == null)
+            {
+                throw new NullReferenceException("routine is null");
+            }
+            if (owner._destroyed || !owner._gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { _owner = owner, _routine = routine };
+            co._stack.Push(routine);
+            Coroutines.Add(co);
+            Advance(co);
+            return co;
+        }
+
+        private static void Advance(Coroutine co)
+        {
+            while (!co._done)
+            {
+                var top = co._stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    co._done = true;
+                    return;
+                }
+                if (co._done)
+                {
+                    return;
+                }
+                if (!moved)
+                {
+                    co._stack.Pop();
+                    if (co._stack.Count == 0)
+                    {
+                        co._done = true;
+                        return;
+                    }
+                    continue;
+                }
+                var current = top.Current;
+                if (current is IEnumerator nested)
+                {
+                    co._stack.Push(nested);
+                    continue;
+                }
+                co._waitFor = current;
+                co._yieldFrame = Time._frameCount;
+                co._yieldStep = _fixedStep;
+                if (current is WaitForSeconds wait)
+                {
+                    co._resumeTime = Time._time + wait._seconds;
+                }
+                return;
+            }
+        }
+
+        internal static void StopCoroutine(Coroutine co)
+        {
+            if (co != null)
+            {
+                co._done = true;
+            }
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (var co in Coroutines)
+            {
+                if (co._owner == owner && ReferenceEquals(co._routine, routine))
+                {
+                    co._done = true;
+                }
+            }
+        }
+
+        internal static void StopAllCoroutines(MonoBehaviour owner)
+        {
+            foreach (var co in Coroutines)
+            {
+                if (ReferenceEquals(co._owner, owner))
+                {
+                    co._done = true;
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- scenes
+
+        private static SceneData NewScene(string name, int buildIndex)
+        {
+            var scene = new SceneData { Handle = ++_nextSceneHandle, Name = name, BuildIndex = buildIndex, Loaded = true };
+            Scenes[scene.Handle] = scene;
+            return scene;
+        }
+
+        private static int EnsureActiveScene()
+        {
+            if (_activeScene == 0)
+            {
+                var scene = NewScene("Untitled", -1);
+                Loaded.Add(scene.Handle);
+                _activeScene = scene.Handle;
+            }
+            return _activeScene;
+        }
+
+        internal static int ActiveSceneHandle => EnsureActiveScene();
+
+        internal static int LoadedSceneCount => Loaded.Count;
+
+        internal static int LoadedSceneHandle(int index) => Loaded[index];
+
+        internal static int FindLoadedScene(string name)
+        {
+            foreach (var handle in Loaded)
+            {
+                if (Scenes[handle].Name == name)
+                {
+                    return handle;
+                }
+            }
+            return 0;
+        }
+
+        internal static string SceneName(int handle) => Scenes.TryGetValue(handle, out var s) ? s.Name : null;
+
+        internal static bool SceneIsLoaded(int handle) => Scenes.TryGetValue(handle, out var s) && s.Loaded;
+
+        internal static bool SceneIsValid(int handle) => Scenes.ContainsKey(handle);
+
+        internal static int SceneBuildIndex(int handle) => Scenes.TryGetValue(handle, out var s) ? s.BuildIndex : -1;
+
+        internal static GameObject[] SceneRoots(int handle) =>
+            Objects.Where(go => !go._destroyed && go._transform._parent == null && go._sceneHandle == handle).ToArray();
+
+        internal static bool SetActiveScene(int handle)
+        {
+            if (!Loaded.Contains(handle))
+            {
+                return false;
+            }
+            _activeScene = handle;
+            return true;
+        }
+
+        internal static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
+        {
+            if (name == null || !Registry.ContainsKey(name))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return null;
+            }
+            var op = new AsyncOperation();
+            SceneOps.Add(new PendingSceneOp { Load = true, Name = name, Mode = mode, Operation = op });
+            return op;
+        }
+
+        internal static AsyncOperation UnloadSceneAsync(int handle, string name)
+        {
+            if (handle == 0 || !Loaded.Contains(handle))
+            {
+                Debug.LogError("Scene to unload is invalid: " + name);
+                return null;
+            }
+            if (Loaded.Count == 1)
+            {
+                Debug.LogError("Unloading the last loaded scene " + name + " is not supported.");
+                return null;
+            }
+            var op = new AsyncOperation();
+            SceneOps.Add(new PendingSceneOp { Load = false, Handle = handle, Name = name, Operation = op });
+            return op;
+        }
+
+        private static void RunSceneOps()
+        {
+            if (SceneOps.Count == 0)
+            {
+                return;
+            }
+            var ops = SceneOps.ToArray();
+            SceneOps.Clear();
+            foreach (var op in ops)
+            {
+                if (op.Load)
+                {
+                    DoLoad(op);
+                }
+                else
+                {
+                    DoUnload(op.Handle);
+                    op.Operation.Complete();
+                }
+            }
+        }
+
+        private static void DoLoad(PendingSceneOp op)
+        {
+            if (op.Mode == LoadSceneMode.Single)
+            {
+                foreach (var handle in Loaded.ToArray())
+                {
+                    DoUnload(handle);
+                }
+            }
+            var scene = NewScene(op.Name, RegistryOrder.IndexOf(op.Name));
+            Loaded.Add(scene.Handle);
+            if (op.Mode == LoadSceneMode.Single || _activeScene == 0 || !Loaded.Contains(_activeScene))
+            {
+                _activeScene = scene.Handle;
+            }
+            int previous = _buildScene;
+            _buildScene = scene.Handle;
+            try
+            {
+                Build(Registry[op.Name]);
+            }
+            finally
+            {
+                _buildScene = previous;
+            }
+            op.Operation.Complete();
+        }
+
+        private static void DoUnload(int handle)
+        {
+            foreach (var root in SceneRoots(handle))
+            {
+                DestroyNow(root);
+            }
+            Compact();
+            if (Scenes.TryGetValue(handle, out var scene))
+            {
+                scene.Loaded = false;
+            }
+            Loaded.Remove(handle);
+            if (_activeScene == handle)
+            {
+                _activeScene = Loaded.Count > 0 ? Loaded[0] : 0;
+            }
+        }
+    }
+}

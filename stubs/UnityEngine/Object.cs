@@ -1,0 +1,87 @@
+// Stand-in for Unity's UnityEngine.Object: names, fake-null equality, Destroy, Instantiate, DontDestroyOnLoad.
+using System;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int _nextId;
+
+        internal bool _destroyed;
+        internal bool _destroyQueued;
+        internal int _id = System.Threading.Interlocked.Increment(ref _nextId);
+        private string _name = string.Empty;
+
+        public Object()
+        {
+        }
+
+        public string name
+        {
+            get => GetNameCore();
+            set => SetNameCore(value);
+        }
+
+        internal virtual string GetNameCore() => _name;
+
+        internal virtual void SetNameCore(string value) => _name = value ?? string.Empty;
+
+        // A shallow copy with its own identity (Instantiate of assets that are not GameObjects).
+        internal Object CloneAsset()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy._id = System.Threading.Interlocked.Increment(ref _nextId);
+            copy._destroyed = false;
+            copy._destroyQueued = false;
+            return copy;
+        }
+
+        internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = !IsAlive(x);
+            bool yNull = !IsAlive(y);
+            if (xNull || yNull)
+            {
+                return xNull && yNull;
+            }
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        public static implicit operator bool(Object exists) => IsAlive(exists);
+
+        public override bool Equals(object other)
+        {
+            if (other is Object o)
+            {
+                return this == o;
+            }
+            return other == null && _destroyed;
+        }
+
+        public override int GetHashCode() => _id;
+
+        public override string ToString() => $"{name} ({GetType().FullName})";
+
+        public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
+
+        public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
+
+        public static void DontDestroyOnLoad(Object target) => Engine.MoveToDontDestroyOnLoad(target);
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
+            (T)Engine.Instantiate(original, parent, worldPositionStays);
+
+        public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false);
+
+        public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false);
+    }
+}
