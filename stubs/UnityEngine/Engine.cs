@@ -136,6 +136,11 @@ namespace UnityEngine.StandIn
 
         internal static GameObject ConstructingFor => _constructingFor;
 
+        // For other stand-ins in this assembly: raised each frame right after the Update messages
+        // (tweens advance there), and at the end of Reset (to forget their own static state).
+        internal static event Action Updated;
+        internal static event Action WasReset;
+
         // ---------------------------------------------------------------- driver API
 
         /// <summary>Runs build; objects and components created inside get Awake/OnEnable only after it returns, in creation order.</summary>
@@ -182,6 +187,7 @@ namespace UnityEngine.StandIn
             RunStarts();
             RunFixedSteps();
             CallOnAll("Update");
+            RaiseUpdated();
             RunCoroutines();
             CallOnAll("LateUpdate");
             CallOnAll("OnGUI");
@@ -292,6 +298,7 @@ namespace UnityEngine.StandIn
             }
             _loopThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(Context);
+            WasReset?.Invoke();
         }
 
         // ---------------------------------------------------------------- loop internals
@@ -312,6 +319,18 @@ namespace UnityEngine.StandIn
             lock (LoggedExceptions)
             {
                 LoggedExceptions.Add(e);
+            }
+        }
+
+        private static void RaiseUpdated()
+        {
+            try
+            {
+                Updated?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 

@@ -23,7 +23,8 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
+                        bool standIn = t.Assembly == typeof(JsonUtility).Assembly;
+                        if ((standIn || f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
                         {
                             members.Add(f);
                         }
