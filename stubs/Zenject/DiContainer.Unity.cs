@@ -40,8 +40,8 @@ namespace Zenject
         }
 
         /// <summary>
-        /// Copies the prefab (a GameObject or a component on one) with Object.Instantiate, places the
-        /// copy in this context's scene, injects every MonoBehaviour of the new tree and returns its
+        /// Copies the prefab (a GameObject or a component on one) with Object.Instantiate into this
+        /// context's scene, injects every MonoBehaviour of the new tree and returns its
         /// first T. Awake has run (the copy is made as Unity makes it).
         /// </summary>
         public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab)
@@ -59,10 +59,22 @@ namespace Zenject
             {
                 throw new ArgumentException("Zenject: " + prefab.name + " is not a prefab holding " + typeof(T).Name);
             }
-            var copy = UnityEngine.Object.Instantiate(source);
-            if (OwnScene.HasValue && copy.transform.parent == null)
+            // New objects go to the active scene; for the copy's sake the context's scene is
+            // made active until it is made (and awake), then the active scene is put back.
+            var active = SceneManager.GetActiveScene();
+            var swap = OwnScene.HasValue && OwnScene.Value != active && OwnScene.Value.isLoaded
+                && SceneManager.SetActiveScene(OwnScene.Value);
+            GameObject copy;
+            try
             {
-                SceneManager.MoveGameObjectToScene(copy, OwnScene.Value);
+                copy = UnityEngine.Object.Instantiate(source);
+            }
+            finally
+            {
+                if (swap)
+                {
+                    SceneManager.SetActiveScene(active);
+                }
             }
             InjectGameObject(copy);
             foreach (var candidate in copy.GetComponentsInChildren<Component>(true))
