@@ -68,6 +68,10 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
             string key = systemTypeInstance.FullName + "|" + path;
             lock (Cache)
             {

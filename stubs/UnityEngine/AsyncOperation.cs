@@ -20,10 +20,6 @@ namespace UnityEngine
 
         public float progress => _isDone ? 1f : _progress;
 
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
         public event Action<AsyncOperation> completed
         {
             add

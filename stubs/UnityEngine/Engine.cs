@@ -248,6 +248,9 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>Makes UnityEngine.Random repeatable from here on.</summary>
+        public static void SeedRandom(int seed) => Random.Reseed(seed);
+
         /// <summary>Forgets every object, scene, coroutine and queued continuation; resets Time; reloads PlayerPrefs; installs the loop's SynchronizationContext on this thread.</summary>
         public static void Reset()
         {
