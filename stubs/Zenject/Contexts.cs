@@ -23,6 +23,16 @@ namespace Zenject
         private ZenjectTicker _ticker;
         private List<object> _disposables;
 
+        static ProjectContext()
+        {
+            // Engine.Reset forgets every object without OnDestroy: forget the context with them.
+            UnityEngine.StandIn.Engine.WasReset += () =>
+            {
+                Instance = null;
+                ZenjectSceneLoader.ClearPending();
+            };
+        }
+
         public static ProjectContext Instance { get; private set; }
 
         /// <summary>Installers run in order; when none are set, those on this GameObject.</summary>

@@ -149,20 +149,24 @@ namespace Zenject
             {
                 return null;
             }
+            // A binding whose WhenInjectedInto condition holds wins over one without a condition.
+            Binding unconditional = null;
             foreach (var binding in list)
             {
                 if (!Equals(binding.Id, id))
                 {
                     continue;
                 }
-                if (binding.WhenInjectedInto != null
-                    && (injectee == null || !binding.WhenInjectedInto.IsAssignableFrom(injectee)))
+                if (binding.WhenInjectedInto == null)
                 {
-                    continue;
+                    unconditional = unconditional ?? binding;
                 }
-                return binding;
+                else if (injectee != null && binding.WhenInjectedInto.IsAssignableFrom(injectee))
+                {
+                    return binding;
+                }
             }
-            return null;
+            return unconditional;
         }
 
         internal object ResolveType(Type contract, object id, bool optional, Type injectee)
