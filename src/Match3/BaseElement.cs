@@ -26,7 +26,7 @@ namespace ObroMex.Match3
         /// Nothing to free. Views keep looking disposed elements up by reference, so the element
         /// stays intact.
         /// </summary>
-        public virtual void Dispose()
+        public void Dispose()
         {
         }
 
@@ -36,16 +36,16 @@ namespace ObroMex.Match3
 
         /// <summary>
         /// A removed or caught element refuses, so a hit on it falls through to its floor and a
-        /// second wave cannot pick it again. A hit passed on by a removed neighbour counts only when
-        /// that neighbour was a matching piece, so one hit does not spread through a cluster of
+        /// second wave cannot pick it again. A hit passed on by a removed neighbour that itself
+        /// breaks from its neighbours is refused, so one hit does not spread through a cluster of
         /// obstacles.
         /// </summary>
-        public virtual bool CanBeRemoved(RemoveElementOptions options)
+        public bool CanBeRemoved(RemoveElementOptions options)
         {
             if (_state == ElementState.Removed || _state == ElementState.Catched)
                 return false;
 
-            return options.RecoilSource == null || options.RecoilSource.Matching;
+            return options.RecoilSource == null || !options.RecoilSource.RemoveOnRemoveNear;
         }
 
         public void Remove()
