@@ -79,12 +79,12 @@ namespace ObroMex.Match3
 				return HasAWall(WallType.Right);
 			if (delta.x < 0)
 				return HasAWall(WallType.Left);
-			// Downward in the field means y grows here, and a wall on either cell's facing side
+			// Upward in the field means y grows here, and a wall on either cell's facing side
 			// blocks it.
 			if (delta.y > 0)
-				return HasAWall(WallType.Bottom) || slot.HasAWall(WallType.Top);
+				return HasAWall(WallType.Top) || slot.HasAWall(WallType.Bottom);
 			if (delta.y < 0)
-				return HasAWall(WallType.Top);
+				return HasAWall(WallType.Bottom);
 
 			return false;
 		}
