@@ -1,0 +1,17 @@
+// Stands in for the A* Pathfinding Project's Seeker (Pathfinding): a path request becomes the AIPath's destination.
+namespace Pathfinding
+{
+    using UnityEngine;
+
+    public class Seeker : VersionedMonoBehaviour
+    {
+        public void StartPath(Vector3 start, Vector3 end)
+        {
+            var ai = GetComponent<AIPath>();
+            if (ai != null)
+            {
+                ai.destination = end;
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stands in for the Spine runtime's Bone (Spine): world position of a bone, always the skeleton's origin here.
+namespace Spine
+{
+    public class Bone
+    {
+        internal Bone()
+        {
+        }
+
+        public float WorldX
+        {
+            get { return 0f; }
+        }
+
+        public float WorldY
+        {
+            get { return 0f; }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for the Spine runtime's EventData (Spine): the name shared by all firings of one event.
+namespace Spine
+{
+    public class EventData
+    {
+        internal EventData(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+}
