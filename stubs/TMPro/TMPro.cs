@@ -1,0 +1,52 @@
+// Stand-in for TextMesh Pro (TMP_Text, TextMeshProUGUI, TMP_TextInfo, TMP_LinkInfo, TMP_TextUtilities): holds text, lays out nothing.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        private string m_text = string.Empty;
+        private readonly TMP_TextInfo m_textInfo = new TMP_TextInfo();
+
+        public virtual string text
+        {
+            get { return m_text; }
+            set { m_text = value ?? string.Empty; }
+        }
+
+        public TMP_TextInfo textInfo
+        {
+            get { return m_textInfo; }
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+
+    /// <summary>Filled by text layout, which does not happen here: no links.</summary>
+    public class TMP_TextInfo
+    {
+        public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
+    }
+
+    public struct TMP_LinkInfo
+    {
+        internal string linkId;
+
+        public string GetLinkID()
+        {
+            return linkId ?? string.Empty;
+        }
+    }
+
+    public static class TMP_TextUtilities
+    {
+        /// <summary>No text is laid out here, so no point is over a link: always -1.</summary>
+        public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
+        {
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for Unity's Animator, Animation and ParticleSystem: they hold their state and animate nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+
+        public void SetBool(string name, bool value)
+        {
+            m_Bools[name] = value;
+        }
+
+        public void Update(float deltaTime)
+        {
+        }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        public bool Play()
+        {
+            return true;
+        }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        private Vector3 m_ShapePosition;
+        private bool m_Playing;
+
+        public struct ShapeModule
+        {
+            private readonly ParticleSystem m_ParticleSystem;
+
+            internal ShapeModule(ParticleSystem particleSystem)
+            {
+                m_ParticleSystem = particleSystem;
+            }
+
+            /// <summary>Writes through to the particle system, as Unity's module does.</summary>
+            public Vector3 position
+            {
+                get { return m_ParticleSystem.m_ShapePosition; }
+                set { m_ParticleSystem.m_ShapePosition = value; }
+            }
+        }
+
+        public ShapeModule shape
+        {
+            get { return new ShapeModule(this); }
+        }
+
+        public void Play()
+        {
+            m_Playing = true;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+    }
+}

@@ -1,0 +1,188 @@
+// Stand-in driver for Unity's immediate-mode GUI: lets the host and tests press buttons and set fields drawn in OnGUI.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>
+    /// Input queued for the next OnGUI pass. A row is the first GUILayout.Label drawn inside the
+    /// enclosing BeginHorizontal/EndHorizontal group (null outside any group or before its first
+    /// label). Each queued item is consumed by the first matching control drawn; what is still
+    /// pending at the end of the next OnGUI pass is dropped. A pass is the set of GUI calls made in
+    /// one frame (told apart by Time.frameCount).
+    /// </summary>
+    public static class Gui
+    {
+        private enum Kind
+        {
+            Press,
+            Type,
+            Check,
+            Slide,
+            Select
+        }
+
+        private sealed class Request
+        {
+            public Kind Kind;
+            public string Key;
+            public string Row;
+            public string Text;
+            public bool Flag;
+            public float Number;
+            public int Pass = -1;
+        }
+
+        private static readonly List<Request> s_Requests = new List<Request>();
+        private static readonly List<string> s_Rows = new List<string>();
+        private static readonly List<string> s_Drawn = new List<string>();
+        private static int s_PassFrame = int.MinValue;
+
+        /// <summary>Presses the next button drawn with this label (GUILayout.Button or
+        /// GUI.Button), in any row when row is null, else only in that row.</summary>
+        public static void Press(string label, string row = null)
+        {
+            s_Requests.Add(new Request { Kind = Kind.Press, Key = label ?? string.Empty, Row = row });
+        }
+
+        /// <summary>The next GUILayout.TextField whose row label is key, or whose current text
+        /// is key, returns text instead of its own text.</summary>
+        public static void Type(string key, string text)
+        {
+            s_Requests.Add(new Request { Kind = Kind.Type, Key = key ?? string.Empty, Text = text ?? string.Empty });
+        }
+
+        /// <summary>The next GUILayout.Toggle in this row returns value.</summary>
+        public static void Check(string row, bool value)
+        {
+            s_Requests.Add(new Request { Kind = Kind.Check, Row = row, Flag = value });
+        }
+
+        /// <summary>The next GUILayout.HorizontalSlider in this row returns value (kept within
+        /// the slider's bounds).</summary>
+        public static void Slide(string row, float value)
+        {
+            s_Requests.Add(new Request { Kind = Kind.Slide, Row = row, Number = value });
+        }
+
+        /// <summary>The next GUILayout.Toolbar that shows this item returns the item's index.</summary>
+        public static void Select(string item)
+        {
+            s_Requests.Add(new Request { Kind = Kind.Select, Key = item ?? string.Empty });
+        }
+
+        /// <summary>Texts of the labels, buttons and toolbar items drawn in the latest OnGUI pass,
+        /// in drawing order.</summary>
+        public static IReadOnlyList<string> Drawn
+        {
+            get { return s_Drawn; }
+        }
+
+        // Called by GUI and GUILayout.
+
+        internal static void Touch()
+        {
+            var frame = Time.frameCount;
+            if (frame == s_PassFrame)
+            {
+                return;
+            }
+
+            s_PassFrame = frame;
+            s_Rows.Clear();
+            s_Drawn.Clear();
+            s_Requests.RemoveAll(r => r.Pass != -1);
+            foreach (var request in s_Requests)
+            {
+                request.Pass = frame;
+            }
+        }
+
+        internal static void BeginRow()
+        {
+            Touch();
+            s_Rows.Add(null);
+        }
+
+        internal static void EndRow()
+        {
+            Touch();
+            if (s_Rows.Count > 0)
+            {
+                s_Rows.RemoveAt(s_Rows.Count - 1);
+            }
+        }
+
+        private static string CurrentRow
+        {
+            get { return s_Rows.Count > 0 ? s_Rows[s_Rows.Count - 1] : null; }
+        }
+
+        private static Request Take(Kind kind, Func<Request, bool> match)
+        {
+            foreach (var request in s_Requests)
+            {
+                if (request.Kind == kind && match(request))
+                {
+                    s_Requests.Remove(request);
+                    return request;
+                }
+            }
+
+            return null;
+        }
+
+        internal static void Text(string text, bool layout)
+        {
+            Touch();
+            s_Drawn.Add(text);
+            if (layout && s_Rows.Count > 0 && s_Rows[s_Rows.Count - 1] == null)
+            {
+                s_Rows[s_Rows.Count - 1] = text;
+            }
+        }
+
+        internal static bool Button(string text)
+        {
+            Touch();
+            text = text ?? string.Empty;
+            s_Drawn.Add(text);
+            var row = CurrentRow;
+            return Take(Kind.Press, r => r.Key == text && (r.Row == null || r.Row == row)) != null;
+        }
+
+        internal static string TextField(string text)
+        {
+            Touch();
+            var row = CurrentRow;
+            var current = text ?? string.Empty;
+            var request = Take(Kind.Type, r => (row != null && r.Key == row) || r.Key == current);
+            return request != null ? request.Text : text;
+        }
+
+        internal static bool Toggle(bool value)
+        {
+            Touch();
+            var row = CurrentRow;
+            var request = Take(Kind.Check, r => r.Row == row);
+            return request != null ? request.Flag : value;
+        }
+
+        internal static float Slider(float value, float leftValue, float rightValue)
+        {
+            Touch();
+            var row = CurrentRow;
+            var request = Take(Kind.Slide, r => r.Row == row);
+            var result = request != null ? request.Number : value;
+            return Math.Clamp(result, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue));
+        }
+
+        internal static int Toolbar(int selected, string[] texts)
+        {
+            Touch();
+            s_Drawn.AddRange(texts);
+            var request = Take(Kind.Select, r => Array.IndexOf(texts, r.Key) >= 0);
+            return request != null ? Array.IndexOf(texts, request.Key) : selected;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.UI.CanvasScaler: holds its settings.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class CanvasScaler : UIBehaviour
+    {
+        public float matchWidthOrHeight { get; set; }
+
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic: holds a colour, draws nothing.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        private Color m_Color = new Color(1f, 1f, 1f, 1f);
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return GetComponent<RectTransform>(); }
+        }
+
+        public virtual void SetVerticesDirty()
+        {
+        }
+
+        public virtual void SetMaterialDirty()
+        {
+        }
+
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+}

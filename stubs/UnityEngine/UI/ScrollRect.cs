@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.UI.ScrollRect: holds its scroll position.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour
+    {
+        public float horizontalNormalizedPosition { get; set; }
+    }
+}
