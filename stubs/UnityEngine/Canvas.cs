@@ -1,6 +1,7 @@
 // Stand-in for Unity's Canvas, CanvasGroup, ICanvasRaycastFilter, RectTransformUtility and UIVertex: values only, nothing drawn.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public bool overrideSorting { get; set; }

@@ -65,7 +65,6 @@ namespace UnityEngine
 
         public static void BeginArea(Rect screenRect)
         {
-            Gui.Touch();
         }
 
         public static void EndArea()
@@ -89,7 +88,6 @@ namespace UnityEngine
 
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options)
         {
-            Gui.Touch();
         }
 
         public static void EndVertical()
@@ -98,7 +96,6 @@ namespace UnityEngine
 
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
         {
-            Gui.Touch();
             return scrollPosition;
         }
 

@@ -7,9 +7,8 @@ namespace UnityEngine.StandIn
     /// <summary>
     /// Input queued for the next OnGUI pass. A row is the first GUILayout.Label drawn inside the
     /// enclosing BeginHorizontal/EndHorizontal group (null outside any group or before its first
-    /// label). Each queued item is consumed by the first matching control drawn; what is still
-    /// pending at the end of the next OnGUI pass is dropped. A pass is the set of GUI calls made in
-    /// one frame (told apart by Time.frameCount).
+    /// label). Each queued item is consumed by the first matching control drawn in the next
+    /// frame's OnGUI pass; what that pass leaves is dropped. Engine.Reset drops everything.
     /// </summary>
     public static class Gui
     {
@@ -30,13 +29,18 @@ namespace UnityEngine.StandIn
             public string Text;
             public bool Flag;
             public float Number;
-            public int Pass = -1;
+            public bool Armed;
         }
 
         private static readonly List<Request> s_Requests = new List<Request>();
         private static readonly List<string> s_Rows = new List<string>();
         private static readonly List<string> s_Drawn = new List<string>();
-        private static int s_PassFrame = int.MinValue;
+
+        static Gui()
+        {
+            Engine.Updated += NextPass;
+            Engine.WasReset += Clear;
+        }
 
         /// <summary>Presses the next button drawn with this label (GUILayout.Button or
         /// GUI.Button), in any row when row is null, else only in that row.</summary>
@@ -71,8 +75,8 @@ namespace UnityEngine.StandIn
             s_Requests.Add(new Request { Kind = Kind.Select, Key = item ?? string.Empty });
         }
 
-        /// <summary>Texts of the labels, buttons and toolbar items drawn in the latest OnGUI pass,
-        /// in drawing order.</summary>
+        /// <summary>Texts of the labels, buttons and toolbar items drawn in this frame's OnGUI pass
+        /// (the last frame's, between frames), in drawing order.</summary>
         public static IReadOnlyList<string> Drawn
         {
             get { return s_Drawn; }
@@ -80,33 +84,33 @@ namespace UnityEngine.StandIn
 
         // Called by GUI and GUILayout.
 
-        internal static void Touch()
+        // Raised each frame before the OnGUI pass: what the last pass left is dropped, and what
+        // was queued since is armed for this pass.
+        private static void NextPass()
         {
-            var frame = Time.frameCount;
-            if (frame == s_PassFrame)
-            {
-                return;
-            }
-
-            s_PassFrame = frame;
             s_Rows.Clear();
             s_Drawn.Clear();
-            s_Requests.RemoveAll(r => r.Pass != -1);
+            s_Requests.RemoveAll(r => r.Armed);
             foreach (var request in s_Requests)
             {
-                request.Pass = frame;
+                request.Armed = true;
             }
+        }
+
+        private static void Clear()
+        {
+            s_Rows.Clear();
+            s_Drawn.Clear();
+            s_Requests.Clear();
         }
 
         internal static void BeginRow()
         {
-            Touch();
             s_Rows.Add(null);
         }
 
         internal static void EndRow()
         {
-            Touch();
             if (s_Rows.Count > 0)
             {
                 s_Rows.RemoveAt(s_Rows.Count - 1);
@@ -134,7 +138,6 @@ namespace UnityEngine.StandIn
 
         internal static void Text(string text, bool layout)
         {
-            Touch();
             s_Drawn.Add(text);
             if (layout && s_Rows.Count > 0 && s_Rows[s_Rows.Count - 1] == null)
             {
@@ -144,7 +147,6 @@ namespace UnityEngine.StandIn
 
         internal static bool Button(string text)
         {
-            Touch();
             text = text ?? string.Empty;
             s_Drawn.Add(text);
             var row = CurrentRow;
@@ -153,7 +155,6 @@ namespace UnityEngine.StandIn
 
         internal static string TextField(string text)
         {
-            Touch();
             var row = CurrentRow;
             var current = text ?? string.Empty;
             var request = Take(Kind.Type, r => (row != null && r.Key == row) || r.Key == current);
@@ -162,7 +163,6 @@ namespace UnityEngine.StandIn
 
         internal static bool Toggle(bool value)
         {
-            Touch();
             var row = CurrentRow;
             var request = Take(Kind.Check, r => r.Row == row);
             return request != null ? request.Flag : value;
@@ -170,7 +170,6 @@ namespace UnityEngine.StandIn
 
         internal static float Slider(float value, float leftValue, float rightValue)
         {
-            Touch();
             var row = CurrentRow;
             var request = Take(Kind.Slide, r => r.Row == row);
             var result = request != null ? request.Number : value;
@@ -179,7 +178,6 @@ namespace UnityEngine.StandIn
 
         internal static int Toolbar(int selected, string[] texts)
         {
-            Touch();
             s_Drawn.AddRange(texts);
             var request = Take(Kind.Select, r => Array.IndexOf(texts, r.Key) >= 0);
             return request != null ? Array.IndexOf(texts, request.Key) : selected;

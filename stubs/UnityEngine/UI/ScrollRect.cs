@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
         public float horizontalNormalizedPosition { get; set; }
