@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace ObroMex
+{
+    /// <summary>
+    /// Carries the player's new hard currency total.
+    /// </summary>
+    public class HardCurrencyUpdateSignal : Signal<int>
+    {
+    }
+}

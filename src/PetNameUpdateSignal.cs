@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace ObroMex
+{
+    /// <summary>
+    /// Carries the pet's new name.
+    /// </summary>
+    public class PetNameUpdateSignal : Signal<string>
+    {
+    }
+}
