@@ -19,8 +19,6 @@ namespace ObroMex
 
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        private static bool _deviceUptimeUnavailable;
-
         private readonly object _lock = new object();
 
         private int _networkTime;
@@ -83,29 +81,11 @@ namespace ObroMex
         }
 
         /// <summary>
-        /// Seconds since the device booted. DeviceUptime works only on Android; elsewhere the
-        /// system tick count (also since boot) is used.
+        /// Seconds since the device booted (DeviceUptime, deep sleep included).
         /// </summary>
         public int SystemUptime()
         {
-            if (!_deviceUptimeUnavailable)
-            {
-                try
-                {
-                    var milliseconds = DeviceUptime.GetSystemUptime();
-                    if (milliseconds > 0)
-                    {
-                        return (int)(milliseconds / 1000);
-                    }
-                }
-                catch (Exception)
-                {
-                }
-
-                _deviceUptimeUnavailable = true;
-            }
-
-            return (int)(Environment.TickCount64 / 1000);
+            return (int)(DeviceUptime.GetSystemUptime() / 1000);
         }
 
         private void FetchNetworkTime()
