@@ -41,7 +41,7 @@ namespace ObroMex.Meta
         private int _count;
         private bool _hideStarted;
 
-        public void Initialize(bool isHardCurrency, int amount, Vector3 startPosition, int offsetX, int offsetY)
+        public void Initialize(bool isHardCurrency, int amount, Vector3 startPosition, int offsetX, int offsetY = 0)
         {
             _amountFieldView.Initialize(isHardCurrency, amount);
             _amountFieldView.gameObject.SetActive(false);

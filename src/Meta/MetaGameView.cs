@@ -41,7 +41,7 @@ namespace ObroMex.Meta
 			_audioPlayer.Fade(ambientSoundId, 1.0f, 5.0f);
 			var musicSoundId = _audioPlayer.PlayMusic(
 				String.Format(LobbyMusicSoundId, UnityEngine.Random.Range(1, 3)),
-				loop: true
+				looped: true
 			);
 			_audioPlayer.SetVolume(musicSoundId, 0.0f);
 			_audioPlayer.Fade(musicSoundId, 1.0f, 5.0f);

@@ -602,6 +602,7 @@ namespace UnityEngine.StandIn
             try
             {
                 component = (Component)Activator.CreateInstance(type, true);
+                Serialization.FillSerializedFields(component);
             }
             finally
             {

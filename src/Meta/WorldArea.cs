@@ -1,0 +1,11 @@
+namespace ObroMex.Meta
+{
+    /// <summary>
+    /// The world's areas that WorldView keeps a collider for.
+    /// </summary>
+    public enum WorldArea
+    {
+        Access,
+        Unscale
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using ObroMex.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ObroMex.Tests
+{
+    /// <summary>
+    /// Boots the game the way the host does, on a fresh persistent-data folder, and reaches the
+    /// containers of the loaded scenes.
+    /// </summary>
+    public static class TestGame
+    {
+        /// <summary>
+        /// <paramref name="prepare"/> runs on the fresh engine before the game starts, e.g. to set
+        /// saved prefs.
+        /// </summary>
+        public static void Boot(Action prepare = null)
+        {
+            var dataPath = Path.Combine(Path.GetTempPath(), "obromex-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dataPath);
+            Environment.SetEnvironmentVariable("OBROMEX_DATA_PATH", dataPath);
+            Engine.Reset();
+            prepare?.Invoke();
+            GameHost.Boot();
+        }
+
+        /// <summary>
+        /// Boots and presses Play once the main scene is preloaded, as the preloader's mediator
+        /// does, then runs until that scene has appeared.
+        /// </summary>
+        public static void BootAndPlay(Action prepare = null)
+        {
+            Boot(prepare);
+            Action play = null;
+            Run(() => SceneContainer(GameHost.PreloaderSceneName) != null);
+            SceneContainer(GameHost.PreloaderSceneName).Resolve<PreloadingCompleteSignal>().Listen(callback => play = callback);
+            Run(() => play != null, 20);
+            var appeared = false;
+            Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            play();
+            Run(() => appeared);
+        }
+
+        public static DiContainer Project => ProjectContext.Instance.Container;
+
+        /// <summary>
+        /// The container of a loaded scene, or null while the scene or its context is not there.
+        /// </summary>
+        public static DiContainer SceneContainer(string sceneName)
+        {
+            var scene = SceneManager.GetSceneByName(sceneName);
+            if (!scene.IsValid() || !scene.isLoaded)
+            {
+                return null;
+            }
+            return scene.GetRootGameObjects()
+                .Select(root => root.GetComponent<SceneContext>())
+                .FirstOrDefault(context => context != null)?.Container;
+        }
+
+        public static void Run(Func<bool> until, float timeoutSeconds = 10)
+        {
+            Assert.True(Engine.RunUntil(until, timeoutSeconds), "timed out");
+            Assert.Empty(Engine.LoggedExceptions);
+        }
+    }
+}
