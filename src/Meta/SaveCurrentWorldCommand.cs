@@ -16,7 +16,8 @@ namespace ObroMex.Meta
         public void Execute()
         {
             var key = string.Format("world_{0}", _metaGame.CurrentWorld.PrototypeId);
-            var json = JsonConvert.SerializeObject(_metaGame.CurrentWorld.Decorations);
+            // Vector2's normalized property is a Vector2 too, so Newtonsoft's loop check needs Ignore.
+            var json = JsonConvert.SerializeObject(_metaGame.CurrentWorld.Decorations, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
             
             PlayerPrefs.SetString(key, json);
         }

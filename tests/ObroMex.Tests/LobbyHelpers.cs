@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using ObroMex.Clicker;
+using ObroMex.Meta;
+using UnityEngine;
+using Zenject;
+
+namespace ObroMex.Tests
+{
+    internal static class LobbyHelpers
+    {
+        /// <summary>
+        /// A returning player (level 3) in the Lobby; prepare sets more saved prefs.
+        /// </summary>
+        public static DiContainer Lobby(Action prepare = null)
+        {
+            TestGame.BootAndPlay(() =>
+            {
+                PlayerPrefs.SetInt("level", 3);
+                prepare?.Invoke();
+            });
+            return TestGame.SceneContainer("Lobby");
+        }
+
+        /// <summary>
+        /// Fires AcquireDecorationSignal(id) as the store does and answers as the views would: the
+        /// control panel accepts or declines, the world view places the item at position, the
+        /// stars panel ends its fly.
+        /// </summary>
+        public static void Acquire(DiContainer lobby, int id, bool accept, Vector2 position = default)
+        {
+            var started = lobby.Resolve<DecorationAcquireStartedSignal>();
+            var accepted = lobby.Resolve<DecorationAcquireAcceptedSignal>();
+            var collect = lobby.Resolve<ExperienceCollectSignal>();
+            Action<Decoration, int, Action, Action> onStarted = (d, exp, yes, no) => (accept ? yes : no)();
+            Action<Decoration, Action<Vector2, Vector2>> onAccepted = (d, placed) => placed(position, Vector2.zero);
+            Action<int, Vector2, Action> onCollect = (exp, at, done) => done();
+            started.Listen(onStarted);
+            accepted.Listen(onAccepted);
+            collect.Listen(onCollect);
+            lobby.Resolve<AcquireDecorationSignal>().Fire(id);
+            started.Unlisten(onStarted);
+            accepted.Unlisten(onAccepted);
+            collect.Unlisten(onCollect);
+        }
+
+        /// <summary>
+        /// The analytics events queued and not yet flushed.
+        /// </summary>
+        public static IList QueuedEvents()
+        {
+            var field = typeof(ClickerEvents).GetField("_events", BindingFlags.NonPublic | BindingFlags.Instance);
+            return (IList)field.GetValue(TestGame.Project.Resolve<ClickerEvents>());
+        }
+    }
+}
