@@ -41,7 +41,8 @@ namespace ObroMex
             _player.RewardedStars = PlayerPrefs.GetInt("rewarded_stars", 0);
             _player.PetLastFeedTime = PlayerPrefs.GetInt("pet_last_feed_time", 0);
             _player.CurrentWorld = PlayerPrefs.GetInt("current_world", 0);
-            // Lists are appended to, not replaced, so loading twice would duplicate entries.
+            // Lists are cleared first, so a reload (DevTool's user reset) keeps no old entries.
+            _player.ArchivedDecorations.Clear();
             _player.ArchivedDecorations.AddRange(PlayerPrefsX.GetIntArray("archived_decorations"));
 
             // Reads exactly four counts, filled with the initial amount when absent; order must
@@ -53,7 +54,9 @@ namespace ObroMex
             _player.Boosters[BoosterType.Shovel] = boosters[3];
 
             _player.DailyBonusLastTime = PlayerPrefs.GetInt("daily_bonus_last_time", 0);
+            _player.DailyBonusPrevious.Clear();
             _player.DailyBonusPrevious.AddRange(PlayerPrefsX.GetIntArray("daily_bonus_previous"));
+            _player.FeedPetRewardsBag.Clear();
             _player.FeedPetRewardsBag.AddRange(PlayerPrefsX.GetIntArray("feed_pet_rewards_bag"));
         }
     }

@@ -1,0 +1,49 @@
+using ObroMex.Match3;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace ObroMex.Tests
+{
+    public class SettingsTests
+    {
+        [Fact]
+        public void AudioTogglesAreSavedAndRestoredAtSceneStart()
+        {
+            TestGame.BootAndPlay(() =>
+            {
+                PlayerPrefs.SetInt("level", 3);
+                PlayerPrefs.SetInt("musicMute", 1);
+            });
+            var audio = TestGame.Project.Resolve<IAudioPlayer>();
+            var lobby = TestGame.SceneContainer("Lobby");
+            // The lobby's start restored the saved state.
+            Assert.Equal(new[] { true, false }, new[] { audio.MuteMusic, audio.MuteEffects });
+
+            // The settings window's buttons fire the toggle signals.
+            bool? effectsShown = null;
+            lobby.Resolve<EffectsStateUpdateSignal>().Listen(muted => effectsShown = muted);
+            lobby.Resolve<ToggleEffectsStateSignal>().Fire();
+            lobby.Resolve<ToggleMusicStateSignal>().Fire();
+            Assert.True(effectsShown);
+            Assert.Equal(new[] { false, true }, new[] { audio.MuteMusic, audio.MuteEffects });
+            Assert.Equal(new[] { 0, 1 }, new[] { PlayerPrefs.GetInt("musicMute"), PlayerPrefs.GetInt("effectsMute") });
+        }
+
+        [Fact]
+        public void SupportMailOpensMailtoUrl()
+        {
+            TestGame.Boot();
+
+            // As the settings window's Support button does.
+            TestGame.Project.Resolve<MailToSignal>().Fire(new MailToOptions
+            {
+                Email = TestGame.Project.Resolve<ApplicationSettings>().SupportEmail,
+                Subject = T.GetString("I have a problem with Ranch Adventures game!"),
+                Body = T.GetString("Device ID = {0}\n", SystemInfo.deviceUniqueIdentifier)
+            });
+            Assert.Equal("mailto:support@obromex.example?subject=I%20have%20a%20problem%20with%20Ranch%20Adventures%20game%21"
+                + "&body=Device%20ID%20%3D%20" + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier) + "%0A", Assert.Single(Engine.OpenedUrls));
+        }
+    }
+}
