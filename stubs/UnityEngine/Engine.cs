@@ -251,7 +251,7 @@ namespace UnityEngine.StandIn
         /// <summary>Makes UnityEngine.Random repeatable from here on.</summary>
         public static void SeedRandom(int seed) => Random.Reseed(seed);
 
-        /// <summary>Forgets every object, scene, coroutine and queued continuation; resets Time; reloads PlayerPrefs; installs the loop's SynchronizationContext on this thread.</summary>
+        /// <summary>Forgets every object, scene, coroutine and queued continuation; resets Time and the static settings; reloads PlayerPrefs; installs the loop's SynchronizationContext on this thread.</summary>
         public static void Reset()
         {
             foreach (var go in Objects)
@@ -291,6 +291,11 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Reload();
             QuitRequested = false;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            FixedFrameTime = 0f;
+            Application.targetFrameRate = -1;
+            Application.backgroundLoadingPriority = ThreadPriority.Normal;
+            QualitySettings.vSyncCount = 1;
+            Input.multiTouchEnabled = true;
             lock (OpenedUrls)
             {
                 OpenedUrls.Clear();
