@@ -75,6 +75,8 @@ namespace ObroMex.Tests
             });
             Draw(() => Gui.Press("Выполнить", "Обнулить кол-во ходов"));
             Draw(() => Gui.Press("Для уровня"));
+            Draw(() => Gui.Press("Выполнить", "Выполнить все цели"));
+            Assert.All(game.Tasks, task => Assert.True(task.Completed));
             Assert.Equal(new[] { true }, shuffles);
             Assert.Equal(new[] { 0 }, moves);
             Assert.Equal(0, game.Moves);
