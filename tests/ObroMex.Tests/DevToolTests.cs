@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
+using System.IO;
 using ObroMex.Match3;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -22,12 +22,25 @@ namespace ObroMex.Tests
             var shown = new List<int>();
             lobby.Resolve<HardCurrencyUpdateSignal>().Listen(shown.Add);
             lobby.Resolve<PlayerLevelUpdateSignal>().Listen(shown.Add);
+            bool? cheater = null;
+            TestGame.Project.Resolve<PlayerCheaterUpdateSignal>().Listen(value => cheater = value);
             Place<LobbyDevTool>(lobby);
 
-            // Crystals become promo only; the level goes up by one.
+            var levels = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Levels"));
+            Draw(() =>
+            {
+                Gui.Slide("Time scale", 2);
+                Gui.Press("Удалить", "Удалить уровни");
+            });
+            Assert.Equal(2f, Time.timeScale);
+            Assert.False(Directory.Exists(levels.FullName));
+
+            // Not a cheater any more; crystals become promo only; the level goes up by one.
             Draw(() =>
             {
                 Gui.Select("Игрок");
+                Gui.Check("Читер", false);
+                Gui.Press("Apply", "Читер");
                 Gui.Type("Кристаллы", "500");
                 Gui.Press("Apply", "Кристаллы");
                 Gui.Press("+", "Уровень");
@@ -35,6 +48,8 @@ namespace ObroMex.Tests
             });
             Assert.Equal(new[] { 500, 0, 4 }, new[] { player.PromoHardCurrency, player.RealHardCurrency, player.Level });
             Assert.Equal(new[] { 4, 500 }, shown);
+            Assert.False(cheater);
+            Assert.Equal(0, PlayerPrefs.GetInt("cheater", -1));
             Assert.Equal(500, PlayerPrefs.GetInt("hard_currency"));
 
             player.PetLastFeedTime = 100;
