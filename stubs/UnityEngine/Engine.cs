@@ -1195,6 +1195,7 @@ namespace UnityEngine.StandIn
                     if (co._stack.Count == 0)
                     {
                         co._done = true;
+                        ResumeWaiters(co);
                         return;
                     }
                     continue;
@@ -1213,6 +1214,19 @@ namespace UnityEngine.StandIn
                     co._resumeTime = Time._time + wait._seconds;
                 }
                 return;
+            }
+        }
+
+        // As in Unity, a coroutine that yielded another one goes on as soon as that one ends.
+        private static void ResumeWaiters(Coroutine finished)
+        {
+            foreach (var waiter in Coroutines.ToArray())
+            {
+                if (!waiter._done && ReferenceEquals(waiter._waitFor, finished))
+                {
+                    waiter._waitFor = null;
+                    Advance(waiter);
+                }
             }
         }
 
