@@ -103,9 +103,9 @@ namespace ObroMex.Match3
             Container.BindSignal<MainIterationSignal>().To<CheckForMovesCommand>();
             Container.BindSignal<MainIterationSignal>().To<InitStartupBoostersCommand>();
             Container.BindSignal<MainIterationSignal>().To<TryShowTutorialCommand>();
+            Container.BindSignal<MainIterationSignal>().To<ProcessGameFinishWithBotCommand>();
             Container.BindSignal<MainIterationSignal>().To<TryFinishGameCommand>();
             Container.BindSignal<MainIterationSignal>().To<MakeMoveWithBotCommand>();
-            Container.BindSignal<MainIterationSignal>().To<ProcessGameFinishWithBotCommand>();
 
             Container.BindSignal<FallFieldSignal>().To<FallFieldCommand>();
             Container.BindSignal<ShuffleFieldSignal, bool>().To<ShuffleFieldCommand, bool>().WithGuard<FieldAtRestGuard>();

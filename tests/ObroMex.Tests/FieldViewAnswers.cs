@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ObroMex.Match3;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace ObroMex.Tests
+{
+    /// <summary>
+    /// Stands in for the Game scene's unplaced views: answers every animation signal's continuation
+    /// on the next frame, as the views do when their animations end, and starts the game as the
+    /// start plate does. Also the few steps the match-3 tests share.
+    /// </summary>
+    public static class Match3Play
+    {
+        public static DiContainer Scene => TestGame.SceneContainer("Game");
+        public static Game Current => Scene.Resolve<Game>();
+        public static T Get<T>() => Scene.Resolve<T>();
+
+        private static void Later(Action action) => SynchronizationContext.Current.Post(_ => action(), null);
+
+        /// <summary>
+        /// Boots a player at <paramref name="level"/> into that level (level 1 straight from the
+        /// preloader, others through the lobby's prefetch → launch → switch), answers the views
+        /// and starts the game once the field is at rest.
+        /// </summary>
+        public static Game Start(int level = 1, BoosterType[] boosters = null, BotMode? bot = null, Action prepare = null)
+        {
+            TestGame.BootAndPlay(() => { PlayerPrefs.SetInt("level", level); prepare?.Invoke(); });
+            if (level > 1 || boosters != null || bot != null)
+            {
+                var from = TestGame.SceneContainer(level > 1 ? "Lobby" : "Game");
+                Level fetched = null;
+                from.Resolve<LevelFetchedSignal>().Listen(l => fetched = l);
+                from.Resolve<PrefetchLevelDataSignal>().Fire(level);
+                TestGame.Run(() => fetched != null);
+                var appeared = false;
+                TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+                from.Resolve<SwitchToGameSignal>().Fire(new StartGameOptions(fetched, boosters ?? new BoosterType[0], bot));
+                TestGame.Run(() => appeared && Scene != null, 20);
+            }
+            Answer(Scene);
+            TestGame.Run(() => Current.FieldAtRest());
+            Get<StartGameSignal>().Fire();
+            Settle();
+            return Current;
+        }
+
+        public static void Answer(DiContainer c)
+        {
+            c.Resolve<ElementReplaceSignal>().Listen((a, b, done) => Later(done));
+            c.Resolve<ElementFallingSignal>().Listen((e, portal, done) => Later(done));
+            c.Resolve<ElementEmitSignal>().Listen((e, done) => Later(done));
+            c.Resolve<FigureRemovingSignal>().Listen((chips, bonus, e, done) => Later(done));
+            c.Resolve<AccrueBonusCollectingSignal>().Listen((p, done) => Later(done));
+            c.Resolve<AccrueBonusEmitSignal>().Listen((sun, e, done) => Later(done));
+            c.Resolve<FieldShufflingSignal>().Listen((a, b, done) => Later(done));
+            c.Resolve<ElementRemovingSignal>().Listen((e, done) => Later(done));
+            c.Resolve<ElementSpawnSignal>().Listen((e, done) => Later(done));
+            c.Resolve<FloorRemovingSignal>().Listen((f, done) => Later(done));
+            c.Resolve<TaskCollectSignal>().Listen((t, n, done) => Later(done));
+            c.Resolve<ElementsSwappingSignal>().Listen((e, back, done) => Later(done));
+            c.Resolve<BoosterApplySignal>().Listen((t, s, done) => Later(done));
+            c.Resolve<FloatRaiseUpSignal>().Listen((f, e, done) => Later(done));
+            c.Resolve<ScrewActivateSignal>().Listen((s, e, done) => Later(done));
+            c.Resolve<ComboSunElementsRemovingSignal>().Listen((a, b, explode, done) => Later(() => { explode(); Later(done); }));
+            // The bomb view reports each wave, then its end; the sun view asks twice for what
+            // its rays hit, hands all of it back, then ends.
+            c.Resolve<BombElementRemovingSignal>().Listen((bomb, slots, wave, done) => Later(() =>
+            {
+                for (var radius = 0; radius < bomb.GetNumberOfWaves(); radius++)
+                    wave(radius);
+                Later(done);
+            }));
+            c.Resolve<SunElementRemovingSignal>().Listen((sun, get, remove, done) => Later(() =>
+            {
+                remove(get().Concat(get()).ToArray());
+                Later(done);
+            }));
+        }
+
+        /// <summary>Runs frames until the field is at rest with no iteration pending.</summary>
+        public static void Settle(float timeout = 20)
+        {
+            if (!UnityEngine.StandIn.Engine.RunUntil(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, timeout)) Dump();
+            TestGame.Run(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, timeout);
+        }
+        public static void Dump()
+        {
+            var g = Current;
+            System.Console.WriteLine($"DBG fin={g.Finished} moves={g.Moves} made={g.MadeMoves} rest={g.FieldAtRest()} ui={g.UILockedNow} req={g.MainIterationRequested} anim={typeof(Game).GetField("_animations", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(g)} tut={g.LockedForTutorial}");
+            foreach (var s in g.Field) if (s != null && (s.LockedForFall || s.Element == null || !s.Element.NotBusy || s.Element.Falling)) System.Console.WriteLine($"DBG {s.Position} lock={s.LockedForFall} el={s.Element} em={s.Emitter} nb={s.Element?.NotBusy} f={s.Element?.Falling}");
+            foreach (var e in UnityEngine.StandIn.Engine.LoggedExceptions) System.Console.WriteLine("DBG " + e);
+        }
+
+        /// <summary>Presses on one cell and lets go on the other, as the field view reports it.</summary>
+        public static void Swap(Vector2Int from, Vector2Int to)
+        {
+            var toggle = Get<ToggleSlotSignal>();
+            toggle.Fire(from, SlotInteractionType.PointerDown);
+            toggle.Fire(to, SlotInteractionType.PointerUp);
+        }
+
+        /// <summary>Two taps on one cell (a toggle move on an explosive element).</summary>
+        public static void Tap2(Vector2Int at)
+        {
+            var toggle = Get<ToggleSlotSignal>();
+            for (var i = 0; i < 2; i++)
+            {
+                toggle.Fire(at, SlotInteractionType.PointerDown);
+                toggle.Fire(at, SlotInteractionType.PointerUp);
+            }
+        }
+
+        /// <summary>Makes matching swaps (toggles when none is left) until the game ends, within a tutorial's cells.</summary>
+        public static void PlayOut(int maxMoves = 40)
+        {
+            for (var i = 0; i < maxMoves && !Current.Finished && Current.Moves > 0; i++)
+            {
+                var active = Current.GetCurrentMoveTutorial()?.Options.ActiveSlots;
+                var moves = Get<MovesFinder>().FindPossibleMoves().Where(m => active == null || m.Slots.All(s => active.Contains(s.Position))).ToArray();
+                // Goals first: bombs, then swaps that clear or touch floors and obstacles.
+                var move = moves.OrderByDescending(m => m.Type == MoveType.Toggle ? 100 : m.Matches.SelectMany(x => x.Slots)
+                    .SelectMany(s => s.SideFourNodes.Append(s)).Distinct().Count(s => s.Floor != null || s.Element != null && !(s.Element is Chip))).First();
+                if (move.Type == MoveType.Toggle)
+                    Tap2(move.Slots[0].Position);
+                else
+                    Swap(move.Slots[0].Position, move.Slots[1].Position);
+                Settle();
+            }
+        }
+
+        /// <summary>Leaves for the lobby as the windows do; the lobby's bound result.</summary>
+        public static GameResult ToLobby(GameResult result)
+        {
+            var appeared = false;
+            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            Get<SwitchToLobbySignal>().Fire(result);
+            TestGame.Run(() => appeared, 20);
+            Assert.Null(Scene);
+            return TestGame.SceneContainer("Lobby").Resolve<GameResult>();
+        }
+
+        /// <summary>The analytics events pushed so far, by type.</summary>
+        public static List<string> Events() =>
+            ((IEnumerable<ObroMex.Clicker.Event>)typeof(ObroMex.Clicker.ClickerEvents).GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(TestGame.Project.Resolve<ObroMex.Clicker.ClickerEvents>())).Select(e => e.EventType).ToList();
+
+        public static Move FindSwap() =>
+            Get<MovesFinder>().FindPossibleMoves().First(m => m.Type == MoveType.Swap && m.Matches.Length > 0 && m.Reactions.Length == 0);
+
+        public static List<T> Record<T>(Signal<T> signal)
+        {
+            var fired = new List<T>();
+            signal.Listen(fired.Add);
+            return fired;
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System.Linq;
+using ObroMex.Match3;
+using UnityEngine;
+using Xunit;
+using static ObroMex.Tests.Match3Play;
+
+namespace ObroMex.Tests
+{
+    public class Match3EndTests
+    {
+        private static MovesShopItem LastMove(Game game)
+        {
+            MovesShopItem offer = null;
+            Get<EndMovesSignal>().Listen(item => offer = item);
+            game.Moves = 1;
+            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            TestGame.Run(() => offer != null);
+            Assert.True(game.UILockedNow);
+            return offer;
+        }
+
+        [Fact]
+        public void OutOfMovesBuysMovesThenRejectsLosesAndRepeats()
+        {
+            var game = Start(3);
+            var player = TestGame.Project.Resolve<Player>();
+            var offer = LastMove(game);
+            var lack = false;
+            Get<HardCurrencyLackSignal>().Listen(() => lack = true);
+            player.PromoHardCurrency = offer.Price - 1;
+            Get<BuyMovesSignal>().Fire();
+            Assert.True(lack);
+
+            player.PromoHardCurrency = offer.Price;
+            Get<BuyMovesSignal>().Fire();
+            Assert.Equal(offer.Moves, game.Moves);
+            Assert.Equal(0, player.HardCurrency);
+            Settle();
+            Assert.False(game.UILockedNow);
+
+            // The second offer is the next in the list; rejecting it loses the level.
+            Assert.NotSame(offer, LastMove(game));
+            var lost = false;
+            Get<LossLevelSignal>().Listen(() => lost = true);
+            Get<RejectMovesBuyingSignal>().Fire();
+            TestGame.Run(() => lost);
+            Assert.True(game.Finished);
+            Assert.Equal(3, player.Level);
+            Assert.Contains("game_fail", Events());
+
+            // The repeat window fetches the level again and its launch window reloads the game.
+            Level fetched = null;
+            Get<LevelFetchedSignal>().Listen(level => fetched = level);
+            Get<PrefetchLevelDataSignal>().Fire(game.Level);
+            TestGame.Run(() => fetched != null);
+            Assert.Equal(3, fetched.Id);
+            var appeared = false;
+            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            Get<SwitchToGameSignal>().Fire(new StartGameOptions(fetched, new BoosterType[0]));
+            TestGame.Run(() => appeared, 20);
+            Assert.NotSame(game, Current);
+            Assert.Equal(3, Current.Level);
+        }
+
+        [Fact]
+        public void ExitBeforeOpeningIsInstantAndKeepsTheLife()
+        {
+            var game = Start();
+            var health = TestGame.Project.Resolve<Player>().Health;
+            Assert.True(ToLobby(new GameResult { InstantExit = !game.Opened }).InstantExit);
+            Assert.Equal(health, TestGame.Project.Resolve<Player>().Health, 2);
+        }
+
+        [Fact]
+        public void ExitAfterOpeningCountsAsAFail()
+        {
+            var game = Start(3);
+            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            Settle();
+            Assert.True(game.Opened);
+            Get<ProcessInstantExitSignal>().Fire();
+            Assert.Equal("game_fail", Events().Last());
+            Assert.False(ToLobby(new GameResult { InstantExit = !game.Opened }).InstantExit);
+        }
+    
+        [Fact]
+        public void BotPlaysTheLevelThroughAndStartsTheNextOne()
+        {
+            var game = Start();
+            var appeared = false;
+            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            Get<ActivateBotModeSignal>().Fire(BotMode.Chain);
+            TestGame.Run(() => appeared, 60);
+            Assert.True(game.Finished);
+            Assert.True(game.MadeMoves > 0);
+            // The bot takes no reward: the next level is loaded straight away.
+            Assert.Equal(1, TestGame.Project.Resolve<Player>().Level);
+            Assert.Equal(2, Current.Level);
+            Assert.True(Current.BotEnabled);
+        }
+    }
+}

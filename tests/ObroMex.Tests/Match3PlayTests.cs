@@ -1,0 +1,68 @@
+using System.Linq;
+using ObroMex.Match3;
+using UnityEngine;
+using Xunit;
+using static ObroMex.Tests.Match3Play;
+
+namespace ObroMex.Tests
+{
+    public class Match3PlayTests
+    {
+        [Fact]
+        public void SwapMatchesFallsFillsAndSwapsBackWithoutMatch()
+        {
+            var game = Start();
+            var player = TestGame.Project.Resolve<Player>();
+            var health = player.Health;
+            Assert.True(game.Started);
+            Assert.Equal(20, game.Moves);
+            var tiles = game.Tasks.Single();
+            Assert.True(game.CurrentMoveTutorialProcessed);
+
+            // The first tutorial lets only its two cells be touched.
+            var before = game.Field.Select(s => s?.Element).ToArray();
+            Swap(new Vector2Int(0, 3), new Vector2Int(1, 3));
+            Settle();
+            Assert.Equal(20, game.Moves);
+
+            Swap(new Vector2Int(2, 3), new Vector2Int(3, 3));
+            Settle();
+            Assert.Equal(19, game.Moves);
+            Assert.True(game.Opened);
+            Assert.Equal(health - 1, player.Health, 2);
+            Assert.True(((BaseTask)tiles).CurrentAmount > 0);
+            Assert.All(game.Field.Where(s => s != null), s => Assert.NotNull(s.Element));
+
+            // A swap that makes no match is played back and costs no move.
+            var swaps = Get<MovesFinder>().FindPossibleMoves().Select(m => m.Slots[0].Position + m.Slots.Last().Position).ToList();
+            var dud = game.Field.First(s => s?.Right != null && !swaps.Contains(s.Position + s.Position + Vector2Int.right));
+            var pair = new[] { dud.Element, dud.Right.Element };
+            var back = false;
+            Get<ElementsSwappingSignal>().Listen((e, isBack, done) => back |= isBack);
+            Swap(dud.Position, dud.Right.Position);
+            Settle();
+            Assert.True(back);
+            Assert.Equal(19, game.Moves);
+            Assert.Equal(pair, new[] { dud.Element, dud.Right.Element });
+        }
+    
+        [Fact]
+        public void CompletingTheTasksRewardsLevelsUpAndGoesBackToTheLobby()
+        {
+            var game = Start();
+            var player = TestGame.Project.Resolve<Player>();
+            var coins = player.SoftCurrency;
+            int[] reward = null;
+            Get<CompleteLevelSignal>().Listen((level, moves, stars, total) => reward = new[] { level, moves, stars, total });
+            PlayOut();
+            TestGame.Run(() => reward != null, 20);
+            Assert.True(game.Tasks.All(t => t.Completed));
+            Assert.Equal(2, player.Level);
+            Assert.Equal(coins + reward[3], player.SoftCurrency);
+            Assert.Equal(2, PlayerPrefs.GetInt("level"));
+
+            // The complete window's submit takes the reward to the lobby.
+            Assert.Equal(reward[3], ToLobby(new GameResult { Win = true, SoftCurrencyReward = reward[3] }).SoftCurrencyReward);
+        }
+    }
+}
