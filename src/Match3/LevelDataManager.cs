@@ -174,7 +174,7 @@ namespace ObroMex.Match3 {
 
     public async Task<bool> SyncLevelsWithRemoteAsync (string chain)
     {
-      var localManifest = await LoadRemoteManifestCachedAsync(chain);
+      var localManifest = await LoadManifestCachedAsync(chain, LevelDataSource.Any);
       var remoteManifest = await LoadRemoteManifestAsync(chain);
 
       if( remoteManifest == null ) {
@@ -194,7 +194,7 @@ namespace ObroMex.Match3 {
         var tempBundleFileName = string.Format(BundleFileName, TempStorage.GetFileName(), "."+item.Key);
         var tempBundleFilePath = Path.Combine (TempStorage.Main.Root, tempBundleFileName);
         var chainDirectoryPath = string.Format (RemoteChainDirectoryPath, chain);
-        var bundleFileURL = Path.Combine (ServerURL, chainDirectoryPath, tempBundleFileName);
+        var bundleFileURL = Path.Combine (ServerURL, chainDirectoryPath, string.Format(BundleFileName, remoteManifest.BundlePrefix, "."+item.Key));
         var targetDirectoryPath = Path.Combine (Application.persistentDataPath, "Levels", chain);
         bool success = await DownloadLevelsBundle (bundleFileURL, tempBundleFilePath);
         if (!success) {
@@ -232,6 +232,7 @@ namespace ObroMex.Match3 {
 
       try
       {
+        Directory.CreateDirectory(targetDirectoryPath);
         FileStream fs = File.OpenRead(bundleFilePath);
         file = new ZipFile(fs);
 
