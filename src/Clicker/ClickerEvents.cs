@@ -159,7 +159,7 @@ namespace ObroMex.Clicker {
             }
             catch (Exception e) {
                 Debug.LogException(e);
-                // PublicationInProgress is already true here and is not reset on this path.
+                PublicationInProgress = false;
                 return false;
             }
 

@@ -19,10 +19,11 @@ using Microsoft.Extensions.Logging;
 namespace Servers
 {
     /// <summary>
-    /// The level server (GET {chain}/manifest.json and the chain's bundles) and the statistics server
-    /// (POST /v1/events/create, answered with JSON), in one listener on 127.0.0.1. The game's hosts
-    /// reach it as an HTTP proxy (http_proxy=ProxyUrl): requests arrive in absolute form and are routed
-    /// on the Host and the path. Requests sent straight to 127.0.0.1 are routed on the path alone.
+    /// The level server (GET or HEAD: {chain}/manifest.json, the chain's bundles, and / listing the
+    /// chains) and the statistics server (POST /v1/events/create, answered with JSON), in one listener
+    /// on 127.0.0.1. The game's hosts reach it as an HTTP proxy (http_proxy=ProxyUrl): requests arrive
+    /// in absolute form and are routed on the Host and the path. Requests sent straight to 127.0.0.1
+    /// are routed on the path alone.
     /// </summary>
     public sealed class StandInServer : IDisposable
     {
@@ -119,7 +120,7 @@ namespace Servers
             {
                 status = await HandleEvents(context);
             }
-            else if (request.Method == "GET" && (direct || host == LevelsHost))
+            else if ((request.Method == "GET" || request.Method == "HEAD") && (direct || host == LevelsHost))
             {
                 status = await HandleLevels(context, path);
             }
@@ -137,6 +138,11 @@ namespace Servers
 
         private async Task<int> HandleLevels(HttpContext context, string path)
         {
+            // The root answers with the chains (the game's clock reads the Date header of a HEAD here).
+            if (path == "/")
+            {
+                return await Answer(context, 200, "application/json", Json(new { chains = Levels.Chains.ToArray() }));
+            }
             string[] parts = path.Trim('/').Split('/');
             if (parts.Length == 2)
             {
