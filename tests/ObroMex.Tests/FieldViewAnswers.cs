@@ -29,7 +29,7 @@ namespace ObroMex.Tests
         /// </summary>
         public static Game Start(int level = 1, BoosterType[] boosters = null, BotMode? bot = null, Action prepare = null)
         {
-            TestGame.BootAndPlay(() => { PlayerPrefs.SetInt("level", level); prepare?.Invoke(); });
+            TestGame.BootAndPlay(() => { UnityEngine.StandIn.Engine.SeedRandom(level); PlayerPrefs.SetInt("level", level); prepare?.Invoke(); });
             if (level > 1 || boosters != null || bot != null)
             {
                 var from = TestGame.SceneContainer(level > 1 ? "Lobby" : "Game");
@@ -148,6 +148,23 @@ namespace ObroMex.Tests
         public static List<string> Events() =>
             ((IEnumerable<ObroMex.Clicker.Event>)typeof(ObroMex.Clicker.ClickerEvents).GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(TestGame.Project.Resolve<ObroMex.Clicker.ClickerEvents>())).Select(e => e.EventType).ToList();
+
+        /// <summary>Sets a cell's element, for a test's own arrangement of the board.</summary>
+        public static T Put<T>(int x, int y, T element) where T : IElement
+        {
+            Current.Field[x, y].SetElement(element);
+            return element;
+        }
+
+        /// <summary>The shovel button, then a tap on the cell.</summary>
+        public static void Shovel(int x, int y)
+        {
+            Get<ActivateBoosterSignal>().Fire(BoosterType.Shovel);
+            var toggle = Get<ToggleSlotSignal>();
+            toggle.Fire(new Vector2Int(x, y), SlotInteractionType.PointerDown);
+            toggle.Fire(new Vector2Int(x, y), SlotInteractionType.PointerUp);
+            Settle();
+        }
 
         public static Move FindSwap() =>
             Get<MovesFinder>().FindPossibleMoves().First(m => m.Type == MoveType.Swap && m.Matches.Length > 0 && m.Reactions.Length == 0);

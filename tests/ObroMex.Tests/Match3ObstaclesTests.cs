@@ -1,0 +1,95 @@
+using System.Linq;
+using ObroMex.Match3;
+using UnityEngine;
+using Xunit;
+using static ObroMex.Tests.Match3Play;
+
+namespace ObroMex.Tests
+{
+    public class Match3ObstaclesTests
+    {
+        private static T At<T>(int x, int y) => Assert.IsAssignableFrom<T>(Current.Field[x, y].Element);
+
+        [Fact]
+        public void ShovelHitsRocksDirtTrashTreasuresCoversAndTiles()
+        {
+            var game = Start(3);
+            var player = TestGame.Project.Resolve<Player>();
+            player.Boosters[BoosterType.Shovel] = 7;
+            var treasures = game.Tasks.OfType<CollectTreasuresTask>().Single();
+            var tiles = game.Tasks.OfType<CollectFloorTilesTask>().Single();
+            Assert.Equal(4, treasures.RequiredAmount);
+
+            // A chip's removal breaks the rock and the level-1 treasure beside it.
+            Shovel(1, 2);
+            Assert.IsNotType<Rock>(game.Field[0, 2].Element);
+            Assert.Equal(1, treasures.CurrentAmount);
+
+            // Leveled obstacles lose a level per hit; a rock's hit does not spread to the dirt.
+            Shovel(0, 0);
+            Assert.Equal(2, At<Rock>(0, 0).Level);
+            Assert.Equal(3, At<Dirt>(1, 0).Level);
+            Shovel(1, 0);
+            Assert.Equal(2, At<Dirt>(1, 0).Level);
+            Shovel(2, 0);
+            Assert.Equal(2, treasures.CurrentAmount);
+            Shovel(1, 5);
+            Assert.IsNotType<Trash>(game.Field[1, 5].Element);
+
+            // A dirt cover gives up what it holds at its last level.
+            Shovel(5, 4);
+            Assert.IsType<Bomb>(At<DirtDecorator>(5, 4).Element);
+            Shovel(3, 4);
+            Assert.IsNotType<DirtDecorator>(game.Field[3, 4].Element);
+
+            // A chip removed over a level-2 tile takes one level off it.
+            var before = tiles.CurrentAmount;
+            Assert.Equal(0, player.GetBoostersAmount(BoosterType.Shovel));
+            player.Boosters[BoosterType.Shovel] = 1;
+            Shovel(2, 3);
+            Assert.Equal(1, ((Tile)game.Field[2, 3].Floor).Level);
+            Assert.Equal(before + 1, tiles.CurrentAmount);
+            Assert.Equal(8, game.UsedBoosters.Count);
+            Assert.Equal(25, game.Moves);
+
+            // Without a shovel left the store is asked for one.
+            BoosterType? lack = null;
+            Get<BoosterLackSignal>().Listen(type => lack = type);
+            Get<ActivateBoosterSignal>().Fire(BoosterType.Shovel);
+            Assert.Equal(BoosterType.Shovel, lack);
+            Assert.Null(game.ActiveBooster);
+        }
+    
+        [Fact]
+        public void CoversShellsAndClosedCells()
+        {
+            var game = Start(4);
+            TestGame.Project.Resolve<Player>().Boosters[BoosterType.Shovel] = 6;
+            var shells = game.Tasks.OfType<CollectShellsTask>().Single();
+            Assert.Equal(3, shells.RequiredAmount);
+
+            // Ice and rope hold their chip in place until their last level goes.
+            Shovel(4, 5);
+            Assert.Equal(1, At<RopeDecorator>(4, 5).Level);
+            Shovel(0, 5);
+            Assert.IsType<Chip>(game.Field[0, 5].Element);
+            // A removal breaks the box and the shell beside it by one level; only a shell's
+            // last level counts.
+            Shovel(5, 3);
+            Assert.Equal(2, At<BoxDecorator>(4, 3).Level);
+            Assert.Equal(1, At<Shell>(5, 4).Level);
+            Assert.Equal(0, shells.CurrentAmount);
+            Shovel(5, 4);
+            Assert.Equal(1, shells.CurrentAmount);
+            Shovel(2, 3);
+            Assert.IsType<Chip>(game.Field[2, 3].Element);
+
+            // Nothing drops out of a closed cell: the cell under it fills from the side.
+            var closed = game.Field[0, 3].Element;
+            var side = game.Field[1, 3].Element;
+            Shovel(0, 2);
+            Assert.Same(closed, game.Field[0, 3].Element);
+            Assert.Same(side, game.Field[0, 2].Element);
+        }
+    }
+}
