@@ -1,11 +1,4 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Text;
-using System.Threading.Tasks;
 using Assets.SimpleAndroidNotifications;
 using ObroMex.Meta;
 using UnityEngine;
@@ -16,19 +9,6 @@ namespace ObroMex.Tests
 {
     public class DailyBonusTests
     {
-        /// <summary>
-        /// The process's proxy setting (what http_proxy sets), through which RealTime reaches the level
-        /// server for the network time. Without an address requests go direct, and the game's hosts
-        /// are not reachable from here.
-        /// </summary>
-        private static readonly WebProxy Proxy = new WebProxy();
-
-        [ModuleInitializer]
-        internal static void UseProxy()
-        {
-            HttpClient.DefaultProxy = Proxy;
-        }
-
         [Fact]
         public void RefusedWithoutNetworkTime()
         {
@@ -46,38 +26,14 @@ namespace ObroMex.Tests
         [Fact]
         public void TakenWhenDueWithoutAThirdRepeat()
         {
-            var server = new TcpListener(IPAddress.Loopback, 0);
-            server.Start();
-            Task.Run(async () =>
+            // Network time comes from the level server's stand-in.
+            TestGame.BootAndPlay(() =>
             {
-                // Any request is answered with the server's Date.
-                while (true)
-                {
-                    using (var client = await server.AcceptTcpClientAsync())
-                    {
-                        var stream = client.GetStream();
-                        await stream.ReadAtLeastAsync(new byte[4096], 1, false);
-                        await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r")
-                            + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
-                    }
-                }
-            });
-            Proxy.Address = new Uri("http://" + server.LocalEndpoint);
-            try
-            {
-                TestGame.BootAndPlay(() =>
-                {
-                    PlayerPrefs.SetInt("level", 3);
-                    PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 2, 2 });
-                });
-                var realTime = TestGame.Project.Resolve<IRealTime>();
-                TestGame.Run(() => realTime.ApproxNetworkTime() != 0);
-            }
-            finally
-            {
-                Proxy.Address = null;
-                server.Stop();
-            }
+                PlayerPrefs.SetInt("level", 3);
+                PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 2, 2 });
+            }, online: true);
+            var realTime = TestGame.Project.Resolve<IRealTime>();
+            TestGame.Run(() => realTime.ApproxNetworkTime() != 0);
             var lobby = TestGame.SceneContainer("Lobby");
             var player = TestGame.Project.Resolve<Player>();
             DailyBonus.Reward taken = null;

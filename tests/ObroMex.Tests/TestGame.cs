@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
 using ObroMex.Host;
+using Servers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -20,14 +24,38 @@ namespace ObroMex.Tests
     public static class TestGame
     {
         /// <summary>
-        /// <paramref name="prepare"/> runs on the fresh engine before the game starts, e.g. to set
-        /// saved prefs.
+        /// The process's proxy setting, as http_proxy sets it for the host: the game's servers are
+        /// reached through it. Without an address the game's hosts cannot be reached (offline).
         /// </summary>
-        public static void Boot(Action prepare = null)
+        private static readonly WebProxy Proxy = new WebProxy();
+
+        /// <summary>
+        /// The stand-in of the game's level and statistics servers, while a test is online.
+        /// </summary>
+        public static StandInServer Servers { get; private set; }
+
+        [ModuleInitializer]
+        internal static void UseProxy()
         {
-            var dataPath = Path.Combine(Path.GetTempPath(), "obromex-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataPath);
-            Environment.SetEnvironmentVariable("OBROMEX_DATA_PATH", dataPath);
+            HttpClient.DefaultProxy = Proxy;
+        }
+
+        /// <summary>
+        /// <paramref name="prepare"/> runs on the fresh engine before the game starts, e.g. to set
+        /// saved prefs. Online, the servers' stand-in runs on a free loopback port; with
+        /// <paramref name="keepData"/> the game finds the saved data of the previous boot.
+        /// </summary>
+        public static void Boot(Action prepare = null, bool online = false, bool keepData = false, string levelsRoot = null)
+        {
+            if (!keepData)
+            {
+                var dataPath = Path.Combine(Path.GetTempPath(), "obromex-tests", Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dataPath);
+                Environment.SetEnvironmentVariable("OBROMEX_DATA_PATH", dataPath);
+            }
+            Servers?.Dispose();
+            Servers = online ? StandInServer.Start(0, levelsRoot ?? Path.Combine(AppContext.BaseDirectory, "Levels")) : null;
+            Proxy.Address = online ? new Uri(Servers.ProxyUrl) : null;
             Engine.Reset();
             prepare?.Invoke();
             GameHost.Boot();
@@ -37,9 +65,9 @@ namespace ObroMex.Tests
         /// Boots and presses Play once the main scene is preloaded, as the preloader's mediator
         /// does, then runs until that scene has appeared.
         /// </summary>
-        public static void BootAndPlay(Action prepare = null)
+        public static void BootAndPlay(Action prepare = null, bool online = false)
         {
-            Boot(prepare);
+            Boot(prepare, online);
             Action play = null;
             Run(() => SceneContainer(GameHost.PreloaderSceneName) != null);
             SceneContainer(GameHost.PreloaderSceneName).Resolve<PreloadingCompleteSignal>().Listen(callback => play = callback);
