@@ -67,14 +67,13 @@ namespace ObroMex.Tests
                     cover.SetPrimaryElement(chip);
             }
             Assert.False(Get<MovesFinder>().ValidMoveExists());
-            var kept = new[] { game.Field[3, 1].Element, game.Field[3, 0].Element };
-            var shuffled = false;
-            Get<FieldShufflingSignal>().Listen((elements, removed, done) => shuffled = true);
+            IElement[] shuffled = null;
+            Get<FieldShufflingSignal>().Listen((elements, removed, done) => shuffled = elements);
             Get<RequestGameIterationSignal>().Fire();
             Settle();
-            Assert.True(shuffled);
             Assert.True(Get<MovesFinder>().ValidMoveExists());
-            Assert.Equal(kept, new[] { game.Field[3, 1].Element, game.Field[3, 0].Element });
+            Assert.NotEmpty(shuffled);
+            Assert.DoesNotContain(shuffled, e => e.Slot.Protected);
         }
     }
 }
