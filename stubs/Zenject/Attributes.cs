@@ -4,7 +4,7 @@ using System;
 namespace Zenject
 {
     /// <summary>Marks a field (or a method, called after field injection) for injection.</summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Method | AttributeTargets.Parameter)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Method)]
     public class InjectAttribute : Attribute
     {
         public object Id { get; set; }
@@ -13,7 +13,7 @@ namespace Zenject
     }
 
     /// <summary>Same as [Inject(Optional = true)]: a missing binding leaves the field as it is.</summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]
+    [AttributeUsage(AttributeTargets.Field)]
     public class InjectOptionalAttribute : Attribute
     {
     }

@@ -18,7 +18,6 @@ namespace Zenject
         public ConcreteIdBinderGeneric<TContract> To<TConcrete>() where TConcrete : TContract
         {
             Binding.ConcreteType = typeof(TConcrete);
-            Binding.Provider = null;
             return this;
         }
 
@@ -26,16 +25,19 @@ namespace Zenject
         public ConcreteIdBinderGeneric<TContract> FromComponentInHierarchy()
         {
             var binding = Binding;
-            var type = binding.ConcreteType ?? typeof(TContract);
-            binding.InjectProvided = false;
             binding.Provider = () =>
             {
-                var found = binding.Container.FindComponentInHierarchy(type);
-                if (found == null)
+                foreach (var root in binding.Container.OwnScene.Value.GetRootGameObjects())
                 {
-                    throw new InvalidOperationException("Zenject: no " + type.FullName + " in the context's scene");
+                    foreach (var component in root.GetComponentsInChildren<Component>(true))
+                    {
+                        if (component is TContract)
+                        {
+                            return component;
+                        }
+                    }
                 }
-                return found;
+                throw new InvalidOperationException("Zenject: no " + typeof(TContract).FullName + " in the context's scene");
             };
             return this;
         }
@@ -44,16 +46,14 @@ namespace Zenject
         public ConcreteIdBinderGeneric<TContract> FromNewComponentOnRoot()
         {
             var binding = Binding;
-            var type = binding.ConcreteType ?? typeof(TContract);
             binding.InjectProvided = true;
-            binding.Provider = () => binding.Container.AddComponentOnRoot(type);
+            binding.Provider = () => binding.Container.Root.AddComponent(typeof(TContract));
             return this;
         }
 
         public ConcreteIdBinderGeneric<TContract> AsSingle()
         {
-            Binding.Cached = true;
-            return this;
+            return AsCached();
         }
 
         public ConcreteIdBinderGeneric<TContract> AsCached()
@@ -95,11 +95,10 @@ namespace Zenject
         private readonly Binding _binding;
         private Func<TContract> _create;
 
+        /// <summary>Every call names where objects come from (FromComponentInNewPrefab, FromPoolableMemoryPool).</summary>
         internal FactoryToChoiceIdBinder(Binding binding)
         {
             _binding = binding;
-            var container = binding.Container;
-            _create = () => (TContract)container.Instantiate(typeof(TContract), null);
             binding.OnCreated = factory => ((PlaceholderFactory<TContract>)factory).Creator = () => _create();
         }
 
@@ -128,10 +127,10 @@ namespace Zenject
             var container = _binding.Container;
             var poolBinding = new Binding(container, typeof(TPool)) { Cached = true };
             var poolBinder = new MemoryPoolInitialSizeMaxSizeBinder<TItem>(poolBinding);
-            configure?.Invoke(poolBinder);
+            configure(poolBinder);
             _create = () =>
             {
-                var pool = (TPool)poolBinding.GetInstance(null);
+                var pool = (TPool)poolBinding.GetInstance();
                 return pool.Spawn(pool);
             };
             return this;
@@ -159,7 +158,7 @@ namespace Zenject
             where TFactory : IFactory<TParam1, TContract>
         {
             var factoryBinding = new Binding(_binding.Container, typeof(TFactory)) { Cached = true };
-            _create = param => ((TFactory)factoryBinding.GetInstance(null)).Create(param);
+            _create = param => ((TFactory)factoryBinding.GetInstance()).Create(param);
             return this;
         }
 
@@ -169,7 +168,7 @@ namespace Zenject
         {
             var factoryBinding = new Binding(_binding.Container, typeof(IFactory<TParam1, TContract>));
             configure(new ConcreteIdBinderGeneric<IFactory<TParam1, TContract>>(factoryBinding));
-            _create = param => ((IFactory<TParam1, TContract>)factoryBinding.GetInstance(null)).Create(param);
+            _create = param => ((IFactory<TParam1, TContract>)factoryBinding.GetInstance()).Create(param);
             return this;
         }
     }
@@ -185,14 +184,13 @@ namespace Zenject
         {
             _poolBinding = poolBinding;
             var container = poolBinding.Container;
-            _itemFactory = () => (TItem)container.Instantiate(typeof(TItem), null);
             poolBinding.OnCreated = pool => ((MemoryPool<TItem>)pool).ItemFactory = () => _itemFactory();
             // Pools with an initial size are filled when the container starts.
             container.AddAfterInstall(() =>
             {
                 if (_initialSize > 0)
                 {
-                    ((MemoryPool<TItem>)poolBinding.GetInstance(null)).Prefill(_initialSize);
+                    ((MemoryPool<TItem>)poolBinding.GetInstance()).Prefill(_initialSize);
                 }
             });
         }

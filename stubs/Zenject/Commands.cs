@@ -1,7 +1,7 @@
 // Stand-in for the Zenject command/guard add-on the game uses (written from the game's calls).
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.Reflection;
 
 namespace Zenject
 {
@@ -141,17 +141,19 @@ namespace Zenject
             _execute = execute;
         }
 
+        /// <summary>The guard is built (and injected) on the first fire and kept.</summary>
         internal void AddGuard(Type guardType)
         {
-            var approve = MakeApprove(guardType);
             object guard = null;
             _guards.Add(args =>
             {
-                if (guard == null)
+                guard = guard ?? _container.Instantiate(guardType, null);
+                if (guard is IGuard plain)
                 {
-                    guard = _container.Instantiate(guardType, null);
+                    return plain.Approve();
                 }
-                return approve(guard, args);
+                var approve = guardType.GetInterface(typeof(IGuard<,>).Name).GetMethod(nameof(IGuard.Approve));
+                return (bool)approve.Invoke(guard, BindingFlags.DoNotWrapExceptions, null, new[] { args[0], args[1] }, null);
             });
         }
 
@@ -164,30 +166,7 @@ namespace Zenject
                     return;
                 }
             }
-            var command = _container.ResolveType(_commandType, null, false, null);
-            _execute(command, args);
-        }
-
-        private static Func<object, object[], bool> MakeApprove(Type guardType)
-        {
-            if (typeof(IGuard).IsAssignableFrom(guardType))
-            {
-                return (guard, args) => ((IGuard)guard).Approve();
-            }
-            var generic = guardType.GetInterfaces()
-                .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IGuard<,>));
-            if (generic == null)
-            {
-                throw new ArgumentException("Zenject: " + guardType.FullName + " is not a guard");
-            }
-            var make = typeof(SignalCommand).GetMethod(nameof(MakeApprove2),
-                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            return (Func<object, object[], bool>)make.MakeGenericMethod(generic.GetGenericArguments()).Invoke(null, null);
-        }
-
-        private static Func<object, object[], bool> MakeApprove2<T1, T2>()
-        {
-            return (guard, args) => ((IGuard<T1, T2>)guard).Approve((T1)args[0], (T2)args[1]);
+            _execute(_container.ResolveType(_commandType, null, false, null), args);
         }
     }
 }

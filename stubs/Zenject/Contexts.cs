@@ -15,13 +15,14 @@ namespace Zenject
     /// <summary>
     /// The one project container. The host adds it to a DontDestroyOnLoad GameObject and sets
     /// Installers; Awake installs them (with ZenjectSceneLoader bound), injects every MonoBehaviour
-    /// of its GameObject tree, builds NonLazy bindings, then ticks the bound ITickables each frame.
+    /// of its GameObject tree, builds NonLazy bindings, then ticks the ITickables it binds each frame.
     /// </summary>
     public class ProjectContext : MonoBehaviour
     {
-        private readonly List<MonoInstaller> _installers = new List<MonoInstaller>();
-        private ZenjectTicker _ticker;
-        private List<object> _disposables;
+        /// <summary>Run in order by Awake.</summary>
+        public MonoInstaller[] Installers;
+
+        private List<object> _tickables;
 
         static ProjectContext()
         {
@@ -29,59 +30,34 @@ namespace Zenject
             UnityEngine.StandIn.Engine.WasReset += () =>
             {
                 Instance = null;
-                ZenjectSceneLoader.ClearPending();
+                ZenjectSceneLoader.Pending.Clear();
             };
         }
 
         public static ProjectContext Instance { get; private set; }
 
-        /// <summary>Installers run in order; when none are set, those on this GameObject.</summary>
-        public IEnumerable<MonoInstaller> Installers
-        {
-            get => _installers;
-            set
-            {
-                _installers.Clear();
-                if (value != null)
-                {
-                    _installers.AddRange(value);
-                }
-            }
-        }
-
         public DiContainer Container { get; private set; }
-
-        internal ZenjectTicker Ticker => _ticker;
 
         private void Awake()
         {
             Instance = this;
-            ZenjectSceneLoader.ClearPending();
             var container = new DiContainer(null) { Root = gameObject };
             container.BindInstance(new ZenjectSceneLoader());
-            var installers = _installers.Count > 0 ? _installers : new List<MonoInstaller>(GetComponents<MonoInstaller>());
-            foreach (var installer in installers)
+            foreach (var installer in Installers)
             {
                 installer.InstallInto(container);
             }
             Container = container;
             container.InjectGameObject(gameObject);
             container.ResolveNonLazy();
-            _ticker = gameObject.AddComponent<ZenjectTicker>();
-            foreach (var tickable in container.ResolveAllOwn(typeof(ITickable)))
-            {
-                _ticker.Tickables.Add((ITickable)tickable);
-            }
-            _disposables = container.ResolveAllOwn(typeof(IDisposable));
+            _tickables = container.ResolveAllOwn(typeof(ITickable));
         }
 
-        private void OnDestroy()
+        private void Update()
         {
-            ZenjectContexts.Dispose(_disposables);
-            _disposables = null;
-            if (Instance == this)
+            foreach (ITickable tickable in _tickables)
             {
-                Instance = null;
+                tickable.Tick();
             }
         }
     }
@@ -90,31 +66,14 @@ namespace Zenject
     /// A scene's container, a child of the project container. The host sets Installers and
     /// autoRun (Awake calls Run when autoRun). Run: extra bindings from ZenjectSceneLoader,
     /// the signals moved into subcontainers, the installers, then injection of every MonoBehaviour
-    /// of this scene (active or not), then NonLazy bindings. When the scene unloads, the
-    /// container's IDisposables are disposed.
+    /// of this scene (active or not), then NonLazy bindings.
     /// </summary>
     public class SceneContext : MonoBehaviour
     {
         public bool autoRun = true;
 
-        private readonly List<MonoInstaller> _installers = new List<MonoInstaller>();
-        private bool _hasRun;
-        private List<object> _disposables;
-        private List<ITickable> _tickables;
-
-        /// <summary>Installers run in order; when none are set, those on this GameObject.</summary>
-        public IEnumerable<MonoInstaller> Installers
-        {
-            get => _installers;
-            set
-            {
-                _installers.Clear();
-                if (value != null)
-                {
-                    _installers.AddRange(value);
-                }
-            }
-        }
+        /// <summary>Run in order by Run; none when not set.</summary>
+        public MonoInstaller[] Installers = new MonoInstaller[0];
 
         /// <summary>Set once Run has finished.</summary>
         public DiContainer Container { get; private set; }
@@ -129,22 +88,12 @@ namespace Zenject
 
         public void Run()
         {
-            if (_hasRun)
-            {
-                return;
-            }
-            _hasRun = true;
-            var project = ProjectContext.Instance;
-            if (project == null || project.Container == null)
-            {
-                throw new InvalidOperationException("Zenject: SceneContext.Run needs a ProjectContext");
-            }
             var scene = gameObject.scene;
-            var container = new DiContainer(project.Container) { Root = gameObject, OwnScene = scene };
-            ZenjectSceneLoader.TakePending(scene.name)?.Invoke(container);
+            var container = new DiContainer(ProjectContext.Instance.Container) { Root = gameObject, OwnScene = scene };
+            ZenjectSceneLoader.Pending.Remove(scene.name, out var extraBindings);
+            extraBindings?.Invoke(container);
             container.DeclareMovedSignals();
-            var installers = _installers.Count > 0 ? _installers : new List<MonoInstaller>(GetComponents<MonoInstaller>());
-            foreach (var installer in installers)
+            foreach (var installer in Installers)
             {
                 installer.InstallInto(container);
             }
@@ -153,29 +102,7 @@ namespace Zenject
                 container.InjectGameObject(root);
             }
             container.ResolveNonLazy();
-            _tickables = new List<ITickable>();
-            foreach (var tickable in container.ResolveAllOwn(typeof(ITickable)))
-            {
-                _tickables.Add((ITickable)tickable);
-            }
-            project.Ticker?.Tickables.AddRange(_tickables);
-            _disposables = container.ResolveAllOwn(typeof(IDisposable));
             Container = container;
-        }
-
-        private void OnDestroy()
-        {
-            var project = ProjectContext.Instance;
-            if (_tickables != null && project != null && project.Ticker != null)
-            {
-                foreach (var tickable in _tickables)
-                {
-                    project.Ticker.Tickables.Remove(tickable);
-                }
-            }
-            _tickables = null;
-            ZenjectContexts.Dispose(_disposables);
-            _disposables = null;
         }
     }
 
@@ -185,62 +112,12 @@ namespace Zenject
     /// </summary>
     public class ZenjectSceneLoader
     {
-        private static readonly Dictionary<string, Queue<Action<DiContainer>>> Pending =
-            new Dictionary<string, Queue<Action<DiContainer>>>();
+        internal static readonly Dictionary<string, Action<DiContainer>> Pending = new Dictionary<string, Action<DiContainer>>();
 
         public AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode loadMode, Action<DiContainer> extraBindings)
         {
-            if (!Pending.TryGetValue(sceneName, out var queue))
-            {
-                queue = new Queue<Action<DiContainer>>();
-                Pending[sceneName] = queue;
-            }
-            queue.Enqueue(extraBindings);
+            Pending[sceneName] = extraBindings;
             return SceneManager.LoadSceneAsync(sceneName, loadMode);
-        }
-
-        internal static Action<DiContainer> TakePending(string sceneName)
-        {
-            if (sceneName != null && Pending.TryGetValue(sceneName, out var queue) && queue.Count > 0)
-            {
-                return queue.Dequeue();
-            }
-            return null;
-        }
-
-        internal static void ClearPending()
-        {
-            Pending.Clear();
-        }
-    }
-
-    /// <summary>Runs the ITickables of the contexts every frame (on the project context's GameObject).</summary>
-    internal sealed class ZenjectTicker : MonoBehaviour
-    {
-        internal readonly List<ITickable> Tickables = new List<ITickable>();
-
-        private void Update()
-        {
-            foreach (var tickable in Tickables.ToArray())
-            {
-                tickable.Tick();
-            }
-        }
-    }
-
-    internal static class ZenjectContexts
-    {
-        /// <summary>Disposes in reverse order of creation.</summary>
-        internal static void Dispose(List<object> disposables)
-        {
-            if (disposables == null)
-            {
-                return;
-            }
-            for (var i = disposables.Count - 1; i >= 0; i--)
-            {
-                ((IDisposable)disposables[i]).Dispose();
-            }
         }
     }
 }

@@ -41,17 +41,12 @@ namespace Zenject
         {
             if (!_declaredSignals.TryGetValue(signalType, out var binding))
             {
-                var signal = Activator.CreateInstance(signalType, true);
-                if (!(signal is ISignalCoreOwner))
-                {
-                    throw new ArgumentException("Zenject: " + signalType.FullName + " is not a Signal");
-                }
                 binding = new Binding(this, signalType);
-                binding.SetInstance(signal);
+                binding.SetInstance(Activator.CreateInstance(signalType));
                 Register(binding);
                 _declaredSignals[signalType] = binding;
             }
-            return ((ISignalCoreOwner)binding.GetInstance(null)).Core;
+            return ((ISignalCoreOwner)binding.GetInstance()).Core;
         }
 
         internal void MoveSignal(Type signalType)
@@ -82,7 +77,7 @@ namespace Zenject
         /// <summary>Makes a bound command resolvable here (once, however often it is bound).</summary>
         internal void EnsureCommandBound(Type commandType)
         {
-            if (!HasOwnBinding(commandType, null))
+            if (!_bindings.ContainsKey(commandType))
             {
                 Register(new Binding(this, commandType) { Cached = true });
             }

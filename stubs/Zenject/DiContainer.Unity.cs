@@ -1,6 +1,5 @@
 // Stand-in for Zenject's DiContainer, its factory, pool and prefab part (written from the game's calls).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -11,7 +10,7 @@ namespace Zenject
         /// <summary>The context's GameObject (new components "on root" go there).</summary>
         internal GameObject Root;
 
-        /// <summary>Set for a scene container: the scene searched by FromComponentInHierarchy.</summary>
+        /// <summary>Set for a scene container: its scene (FromComponentInHierarchy, new prefab copies).</summary>
         internal Scene? OwnScene;
 
         public FactoryToChoiceIdBinder<TContract> BindFactory<TContract, TFactory>()
@@ -46,19 +45,7 @@ namespace Zenject
         /// </summary>
         public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab)
         {
-            if (prefab == null)
-            {
-                throw new ArgumentNullException(nameof(prefab), "Zenject: prefab for " + typeof(T).Name + " is null");
-            }
-            GameObject source = prefab as GameObject;
-            if (source == null && prefab is Component component)
-            {
-                source = component.gameObject;
-            }
-            if (source == null)
-            {
-                throw new ArgumentException("Zenject: " + prefab.name + " is not a prefab holding " + typeof(T).Name);
-            }
+            var source = prefab as GameObject ?? ((Component)prefab).gameObject;
             // New objects go to the active scene; for the copy's sake the context's scene is
             // made active until it is made (and awake), then the active scene is put back.
             var active = SceneManager.GetActiveScene();
@@ -77,14 +64,7 @@ namespace Zenject
                 }
             }
             InjectGameObject(copy);
-            foreach (var candidate in copy.GetComponentsInChildren<Component>(true))
-            {
-                if (candidate is T result)
-                {
-                    return result;
-                }
-            }
-            throw new InvalidOperationException("Zenject: prefab " + prefab.name + " has no " + typeof(T).Name);
+            return copy.GetComponentInChildren<T>(true);
         }
 
         /// <summary>Injects every MonoBehaviour of the GameObject's tree, active or not.</summary>
@@ -92,44 +72,8 @@ namespace Zenject
         {
             foreach (var behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                if (behaviour != null)
-                {
-                    Inject(behaviour);
-                }
+                Inject(behaviour);
             }
-        }
-
-        internal IEnumerable<GameObject> HierarchyRoots()
-        {
-            if (OwnScene.HasValue)
-            {
-                return OwnScene.Value.GetRootGameObjects();
-            }
-            return Root != null ? new[] { Root } : new GameObject[0];
-        }
-
-        internal Component FindComponentInHierarchy(Type type)
-        {
-            foreach (var root in HierarchyRoots())
-            {
-                foreach (var component in root.GetComponentsInChildren<Component>(true))
-                {
-                    if (type.IsInstanceOfType(component))
-                    {
-                        return component;
-                    }
-                }
-            }
-            return null;
-        }
-
-        internal Component AddComponentOnRoot(Type type)
-        {
-            if (Root == null)
-            {
-                throw new InvalidOperationException("Zenject: no context root for a new " + type.Name);
-            }
-            return Root.AddComponent(type);
         }
     }
 }

@@ -24,8 +24,6 @@ namespace Zenject
             _parent = parent;
         }
 
-        internal DiContainer Parent => _parent;
-
         // ------------------------------------------------------------------ binding
 
         public ConcreteIdBinderGeneric<TContract> Bind<TContract>()
@@ -94,11 +92,6 @@ namespace Zenject
             }
         }
 
-        internal bool HasOwnBinding(Type contract, object id)
-        {
-            return _bindings.TryGetValue(contract, out var list) && list.Any(b => Equals(b.Id, id));
-        }
-
         internal void AddNonLazy(Binding binding)
         {
             if (!_nonLazy.Contains(binding))
@@ -117,7 +110,7 @@ namespace Zenject
         {
             foreach (var binding in _nonLazy.ToArray())
             {
-                binding.GetInstance(null);
+                binding.GetInstance();
             }
             foreach (var action in _afterInstall.ToArray())
             {
@@ -133,7 +126,7 @@ namespace Zenject
             {
                 foreach (var binding in list.ToArray())
                 {
-                    var instance = binding.GetInstance(null);
+                    var instance = binding.GetInstance();
                     if (instance != null && !result.Contains(instance))
                     {
                         result.Add(instance);
@@ -180,7 +173,7 @@ namespace Zenject
                 var binding = container.FindOwn(contract, id, injectee);
                 if (binding != null)
                 {
-                    return binding.GetInstance(injectee);
+                    return binding.GetInstance();
                 }
             }
             if (optional)
@@ -203,22 +196,11 @@ namespace Zenject
 
         internal object Construct(Type type, List<KeyValuePair<Type, object>> extraArgs)
         {
-            if (type.IsAbstract || type.IsInterface)
-            {
-                throw new InvalidOperationException("Zenject: cannot create abstract type " + type.FullName);
-            }
             if (typeof(UnityEngine.Component).IsAssignableFrom(type))
             {
                 throw new InvalidOperationException("Zenject: cannot create component " + type.FullName + " with new");
             }
-            var constructor = type.GetConstructors(BindingFlags.Public | BindingFlags.Instance)
-                .OrderByDescending(c => c.GetParameters().Length).FirstOrDefault()
-                ?? type.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance)
-                    .OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
-            if (constructor == null)
-            {
-                return Activator.CreateInstance(type);
-            }
+            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
             var unused = extraArgs != null ? new List<KeyValuePair<Type, object>>(extraArgs) : null;
             var parameters = constructor.GetParameters();
             var values = new object[parameters.Length];
@@ -241,20 +223,13 @@ namespace Zenject
                 }
                 if (!matched)
                 {
-                    var attribute = parameters[i].GetCustomAttribute<InjectAttribute>();
-                    var optional = parameters[i].IsOptional || (attribute != null && attribute.Optional)
-                        || parameters[i].GetCustomAttribute<InjectOptionalAttribute>() != null;
-                    values[i] = ResolveType(parameterType, attribute?.Id, optional, type);
-                    if (values[i] == null && parameters[i].HasDefaultValue)
-                    {
-                        values[i] = parameters[i].DefaultValue;
-                    }
+                    values[i] = ResolveType(parameterType, null, false, type);
                 }
             }
             return constructor.Invoke(values);
         }
 
-        /// <summary>Injects fields (own and inherited, any access), then calls [Inject] methods.</summary>
+        /// <summary>Injects fields (own and inherited, any access), then calls [Inject] methods (no parameters).</summary>
         internal void Inject(object instance)
         {
             var info = InjectInfo.Get(instance.GetType());
@@ -268,16 +243,7 @@ namespace Zenject
             }
             foreach (var method in info.Methods)
             {
-                var parameters = method.GetParameters();
-                var values = new object[parameters.Length];
-                for (var i = 0; i < parameters.Length; i++)
-                {
-                    var attribute = parameters[i].GetCustomAttribute<InjectAttribute>();
-                    var optional = (attribute != null && attribute.Optional)
-                        || parameters[i].GetCustomAttribute<InjectOptionalAttribute>() != null;
-                    values[i] = ResolveType(parameters[i].ParameterType, attribute?.Id, optional, instance.GetType());
-                }
-                method.Invoke(instance, values);
+                method.Invoke(instance, null);
             }
         }
 
@@ -311,7 +277,6 @@ namespace Zenject
                 {
                     hierarchy.Insert(0, t);
                 }
-                var seenMethods = new HashSet<MethodInfo>();
                 foreach (var t in hierarchy)
                 {
                     foreach (var field in t.GetFields(flags))
@@ -330,8 +295,7 @@ namespace Zenject
                     }
                     foreach (var method in t.GetMethods(flags))
                     {
-                        if (method.GetCustomAttribute<InjectAttribute>(false) != null
-                            && seenMethods.Add(method.GetBaseDefinition()))
+                        if (method.GetCustomAttribute<InjectAttribute>(false) != null)
                         {
                             Methods.Add(method);
                         }
@@ -387,7 +351,7 @@ namespace Zenject
             Provider = () => instance;
         }
 
-        internal object GetInstance(Type injectee)
+        internal object GetInstance()
         {
             if (Cached && _hasInstance)
             {

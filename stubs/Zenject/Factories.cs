@@ -13,12 +13,8 @@ namespace Zenject
     {
         internal Func<TValue> Creator;
 
-        public virtual TValue Create()
+        public TValue Create()
         {
-            if (Creator == null)
-            {
-                throw new InvalidOperationException("Zenject: " + GetType().FullName + " was not made by BindFactory");
-            }
             return Creator();
         }
     }
@@ -28,12 +24,8 @@ namespace Zenject
     {
         internal Func<TParam1, TValue> Creator;
 
-        public virtual TValue Create(TParam1 param)
+        public TValue Create(TParam1 param)
         {
-            if (Creator == null)
-            {
-                throw new InvalidOperationException("Zenject: " + GetType().FullName + " was not made by BindFactory");
-            }
             return Creator(param);
         }
     }

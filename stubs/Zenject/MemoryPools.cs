@@ -26,27 +26,17 @@ namespace Zenject
         internal Func<TValue> ItemFactory;
 
         private readonly Stack<TValue> _inactive = new Stack<TValue>();
-        private readonly HashSet<object> _inactiveSet = new HashSet<object>();
 
         public TValue Spawn()
         {
-            TValue item;
-            if (_inactive.Count > 0)
-            {
-                item = _inactive.Pop();
-                _inactiveSet.Remove(item);
-            }
-            else
-            {
-                item = CreateItem();
-            }
+            var item = _inactive.Count > 0 ? _inactive.Pop() : CreateItem();
             Reinitialize(item);
             return item;
         }
 
         public void Despawn(TValue item)
         {
-            if (!_inactiveSet.Add(item))
+            if (_inactive.Contains(item))
             {
                 throw new InvalidOperationException("Zenject: item despawned twice to " + GetType().Name);
             }
@@ -64,9 +54,7 @@ namespace Zenject
         {
             while (_inactive.Count > 0)
             {
-                var item = _inactive.Pop();
-                _inactiveSet.Remove(item);
-                OnDestroyed(item);
+                OnDestroyed(_inactive.Pop());
             }
         }
 
@@ -74,18 +62,12 @@ namespace Zenject
         {
             for (var i = _inactive.Count; i < count; i++)
             {
-                var item = CreateItem();
-                _inactiveSet.Add(item);
-                _inactive.Push(item);
+                _inactive.Push(CreateItem());
             }
         }
 
         private TValue CreateItem()
         {
-            if (ItemFactory == null)
-            {
-                throw new InvalidOperationException("Zenject: pool " + GetType().Name + " was not bound");
-            }
             var item = ItemFactory();
             OnCreated(item);
             return item;
@@ -110,13 +92,11 @@ namespace Zenject
 
     /// <summary>
     /// A pool of components: spawned items are active and get OnSpawned(param); despawned ones get
-    /// OnDespawned, go back under their first parent and are deactivated.
+    /// OnDespawned, are deactivated and go back to the scene's root, where they were made.
     /// </summary>
     public class MonoPoolableMemoryPool<TParam1, TValue> : MemoryPool<TValue>
         where TValue : Component, IPoolable<TParam1>
     {
-        private readonly Dictionary<TValue, Transform> _originalParents = new Dictionary<TValue, Transform>();
-
         public TValue Spawn(TParam1 param)
         {
             var item = Spawn();
@@ -126,23 +106,16 @@ namespace Zenject
 
         protected override void OnCreated(TValue item)
         {
-            _originalParents[item] = item.transform.parent;
             item.gameObject.SetActive(false);
-        }
-
-        protected override void OnDestroyed(TValue item)
-        {
-            _originalParents.Remove(item);
-            UnityEngine.Object.Destroy(item.gameObject);
         }
 
         protected override void OnDespawned(TValue item)
         {
             item.OnDespawned();
             item.gameObject.SetActive(false);
-            if (_originalParents.TryGetValue(item, out var parent) && item.transform.parent != parent)
+            if (item.transform.parent != null)
             {
-                item.transform.SetParent(parent, false);
+                item.transform.SetParent(null, false);
             }
         }
 

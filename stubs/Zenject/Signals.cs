@@ -7,9 +7,9 @@ namespace Zenject
     /// <summary>Any signal, seen with boxed arguments (WaitForSignal).</summary>
     public interface ISignalBase
     {
-        void Listen(Action<object[]> handler);
+        void Listen(Action<object[]> handler) => ((ISignalCoreOwner)this).Core.Listen(handler, handler);
 
-        void TryUnlisten(Action<object[]> handler);
+        void TryUnlisten(Action<object[]> handler) => ((ISignalCoreOwner)this).Core.Unlisten(handler);
     }
 
     public interface ISignal : ISignalBase
@@ -29,38 +29,21 @@ namespace Zenject
     /// </summary>
     internal sealed class SignalCore
     {
-        private struct Entry
-        {
-            internal Delegate Key;
-            internal Action<object[]> Invoke;
-        }
-
-        private readonly List<Entry> _listeners = new List<Entry>();
+        private readonly List<KeyValuePair<Delegate, Action<object[]>>> _listeners = new List<KeyValuePair<Delegate, Action<object[]>>>();
         private readonly List<SignalCommand> _commands = new List<SignalCommand>();
 
         internal void Listen(Delegate key, Action<object[]> invoke)
         {
-            if (key == null)
-            {
-                throw new ArgumentNullException(nameof(key));
-            }
-            _listeners.Add(new Entry { Key = key, Invoke = invoke });
+            _listeners.Add(new KeyValuePair<Delegate, Action<object[]>>(key, invoke));
         }
 
-        internal void Unlisten(Delegate key, bool required, object signal)
+        /// <summary>Removes the first listener added with this handler, if any.</summary>
+        internal void Unlisten(Delegate key)
         {
-            for (var i = 0; i < _listeners.Count; i++)
+            var i = _listeners.FindIndex(listener => Equals(listener.Key, key));
+            if (i >= 0)
             {
-                if (Equals(_listeners[i].Key, key))
-                {
-                    _listeners.RemoveAt(i);
-                    return;
-                }
-            }
-            if (required)
-            {
-                throw new InvalidOperationException("Zenject: Unlisten of a handler that does not listen to "
-                    + signal.GetType().Name);
+                _listeners.RemoveAt(i);
             }
         }
 
@@ -69,35 +52,28 @@ namespace Zenject
             _commands.Add(command);
         }
 
-        internal void Fire(object[] args)
+        internal void Fire(params object[] args)
         {
-            if (_listeners.Count > 0)
+            foreach (var listener in _listeners.ToArray())
             {
-                foreach (var listener in _listeners.ToArray())
-                {
-                    listener.Invoke(args);
-                }
+                listener.Value(args);
             }
-            if (_commands.Count > 0)
+            foreach (var command in _commands.ToArray())
             {
-                foreach (var command in _commands.ToArray())
-                {
-                    command.Run(args);
-                }
+                command.Run(args);
             }
         }
     }
 
     public class Signal : ISignal, ISignalCoreOwner
     {
-        private static readonly object[] NoArgs = new object[0];
         private readonly SignalCore _core = new SignalCore();
 
         SignalCore ISignalCoreOwner.Core => _core;
 
         public void Fire()
         {
-            _core.Fire(NoArgs);
+            _core.Fire();
         }
 
         public void Listen(Action handler)
@@ -107,17 +83,7 @@ namespace Zenject
 
         public void Unlisten(Action handler)
         {
-            _core.Unlisten(handler, true, this);
-        }
-
-        void ISignalBase.Listen(Action<object[]> handler)
-        {
-            _core.Listen(handler, handler);
-        }
-
-        void ISignalBase.TryUnlisten(Action<object[]> handler)
-        {
-            _core.Unlisten(handler, false, this);
+            _core.Unlisten(handler);
         }
     }
 
@@ -129,7 +95,7 @@ namespace Zenject
 
         public void Fire(T1 p1)
         {
-            _core.Fire(new object[] { p1 });
+            _core.Fire(p1);
         }
 
         public void Listen(Action<T1> handler)
@@ -139,17 +105,7 @@ namespace Zenject
 
         public void Unlisten(Action<T1> handler)
         {
-            _core.Unlisten(handler, true, this);
-        }
-
-        void ISignalBase.Listen(Action<object[]> handler)
-        {
-            _core.Listen(handler, handler);
-        }
-
-        void ISignalBase.TryUnlisten(Action<object[]> handler)
-        {
-            _core.Unlisten(handler, false, this);
+            _core.Unlisten(handler);
         }
     }
 
@@ -161,7 +117,7 @@ namespace Zenject
 
         public void Fire(T1 p1, T2 p2)
         {
-            _core.Fire(new object[] { p1, p2 });
+            _core.Fire(p1, p2);
         }
 
         public void Listen(Action<T1, T2> handler)
@@ -171,17 +127,7 @@ namespace Zenject
 
         public void Unlisten(Action<T1, T2> handler)
         {
-            _core.Unlisten(handler, true, this);
-        }
-
-        void ISignalBase.Listen(Action<object[]> handler)
-        {
-            _core.Listen(handler, handler);
-        }
-
-        void ISignalBase.TryUnlisten(Action<object[]> handler)
-        {
-            _core.Unlisten(handler, false, this);
+            _core.Unlisten(handler);
         }
     }
 
@@ -193,7 +139,7 @@ namespace Zenject
 
         public void Fire(T1 p1, T2 p2, T3 p3)
         {
-            _core.Fire(new object[] { p1, p2, p3 });
+            _core.Fire(p1, p2, p3);
         }
 
         public void Listen(Action<T1, T2, T3> handler)
@@ -203,17 +149,7 @@ namespace Zenject
 
         public void Unlisten(Action<T1, T2, T3> handler)
         {
-            _core.Unlisten(handler, true, this);
-        }
-
-        void ISignalBase.Listen(Action<object[]> handler)
-        {
-            _core.Listen(handler, handler);
-        }
-
-        void ISignalBase.TryUnlisten(Action<object[]> handler)
-        {
-            _core.Unlisten(handler, false, this);
+            _core.Unlisten(handler);
         }
     }
 
@@ -225,7 +161,7 @@ namespace Zenject
 
         public void Fire(T1 p1, T2 p2, T3 p3, T4 p4)
         {
-            _core.Fire(new object[] { p1, p2, p3, p4 });
+            _core.Fire(p1, p2, p3, p4);
         }
 
         public void Listen(Action<T1, T2, T3, T4> handler)
@@ -235,17 +171,7 @@ namespace Zenject
 
         public void Unlisten(Action<T1, T2, T3, T4> handler)
         {
-            _core.Unlisten(handler, true, this);
-        }
-
-        void ISignalBase.Listen(Action<object[]> handler)
-        {
-            _core.Listen(handler, handler);
-        }
-
-        void ISignalBase.TryUnlisten(Action<object[]> handler)
-        {
-            _core.Unlisten(handler, false, this);
+            _core.Unlisten(handler);
         }
     }
 }
