@@ -8,15 +8,11 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
     }
 
     public enum ThreadPriority
     {
-        Low = 0,
-        BelowNormal = 1,
-        Normal = 2,
         High = 4,
     }
 
@@ -38,27 +34,20 @@ namespace UnityEngine
 
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-
         public static string identifier => "com.example.obromex";
 
         public static string version => "1.0.0";
 
-        public static bool isEditor => false;
-
-        public static NetworkReachability internetReachability => Engine.InternetReachability;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+        public static ThreadPriority backgroundLoadingPriority { get; set; }
 
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
-            lock (Engine.OpenedUrls)
-            {
-                Engine.OpenedUrls.Add(url);
-            }
+            Engine.OpenedUrls.Add(url);
         }
 
         public static void Quit() => Engine.QuitRequested = true;
@@ -66,14 +55,7 @@ namespace UnityEngine
 
     public sealed class SystemInfo
     {
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                string id = Environment.GetEnvironmentVariable("OBROMEX_DEVICE_ID");
-                return string.IsNullOrEmpty(id) ? "standin-device" : id;
-            }
-        }
+        public static string deviceUniqueIdentifier => "standin-device";
     }
 
     public sealed class QualitySettings : Object
@@ -88,22 +70,12 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        private readonly string _className;
-
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
-            _className = className;
         }
 
         // Only android.os.SystemClock.elapsedRealtime is asked for: the host's uptime in milliseconds.
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            if (_className == "android.os.SystemClock" && methodName == "elapsedRealtime")
-            {
-                return (ReturnType)Convert.ChangeType(Environment.TickCount64, typeof(ReturnType));
-            }
-            throw new NotSupportedException($"{_className}.{methodName} is not available in the stand-in");
-        }
+        public ReturnType CallStatic<ReturnType>(string methodName) => (ReturnType)(object)Environment.TickCount64;
 
         public void Dispose()
         {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's TextAsset, ScriptableObject and Resources (files under Resources/ beside the program; blank placeholders otherwise).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,15 +10,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly byte[] _bytes;
-
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            _bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
-        }
 
         internal TextAsset(byte[] bytes)
         {
@@ -34,59 +24,19 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(_bytes, skip, _bytes.Length - skip);
             }
         }
-
-        public byte[] bytes => _bytes;
-
-        public override string ToString() => text;
     }
 
     public class ScriptableObject : Object
     {
-        public ScriptableObject()
-        {
-        }
     }
 
     public sealed class Resources
     {
-        private static readonly string[] TextExtensions = { ".json", ".txt", ".bytes" };
-        private static readonly Dictionary<string, Object> Cache = new Dictionary<string, Object>();
-
-        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
-
-        internal static void ClearCache()
-        {
-            lock (Cache)
-            {
-                Cache.Clear();
-            }
-        }
+        private static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (string.IsNullOrEmpty(path))
-            {
-                return null;
-            }
-            string key = systemTypeInstance.FullName + "|" + path;
-            lock (Cache)
-            {
-                if (Cache.TryGetValue(key, out var cached) && cached)
-                {
-                    return cached;
-                }
-                var asset = LoadUncached(path, systemTypeInstance);
-                if (asset != null)
-                {
-                    Cache[key] = asset;
-                }
-                return asset;
-            }
-        }
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
@@ -95,32 +45,20 @@ namespace UnityEngine
             {
                 return new T[0];
             }
-            var list = new List<T>();
-            foreach (var file in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
-            {
-                if (file.EndsWith(".meta", StringComparison.Ordinal))
-                {
-                    continue;
-                }
-                string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file);
-                bool isText = TextExtensions.Contains(Path.GetExtension(file));
-                if (typeof(T) == typeof(TextAsset) && !isText)
-                {
-                    continue;
-                }
-                if (Load(rel, typeof(T)) is T asset)
-                {
-                    list.Add(asset);
-                }
-            }
-            return list.ToArray();
+            return Directory.GetFiles(dir)
+                .Where(f => !f.EndsWith(".meta", StringComparison.Ordinal))
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => (T)Load(path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(f), typeof(T)))
+                .ToArray();
         }
 
-        private static Object LoadUncached(string path, Type type)
+        // A .json or .txt file is a TextAsset (a missing one is null); any other asset is a blank
+        // placeholder of the asked type (a prefab for Object or GameObject).
+        private static Object Load(string path, Type type)
         {
             string file = FindFile(path);
             string assetName = Path.GetFileName(path.TrimEnd('/'));
-            if (file != null && TextExtensions.Contains(Path.GetExtension(file)) && type.IsAssignableFrom(typeof(TextAsset)))
+            if (file != null && (file.EndsWith(".json", StringComparison.Ordinal) || file.EndsWith(".txt", StringComparison.Ordinal)) && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = assetName };
             }
@@ -132,17 +70,9 @@ namespace UnityEngine
             {
                 return Engine.CreatePrefabPlaceholder(assetName, null);
             }
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                return Engine.CreatePrefabPlaceholder(assetName, type).GetComponent(type);
-            }
-            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract)
-            {
-                var placeholder = (Object)Activator.CreateInstance(type, true);
-                placeholder.name = assetName;
-                return placeholder;
-            }
-            return null;
+            var placeholder = (Object)Activator.CreateInstance(type, true);
+            placeholder.name = assetName;
+            return placeholder;
         }
 
         private static string FindFile(string path)

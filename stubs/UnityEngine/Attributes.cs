@@ -1,48 +1,33 @@
-// Stand-in for Unity's script attributes (SerializeField, Header, TextArea, RequireComponent, HelpURL ...).
+// Stand-in for Unity's script attributes (SerializeField, Header, TextArea, RequireComponent, HelpURL).
 using System;
 
 namespace UnityEngine
 {
-    public abstract class PropertyAttribute : Attribute
-    {
-        protected PropertyAttribute()
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public sealed class TextAreaAttribute : PropertyAttribute
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TextAreaAttribute : Attribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-
         public TextAreaAttribute(int minLines, int maxLines)
         {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        public readonly Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {
@@ -50,14 +35,11 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-    public class HelpURLAttribute : Attribute
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class HelpURLAttribute : Attribute
     {
         public HelpURLAttribute(string url)
         {
-            URL = url;
         }
-
-        public string URL { get; }
     }
 }

@@ -22,29 +22,11 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
 
-        public Transform transform => _gameObject?._transform;
+        public Transform transform => _gameObject._transform;
 
-        public string tag
-        {
-            get => _gameObject.tag;
-            set => _gameObject.tag = value;
-        }
+        internal override string GetNameCore() => _gameObject.name;
 
-        internal override string GetNameCore() => _gameObject != null ? _gameObject.name : base.GetNameCore();
-
-        internal override void SetNameCore(string value)
-        {
-            if (_gameObject != null)
-            {
-                _gameObject.name = value;
-            }
-            else
-            {
-                base.SetNameCore(value);
-            }
-        }
-
-        public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
+        internal override void SetNameCore(string value) => _gameObject.name = value;
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
@@ -52,31 +34,18 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 
-        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
-
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => _gameObject.GetComponentsInParent<T>(includeInactive);
-
-        // Whether the engine's enabled state is on (Behaviour overrides this with its enabled flag).
-        internal virtual bool EnabledFlag => true;
     }
 
     public class Behaviour : Component
     {
         internal bool _enabled = true;
-
-        public Behaviour()
-        {
-        }
 
         public bool enabled
         {
@@ -91,21 +60,13 @@ namespace UnityEngine
                 Engine.Sync(this);
             }
         }
-
-        internal override bool EnabledFlag => _enabled;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public MonoBehaviour()
-        {
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
     }

@@ -8,10 +8,6 @@ namespace UnityEngine
 {
     public class YieldInstruction
     {
-        public YieldInstruction()
-        {
-        }
-
         // A coroutine that yields this instruction waits while this is true (checked once a frame
         // after Update). Stand-ins in this assembly (e.g. tween completion) override it.
         internal virtual bool KeepWaiting => false;
@@ -20,14 +16,12 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _routine;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool _done;
         internal object _waitFor;
         internal int _yieldFrame;
         internal int _yieldStep;
         internal float _resumeTime;
-        internal bool _realtime;
 
         internal Coroutine()
         {
@@ -48,16 +42,10 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-        public WaitForEndOfFrame()
-        {
-        }
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction
     {
-        public WaitForFixedUpdate()
-        {
-        }
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -77,12 +65,12 @@ namespace UnityEngine
     {
         private float _waitUntil = -1f;
 
+        private readonly float _waitTime;
+
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
+            _waitTime = time;
         }
-
-        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
@@ -90,7 +78,7 @@ namespace UnityEngine
             {
                 if (_waitUntil < 0f)
                 {
-                    _waitUntil = Time.realtimeSinceStartup + waitTime;
+                    _waitUntil = Time.realtimeSinceStartup + _waitTime;
                 }
                 bool wait = Time.realtimeSinceStartup < _waitUntil;
                 if (!wait)

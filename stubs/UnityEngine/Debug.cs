@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static void LogWarning(object message) => Write("[LogWarning] ", message);
 
-        public static void LogWarningFormat(string format, params object[] args) => Write("[LogWarning] ", string.Format(format, args));
-
         public static void LogError(object message) => Write("[LogError] ", message);
 
         public static void LogErrorFormat(string format, params object[] args) => Write("[LogError] ", string.Format(format, args));
@@ -25,13 +23,6 @@ namespace UnityEngine
             Write("[LogException] ", exception);
         }
 
-        private static void Write(string prefix, object message)
-        {
-            string text = prefix + (message == null ? "Null" : message.ToString());
-            lock (typeof(Debug))
-            {
-                Console.WriteLine(text);
-            }
-        }
+        private static void Write(string prefix, object message) => Console.WriteLine(prefix + (message ?? "Null"));
     }
 }

@@ -17,9 +17,7 @@ namespace UnityEngine.StandIn
     {
         private sealed class SceneData
         {
-            public int Handle;
             public string Name;
-            public int BuildIndex;
             public bool Loaded;
         }
 
@@ -37,32 +35,6 @@ namespace UnityEngine.StandIn
             private readonly ConcurrentQueue<(SendOrPostCallback, object)> _queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
             public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Thread.CurrentThread == _loopThread)
-                {
-                    d(state);
-                    return;
-                }
-                using (var done = new ManualResetEventSlim())
-                {
-                    Post(s =>
-                    {
-                        try
-                        {
-                            d(s);
-                        }
-                        finally
-                        {
-                            done.Set();
-                        }
-                    }, state);
-                    done.Wait();
-                }
-            }
-
-            public override SynchronizationContext CreateCopy() => this;
 
             public void Clear()
             {
@@ -92,7 +64,6 @@ namespace UnityEngine.StandIn
         private const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         private static readonly LoopContext Context = new LoopContext();
-        private static Thread _loopThread;
 
         private static readonly List<GameObject> Objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -105,7 +76,6 @@ namespace UnityEngine.StandIn
         private static readonly Dictionary<int, SceneData> Scenes = new Dictionary<int, SceneData>();
         private static readonly List<int> Loaded = new List<int>();
         private static readonly Dictionary<string, Action> Registry = new Dictionary<string, Action>();
-        private static readonly List<string> RegistryOrder = new List<string>();
         private static readonly List<PendingSceneOp> SceneOps = new List<PendingSceneOp>();
         private static int _nextSceneHandle;
         private static int _activeScene;
@@ -127,12 +97,6 @@ namespace UnityEngine.StandIn
 
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; set; }
-
-        /// <summary>What Application.internetReachability answers.</summary>
-        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-        /// <summary>When above 0, every frame lasts this many seconds of unscaled game time instead of the real elapsed time.</summary>
-        public static float FixedFrameTime { get; set; }
 
         internal static GameObject ConstructingFor => _constructingFor;
 
@@ -160,10 +124,6 @@ namespace UnityEngine.StandIn
         /// <summary>Registers what a scene holds at its root; SceneManager.LoadSceneAsync(name) runs build inside Build.</summary>
         public static void RegisterScene(string name, Action build)
         {
-            if (!Registry.ContainsKey(name))
-            {
-                RegistryOrder.Add(name);
-            }
             Registry[name] = build;
         }
 
@@ -210,18 +170,6 @@ namespace UnityEngine.StandIn
                 Thread.Sleep(1);
             }
             return true;
-        }
-
-        /// <summary>Runs frames for the given real time.</summary>
-        public static void RunFor(float seconds)
-        {
-            var watch = Stopwatch.StartNew();
-            do
-            {
-                Frame();
-                Thread.Sleep(1);
-            }
-            while (watch.Elapsed.TotalSeconds < seconds);
         }
 
         /// <summary>Sends OnApplicationPause(paused) to the behaviours of active objects.</summary>
@@ -275,7 +223,6 @@ namespace UnityEngine.StandIn
             Scenes.Clear();
             Loaded.Clear();
             Registry.Clear();
-            RegistryOrder.Clear();
             SceneOps.Clear();
             _activeScene = 0;
             _dontDestroyScene = 0;
@@ -287,24 +234,15 @@ namespace UnityEngine.StandIn
             Context.Clear();
             Time.ResetAll();
             _lastFrameTime = Time.realtimeSinceStartup;
-            Resources.ClearCache();
             PlayerPrefs.Reload();
             QuitRequested = false;
-            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            FixedFrameTime = 0f;
             Application.targetFrameRate = -1;
-            Application.backgroundLoadingPriority = ThreadPriority.Normal;
             QualitySettings.vSyncCount = 1;
-            Input.multiTouchEnabled = true;
-            lock (OpenedUrls)
-            {
-                OpenedUrls.Clear();
-            }
+            OpenedUrls.Clear();
             lock (LoggedExceptions)
             {
                 LoggedExceptions.Clear();
             }
-            _loopThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(Context);
             WasReset?.Invoke();
         }
@@ -313,9 +251,8 @@ namespace UnityEngine.StandIn
 
         private static void EnsureLoopThread()
         {
-            if (_loopThread != Thread.CurrentThread || SynchronizationContext.Current != Context)
+            if (SynchronizationContext.Current != Context)
             {
-                _loopThread = Thread.CurrentThread;
                 SynchronizationContext.SetSynchronizationContext(Context);
             }
         }
@@ -345,11 +282,9 @@ namespace UnityEngine.StandIn
         private static void AdvanceTime()
         {
             double now = Time.realtimeSinceStartup;
-            float unscaled = FixedFrameTime > 0f ? FixedFrameTime : (float)Math.Min(0.1, Math.Max(0.0, now - _lastFrameTime));
+            float unscaled = (float)Math.Min(0.1, Math.Max(0.0, now - _lastFrameTime));
             _lastFrameTime = now;
             Time._frameCount++;
-            Time._unscaledDeltaTime = unscaled;
-            Time._unscaledTime += unscaled;
             Time._deltaTime = unscaled * Time._timeScale;
             Time._time += Time._deltaTime;
         }
@@ -374,12 +309,12 @@ namespace UnityEngine.StandIn
         {
             _fixedAccumulator += Time._deltaTime;
             int steps = 0;
-            while (Time._fixedDeltaTime > 0f && _fixedAccumulator >= Time._fixedDeltaTime && steps < 10)
+            while (_fixedAccumulator >= Time.FixedStep && steps < 10)
             {
-                _fixedAccumulator -= Time._fixedDeltaTime;
+                _fixedAccumulator -= Time.FixedStep;
                 steps++;
                 _fixedStep++;
-                Time._fixedTime += Time._fixedDeltaTime;
+                Time._fixedTime += Time.FixedStep;
                 Time._inFixedStep = true;
                 try
                 {
@@ -570,15 +505,6 @@ namespace UnityEngine.StandIn
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (go == null || go._destroyed)
-            {
-                throw new NullReferenceException("AddComponent on a destroyed GameObject");
-            }
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + type);
-                return null;
-            }
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform) && !(go._transform is RectTransform))
@@ -759,14 +685,6 @@ namespace UnityEngine.StandIn
             {
                 return;
             }
-            for (var p = parent; p != null; p = p._parent)
-            {
-                if (p == t)
-                {
-                    Debug.LogError("SetParent would make " + t.name + " its own ancestor");
-                    return;
-                }
-            }
             bool wasActive = t._gameObject.activeInHierarchy;
             int scene = t.root._gameObject._sceneHandle;
             Vector3 worldPosition = t.position;
@@ -809,19 +727,10 @@ namespace UnityEngine.StandIn
 
         internal static void MoveToDontDestroyOnLoad(Object target)
         {
-            var go = target as GameObject ?? (target as Component)?._gameObject;
-            if (go == null || go._destroyed)
-            {
-                return;
-            }
-            if (go._transform._parent != null)
-            {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
+            var go = target as GameObject ?? ((Component)target)._gameObject;
             if (_dontDestroyScene == 0)
             {
-                _dontDestroyScene = NewScene("DontDestroyOnLoad", -1).Handle;
+                _dontDestroyScene = NewScene("DontDestroyOnLoad");
             }
             SetSceneOfTree(go._transform, _dontDestroyScene);
         }
@@ -856,10 +765,6 @@ namespace UnityEngine.StandIn
             {
                 case GameObject go:
                     DestroyGameObject(go);
-                    break;
-                case Transform t:
-                    Debug.LogError("Can't destroy Transform component of '" + t.name + "'. Destroy the GameObject instead.");
-                    obj._destroyQueued = false;
                     break;
                 case Component c:
                     DestroyComponent(c);
@@ -931,32 +836,18 @@ namespace UnityEngine.StandIn
 
         // ---------------------------------------------------------------- instantiate
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (ReferenceEquals(original, null) || original._destroyed)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject ?? (original as Component)?._gameObject;
-            if (source == null)
-            {
-                return original.CloneAsset();
-            }
+            GameObject source = original as GameObject ?? ((Component)original)._gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             _deferDepth++;
             try
             {
-                bool previousAsset = _creatingAsset;
-                _creatingAsset = false;
-                GameObject root;
-                try
-                {
-                    root = CloneTree(source, map);
-                }
-                finally
-                {
-                    _creatingAsset = previousAsset;
-                }
+                var root = CloneTree(source, map);
                 root.name = source.name + "(Clone)";
                 foreach (var pair in map.ToArray())
                 {
@@ -968,7 +859,7 @@ namespace UnityEngine.StandIn
                 if (parent != null)
                 {
                     root._transform._localPosition = source._transform._localPosition;
-                    SetParent(root._transform, parent, worldPositionStays);
+                    SetParent(root._transform, parent, false);
                 }
                 else
                 {
@@ -1060,7 +951,7 @@ namespace UnityEngine.StandIn
                 case string _:
                     return value;
                 case Delegate _:
-                case UnityEventBase _:
+                case UnityEvent _:
                     return Skip;
             }
             var type = value.GetType();
@@ -1101,53 +992,16 @@ namespace UnityEngine.StandIn
 
         // ---------------------------------------------------------------- find
 
+        // Finds an active object by name; a leading '/' asks for a root object.
         internal static GameObject FindGameObject(string name)
         {
-            if (string.IsNullOrEmpty(name))
-            {
-                return null;
-            }
             bool rooted = name.StartsWith("/", StringComparison.Ordinal);
-            var parts = name.Trim('/').Split('/');
-            foreach (var go in Objects.ToArray())
-            {
-                if (go._destroyed || go.name != parts[0] || (rooted && go._transform._parent != null) || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                var found = Descend(go._transform, parts, 1);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            name = name.TrimStart('/');
+            return Objects.FirstOrDefault(go => !go._destroyed && go.name == name && go.activeInHierarchy && (!rooted || go._transform._parent == null));
         }
 
-        private static GameObject Descend(Transform t, string[] parts, int index)
-        {
-            if (index == parts.Length)
-            {
-                return t._gameObject.activeInHierarchy ? t._gameObject : null;
-            }
-            foreach (var child in t._children)
-            {
-                if (child._gameObject.name == parts[index])
-                {
-                    var found = Descend(child, parts, index + 1);
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return null;
-        }
-
-        internal static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        internal static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Objects.Where(go => !go._destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
+        internal static GameObject FindGameObjectWithTag(string tag) =>
+            Objects.FirstOrDefault(go => !go._destroyed && go.tag == tag && go.activeInHierarchy);
 
         // ---------------------------------------------------------------- coroutines
 
@@ -1162,7 +1016,7 @@ namespace UnityEngine.StandIn
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { _owner = owner, _routine = routine };
+            var co = new Coroutine { _owner = owner };
             co._stack.Push(routine);
             Coroutines.Add(co);
             Advance(co);
@@ -1238,17 +1092,6 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in Coroutines)
-            {
-                if (co._owner == owner && ReferenceEquals(co._routine, routine))
-                {
-                    co._done = true;
-                }
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var co in Coroutines)
@@ -1262,29 +1105,23 @@ namespace UnityEngine.StandIn
 
         // ---------------------------------------------------------------- scenes
 
-        private static SceneData NewScene(string name, int buildIndex)
+        private static int NewScene(string name)
         {
-            var scene = new SceneData { Handle = ++_nextSceneHandle, Name = name, BuildIndex = buildIndex, Loaded = true };
-            Scenes[scene.Handle] = scene;
-            return scene;
+            Scenes[++_nextSceneHandle] = new SceneData { Name = name, Loaded = true };
+            return _nextSceneHandle;
         }
 
         private static int EnsureActiveScene()
         {
             if (_activeScene == 0)
             {
-                var scene = NewScene("Untitled", -1);
-                Loaded.Add(scene.Handle);
-                _activeScene = scene.Handle;
+                _activeScene = NewScene("Untitled");
+                Loaded.Add(_activeScene);
             }
             return _activeScene;
         }
 
         internal static int ActiveSceneHandle => EnsureActiveScene();
-
-        internal static int LoadedSceneCount => Loaded.Count;
-
-        internal static int LoadedSceneHandle(int index) => Loaded[index];
 
         internal static int FindLoadedScene(string name)
         {
@@ -1303,8 +1140,6 @@ namespace UnityEngine.StandIn
         internal static bool SceneIsLoaded(int handle) => Scenes.TryGetValue(handle, out var s) && s.Loaded;
 
         internal static bool SceneIsValid(int handle) => Scenes.ContainsKey(handle);
-
-        internal static int SceneBuildIndex(int handle) => Scenes.TryGetValue(handle, out var s) ? s.BuildIndex : -1;
 
         internal static GameObject[] SceneRoots(int handle) =>
             Objects.Where(go => !go._destroyed && go._transform._parent == null && go._sceneHandle == handle).ToArray();
@@ -1331,20 +1166,16 @@ namespace UnityEngine.StandIn
             return op;
         }
 
-        internal static AsyncOperation UnloadSceneAsync(int handle, string name)
+        internal static AsyncOperation UnloadSceneAsync(string name)
         {
-            if (handle == 0 || !Loaded.Contains(handle))
+            int handle = FindLoadedScene(name);
+            if (handle == 0)
             {
                 Debug.LogError("Scene to unload is invalid: " + name);
                 return null;
             }
-            if (Loaded.Count == 1)
-            {
-                Debug.LogError("Unloading the last loaded scene " + name + " is not supported.");
-                return null;
-            }
             var op = new AsyncOperation();
-            SceneOps.Add(new PendingSceneOp { Load = false, Handle = handle, Name = name, Operation = op });
+            SceneOps.Add(new PendingSceneOp { Handle = handle, Operation = op });
             return op;
         }
 
@@ -1379,14 +1210,14 @@ namespace UnityEngine.StandIn
                     DoUnload(handle);
                 }
             }
-            var scene = NewScene(op.Name, RegistryOrder.IndexOf(op.Name));
-            Loaded.Add(scene.Handle);
+            int scene = NewScene(op.Name);
+            Loaded.Add(scene);
             if (op.Mode == LoadSceneMode.Single || _activeScene == 0 || !Loaded.Contains(_activeScene))
             {
-                _activeScene = scene.Handle;
+                _activeScene = scene;
             }
             int previous = _buildScene;
-            _buildScene = scene.Handle;
+            _buildScene = scene;
             try
             {
                 Build(Registry[op.Name]);

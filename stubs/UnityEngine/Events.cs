@@ -1,62 +1,21 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
-    public abstract class UnityEventBase
-    {
-        protected UnityEventBase()
-        {
-        }
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
-        public UnityEvent()
-        {
-        }
-
         public void AddListener(UnityAction call) => _listeners.Add(call);
-
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
 
         public void Invoke()
         {
             foreach (var listener in _listeners.ToArray())
             {
                 listener();
-            }
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
-
-        public UnityEvent()
-        {
-        }
-
-        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var listener in _listeners.ToArray())
-            {
-                listener(arg0);
             }
         }
     }

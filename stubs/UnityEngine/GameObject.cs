@@ -15,14 +15,6 @@ namespace UnityEngine
         internal int _sceneHandle;
         private string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, Array.Empty<Type>())
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -63,8 +55,6 @@ namespace UnityEngine
             set => _tag = value ?? "Untagged";
         }
 
-        public bool CompareTag(string tag) => _tag == tag;
-
         public Scene scene => new Scene(_transform.root._gameObject._sceneHandle);
 
         public void SetActive(bool value) => Engine.SetActive(this, value);
@@ -87,57 +77,23 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            Collect(this, typeof(T), list, false, true);
-            return list.ToArray();
-        }
+        public T[] GetComponents<T>() => Collect<T>(false, true).ToArray();
 
-        public Component[] GetComponents(Type type)
+        public T GetComponentInChildren<T>()
         {
-            var list = new List<Component>();
-            Collect(this, type, list, false, true);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            Collect(this, typeof(T), list, true, includeInactive);
+            var list = Collect<T>(true, false);
             return list.Count > 0 ? list[0] : default;
-        }
-
-        public Component GetComponentInChildren(Type type) => FirstInChildren(type, false);
-
-        private Component FirstInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            Collect(this, type, list, true, includeInactive);
-            return list.Count > 0 ? list[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            Collect(this, typeof(T), list, true, includeInactive);
-            return list.ToArray();
-        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, includeInactive).ToArray();
 
         public T GetComponentInParent<T>()
         {
             for (var t = _transform; t != null; t = t._parent)
             {
-                var go = t._gameObject;
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                var c = go.GetComponent(typeof(T));
+                var c = t._gameObject.activeInHierarchy ? t._gameObject.GetComponent(typeof(T)) : null;
                 if (c != null)
                 {
                     return (T)(object)c;
@@ -146,20 +102,14 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        private List<T> Collect<T>(bool recurse, bool includeInactive)
         {
             var list = new List<T>();
-            for (var t = _transform; t != null; t = t._parent)
-            {
-                if (includeInactive || t._gameObject.activeInHierarchy)
-                {
-                    Collect(t._gameObject, typeof(T), list, false, true);
-                }
-            }
-            return list.ToArray();
+            Collect(this, list, recurse, includeInactive);
+            return list;
         }
 
-        private static void Collect<T>(GameObject go, Type type, List<T> into, bool recurse, bool includeInactive)
+        private static void Collect<T>(GameObject go, List<T> into, bool recurse, bool includeInactive)
         {
             if (!includeInactive && !go.activeInHierarchy)
             {
@@ -167,16 +117,16 @@ namespace UnityEngine
             }
             foreach (var c in go._components)
             {
-                if (!c._destroyed && type.IsInstanceOfType(c))
+                if (!c._destroyed && c is T match)
                 {
-                    into.Add((T)(object)c);
+                    into.Add(match);
                 }
             }
             if (recurse)
             {
                 foreach (var child in go._transform._children.ToArray())
                 {
-                    Collect(child._gameObject, type, into, true, includeInactive);
+                    Collect(child._gameObject, into, true, includeInactive);
                 }
             }
         }
@@ -184,9 +134,5 @@ namespace UnityEngine
         public static GameObject Find(string name) => Engine.FindGameObject(name);
 
         public static GameObject FindWithTag(string tag) => Engine.FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.FindGameObjectWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.FindGameObjectsWithTag(tag);
     }
 }

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        public int fingerId { get; set; }
-
-        public Vector2 position { get; set; }
+        public int fingerId { get; }
     }
 
     public class Input

@@ -23,8 +23,7 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        bool standIn = t.Assembly == typeof(JsonUtility).Assembly;
-                        if ((standIn || f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
                         {
                             members.Add(f);
                         }
@@ -36,13 +35,7 @@ namespace UnityEngine
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var property = base.CreateProperty(member, memberSerialization);
-                property.Readable = true;
                 property.Writable = true;
-                // The stand-in's own value types keep Unity's field names (x, y ...) in private _x fields.
-                if (member.DeclaringType.Assembly == typeof(JsonUtility).Assembly)
-                {
-                    property.PropertyName = member.Name.TrimStart('_');
-                }
                 return property;
             }
 
@@ -61,27 +54,8 @@ namespace UnityEngine
         {
             ContractResolver = new FieldResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            MissingMemberHandling = MissingMemberHandling.Ignore,
-            NullValueHandling = NullValueHandling.Include,
         };
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json))
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-            return JsonConvert.DeserializeObject(json, type, Settings);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
-
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? string.Empty : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
+        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
     }
 }

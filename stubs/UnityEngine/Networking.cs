@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Networking (UnityWebRequest over HttpClient) and WWW.EscapeURL.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -8,31 +9,22 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
-        internal byte[] _data;
+        private byte[] _data;
 
         internal DownloadHandler()
         {
         }
 
-        public byte[] data => _data;
-
         public string text => _data == null ? null : Encoding.UTF8.GetString(_data);
 
         // Receives the whole body on the worker thread.
         internal virtual void Receive(byte[] body) => _data = body;
-
-        public void Dispose()
-        {
-        }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public DownloadHandlerBuffer()
-        {
-        }
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
@@ -46,28 +38,16 @@ namespace UnityEngine.Networking
 
         internal override void Receive(byte[] body)
         {
-            string dir = Path.GetDirectoryName(_path);
-            if (!string.IsNullOrEmpty(dir))
-            {
-                Directory.CreateDirectory(dir);
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(_path));
             File.WriteAllBytes(_path, body);
         }
     }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         internal byte[] _data;
 
         internal UploadHandler()
-        {
-        }
-
-        public byte[] data => _data;
-
-        public string contentType { get; set; }
-
-        public void Dispose()
         {
         }
     }
@@ -80,83 +60,42 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
-        {
-            webRequest = request;
-        }
-
-        public UnityWebRequest webRequest { get; }
-    }
-
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
 
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
-        private readonly System.Collections.Generic.Dictionary<string, string> _headers =
-            new System.Collections.Generic.Dictionary<string, string>();
-        private UnityWebRequestAsyncOperation _operation;
-
-        public UnityWebRequest()
-        {
-        }
-
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET)
-        {
-        }
-
-        public UnityWebRequest(string url, string method)
-        {
-            this.url = url;
-            this.method = method;
-        }
+        private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
+        private readonly string _url;
+        private readonly string _method;
+        private readonly UploadHandler _uploadHandler;
+        private long _responseCode;
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
-            this.url = url;
-            this.method = method;
+            _url = url;
+            _method = method;
             this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
+            _uploadHandler = uploadHandler;
         }
 
-        public string url { get; set; }
-
-        public string method { get; set; }
-
-        public DownloadHandler downloadHandler { get; set; }
-
-        public UploadHandler uploadHandler { get; set; }
-
-        public long responseCode { get; private set; }
-
-        public string error { get; private set; }
+        public DownloadHandler downloadHandler { get; }
 
         public bool isDone { get; private set; }
 
         public bool isNetworkError { get; private set; }
 
-        public bool isHttpError => responseCode >= 400;
+        public bool isHttpError => _responseCode >= 400;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
 
-        public static UnityWebRequest Put(string uri, byte[] bodyData) =>
-            new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-
         public void SetRequestHeader(string name, string value) => _headers[name] = value;
 
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        // Sends on a worker thread; the operation completes on the loop thread.
+        public AsyncOperation SendWebRequest()
         {
-            if (_operation != null)
-            {
-                return _operation;
-            }
-            _operation = new UnityWebRequestAsyncOperation(this);
-            var operation = _operation;
+            var operation = new AsyncOperation();
             Task.Run(RunAsync).ContinueWith(_ => Engine.PostToLoop(() =>
             {
                 isDone = true;
@@ -169,15 +108,9 @@ namespace UnityEngine.Networking
         {
             try
             {
-                var uri = new Uri(url);
-                if (uri.IsFile)
+                using (var message = new HttpRequestMessage(new HttpMethod(_method), _url))
                 {
-                    ReadFile(uri.LocalPath);
-                    return;
-                }
-                using (var message = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), uri))
-                {
-                    string contentType = null;
+                    string contentType = "application/octet-stream";
                     foreach (var header in _headers)
                     {
                         if (string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
@@ -189,72 +122,34 @@ namespace UnityEngine.Networking
                             message.Headers.TryAddWithoutValidation(header.Key, header.Value);
                         }
                     }
-                    if (uploadHandler?.data != null)
+                    if (_uploadHandler != null)
                     {
-                        var content = new ByteArrayContent(uploadHandler.data);
-                        content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? uploadHandler.contentType ?? "application/octet-stream");
-                        message.Content = content;
+                        message.Content = new ByteArrayContent(_uploadHandler._data);
+                        message.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
                     }
                     using (var response = await Client.SendAsync(message).ConfigureAwait(false))
                     {
                         var body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        responseCode = (long)response.StatusCode;
-                        if (responseCode >= 400)
-                        {
-                            error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
-                        }
+                        _responseCode = (long)response.StatusCode;
                         downloadHandler?.Receive(body);
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 isNetworkError = true;
-                error = e.GetBaseException().Message;
             }
-        }
-
-        private void ReadFile(string path)
-        {
-            if (!File.Exists(path))
-            {
-                isNetworkError = true;
-                error = "Cannot connect to destination host";
-                return;
-            }
-            responseCode = 200;
-            downloadHandler?.Receive(File.ReadAllBytes(path));
-        }
-
-        public void Abort()
-        {
-        }
-
-        public void Dispose()
-        {
-            downloadHandler?.Dispose();
-            uploadHandler?.Dispose();
         }
     }
 }
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public static class WWW
     {
-        private WWW()
-        {
-        }
-
-        public override bool keepWaiting => false;
-
         // Form-style escaping as Unity's: spaces become '+', other reserved bytes %XX (upper case hex).
         public static string EscapeURL(string s)
         {
-            if (s == null)
-            {
-                return null;
-            }
             var sb = new StringBuilder();
             foreach (byte b in Encoding.UTF8.GetBytes(s))
             {
@@ -273,10 +168,6 @@ namespace UnityEngine
                 }
             }
             return sb.ToString();
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -6,16 +6,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        private static int _nextId;
-
         internal bool _destroyed;
         internal bool _destroyQueued;
-        internal int _id = System.Threading.Interlocked.Increment(ref _nextId);
         private string _name = string.Empty;
-
-        public Object()
-        {
-        }
 
         public string name
         {
@@ -26,16 +19,6 @@ namespace UnityEngine
         internal virtual string GetNameCore() => _name;
 
         internal virtual void SetNameCore(string value) => _name = value ?? string.Empty;
-
-        // A shallow copy with its own identity (Instantiate of assets that are not GameObjects).
-        internal Object CloneAsset()
-        {
-            var copy = (Object)MemberwiseClone();
-            copy._id = System.Threading.Interlocked.Increment(ref _nextId);
-            copy._destroyed = false;
-            copy._destroyQueued = false;
-            return copy;
-        }
 
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
 
@@ -63,7 +46,7 @@ namespace UnityEngine
             return other == null && _destroyed;
         }
 
-        public override int GetHashCode() => _id;
+        public override int GetHashCode() => base.GetHashCode();
 
         public override string ToString() => $"{name} ({GetType().FullName})";
 
@@ -73,15 +56,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => Engine.MoveToDontDestroyOnLoad(target);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Engine.Instantiate(original, parent, worldPositionStays);
-
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false);
-
-        public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
     }
 }

@@ -76,9 +76,7 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
-
-        public static int GetInt(string key, int defaultValue)
+        public static int GetInt(string key, int defaultValue = 0)
         {
             lock (Lock)
             {
@@ -86,9 +84,7 @@ namespace UnityEngine
             }
         }
 
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-
-        public static float GetFloat(string key, float defaultValue)
+        public static float GetFloat(string key, float defaultValue = 0f)
         {
             lock (Lock)
             {
@@ -96,9 +92,7 @@ namespace UnityEngine
             }
         }
 
-        public static string GetString(string key) => GetString(key, string.Empty);
-
-        public static string GetString(string key, string defaultValue)
+        public static string GetString(string key, string defaultValue = "")
         {
             lock (Lock)
             {
@@ -132,15 +126,11 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        private static void Save()
         {
             lock (Lock)
             {
-                var data = Data;
-                Directory.CreateDirectory(Path.GetDirectoryName(_file));
-                string temp = _file + ".tmp";
-                File.WriteAllText(temp, JsonConvert.SerializeObject(data, Formatting.Indented));
-                File.Move(temp, _file, true);
+                File.WriteAllText(_file, JsonConvert.SerializeObject(Data, Formatting.Indented));
             }
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (scenes registered by name with UnityEngine.StandIn.Engine).
-using System;
 using UnityEngine.StandIn;
 
 namespace UnityEngine.SceneManagement
@@ -10,7 +9,7 @@ namespace UnityEngine.SceneManagement
         Additive = 1,
     }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         private readonly int _handle;
 
@@ -25,8 +24,6 @@ namespace UnityEngine.SceneManagement
 
         public bool isLoaded => Engine.SceneIsLoaded(_handle);
 
-        public int buildIndex => Engine.SceneBuildIndex(_handle);
-
         public bool IsValid() => Engine.SceneIsValid(_handle);
 
         public GameObject[] GetRootGameObjects() => Engine.SceneRoots(_handle);
@@ -35,31 +32,21 @@ namespace UnityEngine.SceneManagement
 
         public static bool operator !=(Scene lhs, Scene rhs) => lhs._handle != rhs._handle;
 
-        public bool Equals(Scene other) => _handle == other._handle;
-
-        public override bool Equals(object other) => other is Scene s && Equals(s);
+        public override bool Equals(object other) => other is Scene s && s._handle == _handle;
 
         public override int GetHashCode() => _handle;
     }
 
     public class SceneManager
     {
-        public static int sceneCount => Engine.LoadedSceneCount;
-
         public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneHandle);
 
         public static bool SetActiveScene(Scene scene) => Engine.SetActiveScene(scene.handle);
 
-        public static Scene GetSceneAt(int index) => new Scene(Engine.LoadedSceneHandle(index));
-
         public static Scene GetSceneByName(string name) => new Scene(Engine.FindLoadedScene(name));
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.LoadSceneAsync(sceneName, mode);
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.UnloadSceneAsync(Engine.FindLoadedScene(sceneName), sceneName);
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Engine.UnloadSceneAsync(scene.handle, scene.name);
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.UnloadSceneAsync(sceneName);
     }
 }

@@ -13,10 +13,6 @@ namespace UnityEngine
         internal Vector3 _localScale = Vector3.one;
         internal Vector3 _localEulerAngles;
 
-        public Transform()
-        {
-        }
-
         public Transform parent
         {
             get => _parent;
@@ -35,10 +31,6 @@ namespace UnityEngine
                 return t;
             }
         }
-
-        public int childCount => _children.Count;
-
-        public Transform GetChild(int index) => _children[index];
 
         public Vector3 localPosition
         {
@@ -95,10 +87,6 @@ namespace UnityEngine
         internal Vector2 _sizeDelta = new Vector2(100f, 100f);
         internal Vector2 _pivot = new Vector2(0.5f, 0.5f);
 
-        public RectTransform()
-        {
-        }
-
         public Vector2 sizeDelta
         {
             get => _sizeDelta;
@@ -109,12 +97,6 @@ namespace UnityEngine
         {
             get => _pivot;
             set => _pivot = value;
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
 
         public Rect rect => new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y);

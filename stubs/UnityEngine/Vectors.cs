@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float x;
         public float y;
@@ -43,19 +43,13 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
-        public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
-        public override bool Equals(object other) => other is Vector2 v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float x;
         public float y;
@@ -109,25 +103,20 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
-        public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
-        public override bool Equals(object other) => other is Vector3 v && Equals(v);
+        public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Vector2Int : IEquatable<Vector2Int>
     {
-        private int _x;
-        private int _y;
+        public int x;
+        public int y;
 
         public Vector2Int(int x, int y)
         {
-            _x = x;
-            _y = y;
+            this.x = x;
+            this.y = y;
         }
-
-        public int x { get => _x; set => _x = value; }
-        public int y { get => _y; set => _y = value; }
 
         public static Vector2Int zero => new Vector2Int(0, 0);
         public static Vector2Int up => new Vector2Int(0, 1);
@@ -143,33 +132,14 @@ namespace UnityEngine
 
         public bool Equals(Vector2Int other) => this == other;
         public override bool Equals(object other) => other is Vector2Int v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(_x, _y);
+        public override int GetHashCode() => HashCode.Combine(x, y);
         public override string ToString() => $"({x}, {y})";
     }
 
-    public struct Vector3Int : IEquatable<Vector3Int>
+    public struct Vector3Int
     {
-        private int _x;
-        private int _y;
-        private int _z;
-
-        public Vector3Int(int x, int y, int z)
-        {
-            _x = x;
-            _y = y;
-            _z = z;
-        }
-
-        public int x { get => _x; set => _x = value; }
-        public int y { get => _y; set => _y = value; }
-        public int z { get => _z; set => _z = value; }
-
-        public static bool operator ==(Vector3Int a, Vector3Int b) => a.x == b.x && a.y == b.y && a.z == b.z;
-        public static bool operator !=(Vector3Int a, Vector3Int b) => !(a == b);
-
-        public bool Equals(Vector3Int other) => this == other;
-        public override bool Equals(object other) => other is Vector3Int v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(_x, _y, _z);
-        public override string ToString() => $"({x}, {y}, {z})";
+        public int x;
+        public int y;
+        public int z;
     }
 }
