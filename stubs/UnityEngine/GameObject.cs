@@ -79,9 +79,9 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => Collect<T>(false, true).ToArray();
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            var list = Collect<T>(true, false);
+            var list = Collect<T>(true, includeInactive);
             return list.Count > 0 ? list[0] : default;
         }
 
