@@ -14,10 +14,7 @@ namespace Facebook.Unity
         {
             IsInitialized = true;
             Console.WriteLine("FB: init");
-            if (onInitComplete != null)
-            {
-                onInitComplete();
-            }
+            onInitComplete();
         }
 
         public static void ActivateApp()

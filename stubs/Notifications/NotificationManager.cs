@@ -9,25 +9,20 @@ namespace Assets.SimpleAndroidNotifications
 
     public static class NotificationManager
     {
-        private static readonly List<(int Id, TimeSpan Delay, DateTime Due, string Title, string Message, NotificationIcon Icon)> Scheduled =
-            new List<(int Id, TimeSpan Delay, DateTime Due, string Title, string Message, NotificationIcon Icon)>();
+        private static readonly List<(int Id, TimeSpan Delay, string Title, string Message)> Scheduled =
+            new List<(int Id, TimeSpan Delay, string Title, string Message)>();
 
-        private static readonly object Gate = new object();
-
+        // Ids differ from run to run, as the device's would: ids saved by an earlier run cancel nothing new.
         private static int _nextId = new System.Random().Next(1, 1000) * 1000;
 
-        /// <summary>The notices scheduled and not cancelled, oldest first (Due is UTC).</summary>
-        public static readonly ReadOnlyCollection<(int Id, TimeSpan Delay, DateTime Due, string Title, string Message, NotificationIcon Icon)> Pending =
+        /// <summary>The notices scheduled and not cancelled, oldest first.</summary>
+        public static readonly ReadOnlyCollection<(int Id, TimeSpan Delay, string Title, string Message)> Pending =
             Scheduled.AsReadOnly();
 
         public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon icon)
         {
-            int id;
-            lock (Gate)
-            {
-                id = ++_nextId;
-                Scheduled.Add((id, delay, DateTime.UtcNow + delay, title, message, icon));
-            }
+            int id = ++_nextId;
+            Scheduled.Add((id, delay, title, message));
             Console.WriteLine("Notification #" + id + " in " + delay.TotalSeconds.ToString("0.###", CultureInfo.InvariantCulture) + "s: "
                 + title + " / " + message);
             return id;
@@ -35,10 +30,7 @@ namespace Assets.SimpleAndroidNotifications
 
         public static void Cancel(int id)
         {
-            lock (Gate)
-            {
-                Scheduled.RemoveAll(n => n.Id == id);
-            }
+            Scheduled.RemoveAll(n => n.Id == id);
         }
     }
 }

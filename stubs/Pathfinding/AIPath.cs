@@ -19,10 +19,7 @@ namespace Pathfinding
         private bool _hasPath;
         private Vector3 _velocity;
 
-        public Vector3 velocity
-        {
-            get { return _velocity; }
-        }
+        public Vector3 velocity => _velocity;
 
         public Vector3 destination
         {
@@ -34,24 +31,15 @@ namespace Pathfinding
             }
         }
 
-        public bool reachedEndOfPath
-        {
-            get { return _hasPath && Remaining().sqrMagnitude < 0.0001f; }
-        }
+        public bool reachedEndOfPath => _hasPath && Remaining().sqrMagnitude < 0.0001f;
 
-        public bool pathPending
-        {
-            get { return false; }
-        }
+        public bool pathPending => false;
 
         public Action onSearchPath { get; set; }
 
         public void SearchPath()
         {
-            if (onSearchPath != null)
-            {
-                onSearchPath();
-            }
+            onSearchPath?.Invoke();
             destination = _destination;
         }
 
@@ -59,10 +47,7 @@ namespace Pathfinding
         {
             transform.position = newPosition;
             _velocity = Vector3.zero;
-            if (clearPath)
-            {
-                _hasPath = false;
-            }
+            _hasPath = false;
         }
 
         private Vector3 Remaining()

@@ -5,6 +5,6 @@ namespace Pathfinding
     {
         public Int3 position;
 
-        public bool Walkable { get; set; } = true;
+        public bool Walkable { get; } = true;
     }
 }

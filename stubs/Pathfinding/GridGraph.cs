@@ -13,7 +13,7 @@ namespace Pathfinding
 
         public int CountNodes()
         {
-            return nodes == null ? 0 : nodes.Length;
+            return nodes.Length;
         }
     }
 }

@@ -7,11 +7,7 @@ namespace Pathfinding
     {
         public void StartPath(Vector3 start, Vector3 end)
         {
-            var ai = GetComponent<AIPath>();
-            if (ai != null)
-            {
-                ai.destination = end;
-            }
+            GetComponent<AIPath>().destination = end;
         }
     }
 }

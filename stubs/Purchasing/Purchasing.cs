@@ -11,19 +11,16 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable
     }
 
     public enum PurchaseFailureReason
     {
-        ProductUnavailable,
         PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public class ProductDefinition
@@ -118,11 +115,9 @@ namespace UnityEngine.Purchasing
 
     public class StandardPurchasingModule : IPurchasingModule
     {
-        private static readonly StandardPurchasingModule Module = new StandardPurchasingModule();
-
         public static StandardPurchasingModule Instance()
         {
-            return Module;
+            return new StandardPurchasingModule();
         }
     }
 
@@ -159,11 +154,7 @@ namespace UnityEngine.Purchasing
                 .Select(definition => new Product(definition, new ProductMetadata("$0.99", "USD", 0.99m)))
                 .ToArray();
 
-            listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new ExtensionProvider());
-        }
-
-        private class ExtensionProvider : IExtensionProvider
-        {
+            listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), null);
         }
 
         private class StoreController : IStoreController
@@ -180,11 +171,7 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                if (product == null || products.WithID(product.definition.id) == null)
-                {
-                    _listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                }
-                else if (StandInStorePays)
+                if (StandInStorePays)
                 {
                     _listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }

@@ -38,19 +38,12 @@ namespace Servers
             }
         }
 
-        /// <summary>The chains served.</summary>
-        public IEnumerable<string> Chains => _manifests.Keys;
-
         /// <summary>The manifest JSON served for a chain, or null.</summary>
         public string Manifest(string chain) => _manifests.TryGetValue(chain, out var json) ? json : null;
 
         /// <summary>The zip served at /{chain}/{fileName}, or null.</summary>
         public byte[] Bundle(string chain, string fileName) =>
             _bundles.TryGetValue(chain + "/" + fileName, out var zip) ? zip : null;
-
-        /// <summary>The names of a chain's bundle files.</summary>
-        public IEnumerable<string> BundleNames(string chain) =>
-            _bundles.Keys.Where(k => k.StartsWith(chain + "/", StringComparison.Ordinal)).Select(k => k.Substring(chain.Length + 1));
 
         private void AddChain(string chain, string chainPath, string manifestPath)
         {

@@ -19,26 +19,28 @@ using Microsoft.Extensions.Logging;
 namespace Servers
 {
     /// <summary>
-    /// The level server (GET or HEAD: {chain}/manifest.json, the chain's bundles, and / listing the
-    /// chains) and the statistics server (POST /v1/events/create, answered with JSON), in one listener
-    /// on 127.0.0.1. The game's hosts reach it as an HTTP proxy (http_proxy=ProxyUrl): requests arrive
-    /// in absolute form and are routed on the Host and the path. Requests sent straight to 127.0.0.1
-    /// are routed on the path alone.
+    /// The level server (GET or HEAD: {chain}/manifest.json, the chain's bundles, and / with an empty
+    /// body, whose Date header the game's clock reads) and the statistics server (POST
+    /// /v1/events/create, answered with JSON), in one listener on 127.0.0.1. The game's hosts reach it
+    /// as an HTTP proxy (http_proxy=ProxyUrl): requests arrive in absolute form and are routed on the
+    /// Host and the path.
     /// </summary>
     public sealed class StandInServer : IDisposable
     {
-        public const string LevelsHost = "levels.game-host.example";
-        public const string StatsHost = "api.stats.example";
-        public const string EventsPath = "/v1/events/create";
+        private const string LevelsHost = "levels.game-host.example";
+        private const string StatsHost = "api.stats.example";
+        private const string EventsPath = "/v1/events/create";
 
         private readonly object _lock = new object();
         private readonly List<EventPost> _eventPosts = new List<EventPost>();
         private readonly List<string> _requests = new List<string>();
+        private readonly LevelBundles _levels;
         private WebApplication _app;
+        private int _port;
 
         private StandInServer(LevelBundles levels)
         {
-            Levels = levels;
+            _levels = levels;
         }
 
         /// <summary>Starts listening on 127.0.0.1:port (0 = a free port) with the chains under levelsRoot.</summary>
@@ -53,26 +55,14 @@ namespace Servers
             server._app.Run(server.Handle);
             // Off the caller's SynchronizationContext (the engine's loop may own it and is not pumped here).
             Task.Run(() => server._app.StartAsync()).GetAwaiter().GetResult();
-            server.Port = new Uri(server._app.Urls.First()).Port;
+            server._port = new Uri(server._app.Urls.First()).Port;
             return server;
         }
-
-        /// <summary>Starts the stand-in; the port it bound comes back in boundPort.</summary>
-        public static IDisposable Start(int port, string levelsRoot, out int boundPort)
-        {
-            var server = Start(port, levelsRoot);
-            boundPort = server.Port;
-            return server;
-        }
-
-        public int Port { get; private set; }
 
         /// <summary>The value for http_proxy (or HttpClient.DefaultProxy).</summary>
-        public string ProxyUrl => "http://127.0.0.1:" + Port;
+        public string ProxyUrl => "http://127.0.0.1:" + _port;
 
-        public LevelBundles Levels { get; }
-
-        /// <summary>When set, event posts are answered 500 (with JSON) and not counted as accepted.</summary>
+        /// <summary>When set, event posts are still recorded but answered 500 (with JSON).</summary>
         public bool FailEventPosts { get; set; }
 
         /// <summary>The event posts received so far.</summary>
@@ -89,16 +79,11 @@ namespace Servers
 
         public void Dispose()
         {
-            if (_app != null)
+            Task.Run(async () =>
             {
-                var app = _app;
-                _app = null;
-                Task.Run(async () =>
-                {
-                    await app.StopAsync();
-                    await app.DisposeAsync();
-                }).GetAwaiter().GetResult();
-            }
+                await _app.StopAsync();
+                await _app.DisposeAsync();
+            }).GetAwaiter().GetResult();
         }
 
         // The process's signals stay with the program (no console lifetime taking over Ctrl+C/SIGTERM).
@@ -113,20 +98,19 @@ namespace Servers
         {
             var request = context.Request;
             string host = request.Host.Host;
-            string path = request.Path.Value ?? "/";
-            bool direct = host != LevelsHost && host != StatsHost;
+            string path = request.Path.Value;
             int status;
-            if (request.Method == "POST" && path == EventsPath && (direct || host == StatsHost))
+            if (request.Method == "POST" && path == EventsPath && host == StatsHost)
             {
                 status = await HandleEvents(context);
             }
-            else if ((request.Method == "GET" || request.Method == "HEAD") && (direct || host == LevelsHost))
+            else if ((request.Method == "GET" || request.Method == "HEAD") && host == LevelsHost)
             {
                 status = await HandleLevels(context, path);
             }
             else
             {
-                status = await Answer(context, 404, "application/json", Json(new { error = "not found" }));
+                status = await NotFound(context);
             }
             string line = string.Format("{0} {1}{2} {3}", request.Method, host, path, status);
             lock (_lock)
@@ -138,27 +122,27 @@ namespace Servers
 
         private async Task<int> HandleLevels(HttpContext context, string path)
         {
-            // The root answers with the chains (the game's clock reads the Date header of a HEAD here).
             if (path == "/")
             {
-                return await Answer(context, 200, "application/json", Json(new { chains = Levels.Chains.ToArray() }));
+                return await Answer(context, 200, "text/plain", new byte[0]);
             }
             string[] parts = path.Trim('/').Split('/');
             if (parts.Length == 2)
             {
-                if (parts[1] == "manifest.json" && Levels.Manifest(parts[0]) != null)
+                if (parts[1] == "manifest.json" && _levels.Manifest(parts[0]) != null)
                 {
-                    return await Answer(context, 200, "application/json", Encoding.UTF8.GetBytes(Levels.Manifest(parts[0])));
+                    return await Answer(context, 200, "application/json", Encoding.UTF8.GetBytes(_levels.Manifest(parts[0])));
                 }
-                byte[] zip = Levels.Bundle(parts[0], parts[1]);
+                byte[] zip = _levels.Bundle(parts[0], parts[1]);
                 if (zip != null)
                 {
                     return await Answer(context, 200, "application/zip", zip);
                 }
             }
-            return await Answer(context, 404, "text/plain", Encoding.UTF8.GetBytes("Not Found"));
+            return await NotFound(context);
         }
 
+        /// <summary>The game posts UTF-16 JSON: {"api_uid", "sign", "events": [{"type", "token", "data"}]}.</summary>
         private async Task<int> HandleEvents(HttpContext context)
         {
             byte[] body;
@@ -167,65 +151,36 @@ namespace Servers
                 await context.Request.Body.CopyToAsync(buffer);
                 body = buffer.ToArray();
             }
-            var post = new EventPost { Body = Decode(body) };
-            try
+            int received;
+            using (var document = JsonDocument.Parse(Encoding.Unicode.GetString(body)))
             {
-                using (var document = JsonDocument.Parse(post.Body))
+                var root = document.RootElement;
+                string apiUid = root.GetProperty("api_uid").GetString();
+                var events = root.GetProperty("events").EnumerateArray().ToArray();
+                var types = events.Select(e => e.GetProperty("type").GetString()).ToArray();
+                received = types.Length;
+                string tokens = string.Concat(events.Select(e => e.GetProperty("token").GetString()));
+                string sign = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(tokens + apiUid)));
+                var post = new EventPost(types, sign == root.GetProperty("sign").GetString());
+                lock (_lock)
                 {
-                    var root = document.RootElement;
-                    post.ApiUid = Text(root, "api_uid");
-                    post.Sign = Text(root, "sign");
-                    var events = root.TryGetProperty("events", out var list) && list.ValueKind == JsonValueKind.Array
-                        ? list.EnumerateArray().ToArray()
-                        : new JsonElement[0];
-                    post.EventTypes = events.Select(e => Text(e, "type")).ToArray();
-                    post.Tokens = events.Select(e => Text(e, "token")).ToArray();
-                    post.EventData = events.Select(e => e.TryGetProperty("data", out var data) ? data.GetRawText() : null).ToArray();
-                    string expected = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(string.Concat(post.Tokens) + post.ApiUid)));
-                    post.SignValid = expected == post.Sign;
+                    _eventPosts.Add(post);
                 }
-            }
-            catch (JsonException e)
-            {
-                post.StatusCode = 400;
-                Record(post);
-                Console.WriteLine("[servers] events post: bad JSON ({0}): {1}", e.Message, post.Body);
-                return await Answer(context, 400, "application/json", Json(new { status = "error", error = "bad json" }));
-            }
-
-            post.StatusCode = FailEventPosts ? 500 : 200;
-            Record(post);
-            Console.WriteLine("[servers] events post from {0}: {1} events, sign {2}", post.ApiUid, post.EventTypes.Count, post.SignValid ? "ok" : "mismatch");
-            for (int i = 0; i < post.EventTypes.Count; i++)
-            {
-                Console.WriteLine("[servers]   {0} {1}", post.EventTypes[i], post.EventData[i]);
+                Console.WriteLine("[servers] events post from {0}: {1} events, sign {2}", apiUid, types.Length, post.SignValid ? "ok" : "mismatch");
+                foreach (var e in events)
+                {
+                    Console.WriteLine("[servers]   {0} {1}", e.GetProperty("type").GetString(), e.GetProperty("data").GetRawText());
+                }
             }
             if (FailEventPosts)
             {
                 return await Answer(context, 500, "application/json", Json(new { status = "error", error = "failing on request" }));
             }
-            return await Answer(context, 200, "application/json", Json(new { status = "ok", received = post.EventTypes.Count }));
+            return await Answer(context, 200, "application/json", Json(new { status = "ok", received }));
         }
 
-        private void Record(EventPost post)
-        {
-            lock (_lock)
-            {
-                _eventPosts.Add(post);
-            }
-        }
-
-        // The game sends UTF-16 (little-endian, no BOM); anything else is read as UTF-8.
-        private static string Decode(byte[] body)
-        {
-            bool utf16 = body.Length >= 2 && body.Length % 2 == 0 && body[1] == 0;
-            return utf16 ? Encoding.Unicode.GetString(body) : Encoding.UTF8.GetString(body);
-        }
-
-        private static string Text(JsonElement element, string name) =>
-            element.ValueKind == JsonValueKind.Object && element.TryGetProperty(name, out var value) && value.ValueKind == JsonValueKind.String
-                ? value.GetString()
-                : null;
+        private static Task<int> NotFound(HttpContext context) =>
+            Answer(context, 404, "text/plain", Encoding.UTF8.GetBytes("Not Found"));
 
         private static byte[] Json(object value) => JsonSerializer.SerializeToUtf8Bytes(value);
 

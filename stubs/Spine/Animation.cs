@@ -8,6 +8,6 @@ namespace Spine
             Name = name;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Spine runtime's AnimationState (Spine): tracks of entries that last a nominal time and raise Start, Complete and End.
+// Stands in for the Spine runtime's AnimationState (Spine): tracks of entries that last a nominal time and raise Complete.
 namespace Spine
 {
     using System;
@@ -8,8 +8,7 @@ namespace Spine
     /// With no animation data, every animation lasts <see cref="NominalDuration"/> seconds (the
     /// empty animation none). Entries queued with AddAnimation start when their delay in the
     /// previous entry's time is reached (by default: when it ends, or completes its current loop).
-    /// Start and End are raised when an entry becomes or stops being current, Complete each time
-    /// it reaches the end of a loop. No named events are raised.
+    /// Complete is raised each time an entry reaches the end of a loop. No named events are raised.
     /// </summary>
     public class AnimationState
     {
@@ -29,15 +28,11 @@ namespace Spine
             Owner = owner;
         }
 
-        public event TrackEntryDelegate Start;
-
-        public event TrackEntryDelegate End;
-
         public event TrackEntryDelegate Complete;
 
         public event TrackEntryEventDelegate Event;
 
-        internal object Owner { get; private set; }
+        internal object Owner { get; }
 
         public float TimeScale { get; set; } = 1f;
 
@@ -45,11 +40,6 @@ namespace Spine
         {
             var entry = new TrackEntry(trackIndex, new Animation(animationName), loop, NominalDuration);
             Queue(trackIndex).Clear();
-            TrackEntry current = GetCurrent(trackIndex);
-            if (current != null)
-            {
-                EndEntry(current);
-            }
             SetCurrent(trackIndex, entry);
             return entry;
         }
@@ -109,12 +99,7 @@ namespace Spine
                 return;
             }
             Queue(trackIndex).Clear();
-            TrackEntry current = _tracks[trackIndex];
             _tracks[trackIndex] = null;
-            if (current != null)
-            {
-                EndEntry(current);
-            }
         }
 
         public void ClearTracks()
@@ -162,13 +147,8 @@ namespace Spine
                     queue.RemoveAt(0);
                     float over = current.TrackTime - next.Delay;
                     next.Delay = 0f;
-                    EndEntry(current);
                     next.TrackTime = current.TimeScale == 0f ? 0f : over / current.TimeScale * next.TimeScale;
                     SetCurrent(i, next);
-                    if (_tracks[i] != next)
-                    {
-                        break;
-                    }
                     RaiseCompletions(next);
                     current = next;
                 }
@@ -205,18 +185,6 @@ namespace Spine
                 _tracks.Add(null);
             }
             _tracks[trackIndex] = entry;
-            entry.RaiseStart();
-            Raise(Start, entry);
-        }
-
-        private void EndEntry(TrackEntry entry)
-        {
-            if (GetCurrent(entry.TrackIndex) == entry)
-            {
-                _tracks[entry.TrackIndex] = null;
-            }
-            entry.RaiseEnd();
-            Raise(End, entry);
         }
 
         private List<TrackEntry> Queue(int trackIndex)

@@ -7,14 +7,8 @@ namespace Spine
         {
         }
 
-        public float WorldX
-        {
-            get { return 0f; }
-        }
+        public float WorldX => 0f;
 
-        public float WorldY
-        {
-            get { return 0f; }
-        }
+        public float WorldY => 0f;
     }
 }

@@ -1,13 +1,12 @@
-// Stands in for the Spine runtime's Event (Spine): a named event of an animation; the stand-in raises none by itself.
+// Stands in for the Spine runtime's Event (Spine): a named event of an animation; the stand-in raises none.
 namespace Spine
 {
     public class Event
     {
-        internal Event(EventData data)
+        private Event()
         {
-            Data = data;
         }
 
-        public EventData Data { get; private set; }
+        public EventData Data { get; }
     }
 }

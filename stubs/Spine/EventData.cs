@@ -3,11 +3,10 @@ namespace Spine
 {
     public class EventData
     {
-        internal EventData(string name)
+        private EventData()
         {
-            Name = name;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 }

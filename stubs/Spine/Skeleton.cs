@@ -1,27 +1,18 @@
-// Stands in for the Spine runtime's Skeleton (Spine): alpha, skin name and bones; poses are not computed.
+// Stands in for the Spine runtime's Skeleton (Spine): alpha, skin and bones; poses are not computed.
 namespace Spine
 {
-    using System.Collections.Generic;
-
     public class Skeleton
     {
-        private readonly Dictionary<string, Bone> _bones = new Dictionary<string, Bone>();
-
-        internal Skeleton(string skinName)
+        internal Skeleton()
         {
-            Data = new SkeletonData();
-            SkinName = skinName;
         }
 
-        internal string SkinName { get; private set; }
-
-        public SkeletonData Data { get; private set; }
+        public SkeletonData Data { get; } = new SkeletonData();
 
         public float A { get; set; } = 1f;
 
         public void SetSkin(string skinName)
         {
-            SkinName = skinName;
         }
 
         public void SetToSetupPose()
@@ -34,13 +25,7 @@ namespace Spine
 
         public Bone FindBone(string boneName)
         {
-            Bone bone;
-            if (!_bones.TryGetValue(boneName, out bone))
-            {
-                bone = new Bone();
-                _bones[boneName] = bone;
-            }
-            return bone;
+            return new Bone();
         }
     }
 }

@@ -18,31 +18,14 @@ namespace Spine
             AnimationDuration = duration;
         }
 
-        public event AnimationState.TrackEntryDelegate Start;
-
-        public event AnimationState.TrackEntryDelegate End;
-
         public event AnimationState.TrackEntryDelegate Complete;
 
-        public Animation Animation { get; private set; }
+        public Animation Animation { get; }
 
         public float TimeScale { get; set; } = 1f;
 
         /// <summary>True once the track time has reached the animation's duration (for a loop: its first loop).</summary>
-        public bool IsComplete
-        {
-            get { return TrackTime >= AnimationDuration; }
-        }
-
-        internal void RaiseStart()
-        {
-            AnimationState.Raise(Start, this);
-        }
-
-        internal void RaiseEnd()
-        {
-            AnimationState.Raise(End, this);
-        }
+        public bool IsComplete => TrackTime >= AnimationDuration;
 
         internal void RaiseComplete()
         {

@@ -6,50 +6,35 @@ namespace Mono.Data.Sqlite
 
     public class SqliteCommand : IDisposable
     {
-        private readonly SqliteConnection _connection;
         private readonly Ms.SqliteCommand _inner;
 
+        /// <summary>
+        /// Mono enlists a command in the connection's open transaction by itself; Microsoft.Data.Sqlite
+        /// wants it set.
+        /// </summary>
         internal SqliteCommand(SqliteConnection connection)
         {
-            _connection = connection;
             _inner = connection.Inner.CreateCommand();
-            Parameters = new SqliteParameterCollection();
+            _inner.Transaction = connection.CurrentTransaction?.Inner;
+            Parameters = new SqliteParameterCollection(_inner.Parameters);
         }
 
-        public string CommandText { get; set; }
+        public string CommandText
+        {
+            get => _inner.CommandText;
+            set => _inner.CommandText = value;
+        }
 
-        public SqliteParameterCollection Parameters { get; private set; }
+        public SqliteParameterCollection Parameters { get; }
 
         public int ExecuteNonQuery()
         {
-            Prepare();
             return _inner.ExecuteNonQuery();
         }
 
         public SqliteDataReader ExecuteReader()
         {
-            Prepare();
             return new SqliteDataReader(_inner.ExecuteReader());
-        }
-
-        /// <summary>
-        /// Mono enlists a command in the connection's open transaction by itself; Microsoft.Data.Sqlite
-        /// wants it set. Parameters added without a prefix bind to "@name".
-        /// </summary>
-        private void Prepare()
-        {
-            _inner.CommandText = CommandText;
-            _inner.Transaction = _connection.CurrentTransaction == null ? null : _connection.CurrentTransaction.Inner;
-            _inner.Parameters.Clear();
-            foreach (SqliteParameter parameter in Parameters)
-            {
-                string name = parameter.ParameterName;
-                if (name.Length > 0 && name[0] != '@' && name[0] != '$' && name[0] != ':')
-                {
-                    name = "@" + name;
-                }
-                _inner.Parameters.AddWithValue(name, parameter.Value ?? DBNull.Value);
-            }
         }
 
         public void Dispose()

@@ -9,45 +9,14 @@ namespace Mono.Data.Sqlite
         internal readonly Ms.SqliteConnection Inner;
         internal SqliteTransaction CurrentTransaction;
 
+        /// <summary>
+        /// Mono's "URI = file:PATH" becomes "Data Source=PATH". Pooling is off so a closed
+        /// connection lets go of its file.
+        /// </summary>
         public SqliteConnection(string connectionString)
         {
-            Inner = new Ms.SqliteConnection(Translate(connectionString));
-        }
-
-        /// <summary>
-        /// Mono's "URI = file:PATH" (other keys ignored; "Data Source" kept) becomes "Data Source=PATH".
-        /// Pooling is off so a closed connection lets go of its file.
-        /// </summary>
-        private static string Translate(string connectionString)
-        {
-            var builder = new Ms.SqliteConnectionStringBuilder { Pooling = false };
-            foreach (string part in connectionString.Split(';'))
-            {
-                int eq = part.IndexOf('=');
-                if (eq < 0)
-                {
-                    continue;
-                }
-                string key = part.Substring(0, eq).Trim();
-                string value = part.Substring(eq + 1).Trim();
-                if (key.Equals("URI", StringComparison.OrdinalIgnoreCase))
-                {
-                    if (value.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-                    {
-                        value = value.Substring("file://".Length);
-                    }
-                    else if (value.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
-                    {
-                        value = value.Substring("file:".Length);
-                    }
-                    builder.DataSource = value;
-                }
-                else if (key.Equals("Data Source", StringComparison.OrdinalIgnoreCase))
-                {
-                    builder.DataSource = value;
-                }
-            }
-            return builder.ConnectionString;
+            var path = connectionString.Substring(connectionString.IndexOf("file:", StringComparison.Ordinal) + "file:".Length);
+            Inner = new Ms.SqliteConnection(new Ms.SqliteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString());
         }
 
         public void Open()
@@ -62,7 +31,7 @@ namespace Mono.Data.Sqlite
 
         public SqliteTransaction BeginTransaction()
         {
-            CurrentTransaction = new SqliteTransaction(this, Inner.BeginTransaction());
+            CurrentTransaction = new SqliteTransaction(Inner.BeginTransaction());
             return CurrentTransaction;
         }
 

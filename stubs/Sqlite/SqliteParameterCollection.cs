@@ -1,33 +1,26 @@
-// Stands in for Mono.Data.Sqlite.SqliteParameterCollection (AddWithValue, Clear).
+// Stands in for Mono.Data.Sqlite.SqliteParameterCollection (AddWithValue, Clear) over Microsoft.Data.Sqlite's.
 namespace Mono.Data.Sqlite
 {
-    using System.Collections;
-    using System.Collections.Generic;
+    using Ms = Microsoft.Data.Sqlite;
 
-    public class SqliteParameterCollection : IEnumerable
+    public class SqliteParameterCollection
     {
-        private readonly List<SqliteParameter> _items = new List<SqliteParameter>();
+        private readonly Ms.SqliteParameterCollection _inner;
 
-        public int Count
+        internal SqliteParameterCollection(Ms.SqliteParameterCollection inner)
         {
-            get { return _items.Count; }
+            _inner = inner;
         }
 
-        public SqliteParameter AddWithValue(string parameterName, object value)
+        /// <summary>The game names its parameters without a prefix; its SQL says "@name".</summary>
+        public void AddWithValue(string parameterName, object value)
         {
-            var parameter = new SqliteParameter(parameterName, value);
-            _items.Add(parameter);
-            return parameter;
+            _inner.AddWithValue("@" + parameterName, value);
         }
 
         public void Clear()
         {
-            _items.Clear();
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return _items.GetEnumerator();
+            _inner.Clear();
         }
     }
 }

@@ -6,33 +6,21 @@ namespace Mono.Data.Sqlite
 
     public class SqliteTransaction : IDisposable
     {
-        private readonly SqliteConnection _connection;
         internal readonly Ms.SqliteTransaction Inner;
 
-        internal SqliteTransaction(SqliteConnection connection, Ms.SqliteTransaction inner)
+        internal SqliteTransaction(Ms.SqliteTransaction inner)
         {
-            _connection = connection;
             Inner = inner;
         }
 
         public void Commit()
         {
             Inner.Commit();
-            Finish();
         }
 
         public void Dispose()
         {
             Inner.Dispose();
-            Finish();
-        }
-
-        private void Finish()
-        {
-            if (_connection.CurrentTransaction == this)
-            {
-                _connection.CurrentTransaction = null;
-            }
         }
     }
 }

@@ -25,15 +25,9 @@ namespace Spine.Unity
             Build();
         }
 
-        public Spine.AnimationState AnimationState
-        {
-            get { return state; }
-        }
+        public Spine.AnimationState AnimationState => state;
 
-        public Spine.Skeleton Skeleton
-        {
-            get { return skeleton; }
-        }
+        public Spine.Skeleton Skeleton => skeleton;
 
         /// <summary>Rebuilds the skeleton (initial skin) and a fresh AnimationState; without overwrite only when missing.</summary>
         public void Initialize(bool overwrite)
@@ -68,7 +62,7 @@ namespace Spine.Unity
 
         private void Build()
         {
-            skeleton = new Spine.Skeleton(initialSkinName);
+            skeleton = new Spine.Skeleton();
             state = new Spine.AnimationState(this);
         }
     }

@@ -6,11 +6,7 @@ namespace Spine.Unity
 
     public class SkeletonGraphic : MaskableGraphic
     {
-        public SkeletonDataAsset skeletonDataAsset;
-
         public string initialSkinName;
-
-        public float timeScale = 1f;
 
         private Spine.AnimationState _state;
         private Spine.Skeleton _skeleton;
@@ -20,15 +16,9 @@ namespace Spine.Unity
             Build();
         }
 
-        public Spine.AnimationState AnimationState
-        {
-            get { return _state; }
-        }
+        public Spine.AnimationState AnimationState => _state;
 
-        public Spine.Skeleton Skeleton
-        {
-            get { return _skeleton; }
-        }
+        public Spine.Skeleton Skeleton => _skeleton;
 
         /// <summary>Rebuilds the skeleton (initial skin) and a fresh AnimationState; without overwrite only when missing.</summary>
         public void Initialize(bool overwrite)
@@ -47,13 +37,13 @@ namespace Spine.Unity
 
         private void Update()
         {
-            _state.Update(Time.deltaTime * timeScale);
+            _state.Update(Time.deltaTime);
             _state.Apply(_skeleton);
         }
 
         private void Build()
         {
-            _skeleton = new Spine.Skeleton(initialSkinName);
+            _skeleton = new Spine.Skeleton();
             _state = new Spine.AnimationState(this);
         }
     }

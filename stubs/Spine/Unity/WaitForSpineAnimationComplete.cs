@@ -7,23 +7,10 @@ namespace Spine.Unity
     {
         private bool _wasFired;
 
-        public WaitForSpineAnimationComplete(Spine.TrackEntry trackEntry, bool includeEndEvent = false)
+        public WaitForSpineAnimationComplete(Spine.TrackEntry trackEntry)
         {
-            if (trackEntry == null)
-            {
-                UnityEngine.Debug.LogError("TrackEntry was null. Coroutine will continue immediately.");
-                _wasFired = true;
-                return;
-            }
-            if (trackEntry.Completions > 0)
-            {
-                _wasFired = true;
-            }
+            _wasFired = trackEntry.Completions > 0;
             trackEntry.Complete += HandleComplete;
-            if (includeEndEvent)
-            {
-                trackEntry.End += HandleComplete;
-            }
         }
 
         private void HandleComplete(Spine.TrackEntry trackEntry)
@@ -46,9 +33,6 @@ namespace Spine.Unity
             _wasFired = false;
         }
 
-        object IEnumerator.Current
-        {
-            get { return null; }
-        }
+        object IEnumerator.Current => null;
     }
 }
