@@ -98,6 +98,9 @@ namespace UnityEngine.StandIn
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; set; }
 
+        /// <summary>When above 0, every frame lasts this many seconds of unscaled game time instead of the real elapsed time.</summary>
+        public static float FixedFrameTime { get; set; }
+
         internal static GameObject ConstructingFor => _constructingFor;
 
         // For other stand-ins in this assembly: raised each frame right after the Update messages
@@ -236,6 +239,7 @@ namespace UnityEngine.StandIn
             _lastFrameTime = Time.realtimeSinceStartup;
             PlayerPrefs.Reload();
             QuitRequested = false;
+            FixedFrameTime = 0f;
             Application.targetFrameRate = -1;
             QualitySettings.vSyncCount = 1;
             OpenedUrls.Clear();
@@ -282,7 +286,7 @@ namespace UnityEngine.StandIn
         private static void AdvanceTime()
         {
             double now = Time.realtimeSinceStartup;
-            float unscaled = (float)Math.Min(0.1, Math.Max(0.0, now - _lastFrameTime));
+            float unscaled = FixedFrameTime > 0f ? FixedFrameTime : (float)Math.Min(0.1, Math.Max(0.0, now - _lastFrameTime));
             _lastFrameTime = now;
             Time._frameCount++;
             Time._deltaTime = unscaled * Time._timeScale;
