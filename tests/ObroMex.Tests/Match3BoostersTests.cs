@@ -1,7 +1,6 @@
 using System.Linq;
 using ObroMex.Match3;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 using static ObroMex.Tests.Match3Play;
 
@@ -33,9 +32,9 @@ namespace ObroMex.Tests
             var game = Start(3);
             Hint shown = null;
             Get<HintShowingSignal>().Listen(hint => shown = hint);
-            Engine.FixedFrameTime = 0.1f;
+            Time.timeScale = 10f;
             TestGame.Run(() => shown != null);
-            Assert.InRange(game.HintTimer, 0, 0.1f);
+            Assert.InRange(game.HintTimer, 0, 1f);
             var longest = Get<MovesFinder>().FindPossibleMoves().Where(m => m.Type == MoveType.Swap && m.Reactions.Length == 0)
                 .Max(m => m.Matches.Max(x => x.Slots.Length));
             Assert.Equal(HintType.Swap, shown.Type);
