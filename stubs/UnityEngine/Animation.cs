@@ -1,15 +1,10 @@
 // Stand-in for Unity's Animator, Animation and ParticleSystem: they hold their state and animate nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value)
         {
-            m_Bools[name] = value;
         }
 
         public void Update(float deltaTime)
@@ -28,7 +23,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         private Vector3 m_ShapePosition;
-        private bool m_Playing;
 
         public struct ShapeModule
         {
@@ -54,12 +48,10 @@ namespace UnityEngine
 
         public void Play()
         {
-            m_Playing = true;
         }
 
         public void Stop()
         {
-            m_Playing = false;
         }
     }
 }

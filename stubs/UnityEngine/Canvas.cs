@@ -14,14 +14,9 @@ namespace UnityEngine
         bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
-    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return true;
-        }
     }
 
     public struct UIVertex

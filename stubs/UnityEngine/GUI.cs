@@ -15,13 +15,11 @@ namespace UnityEngine
 
         public int fontSize { get; set; }
 
-        /// <summary>Unity looks the named style up in the current skin; here the name is kept.</summary>
+        /// <summary>Unity looks the named style up in the current skin; here it is a blank style.</summary>
         public static implicit operator GUIStyle(string str)
         {
-            return new GUIStyle { m_Name = str };
+            return new GUIStyle();
         }
-
-        private string m_Name;
     }
 
     public sealed class GUILayoutOption
@@ -42,7 +40,6 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text, GUIStyle style)
         {
-            Gui.Text(text, false);
         }
     }
 
@@ -71,12 +68,7 @@ namespace UnityEngine
         {
         }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options)
-        {
-            Gui.BeginRow();
-        }
-
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options)
+        public static void BeginHorizontal(GUIStyle style = null, params GUILayoutOption[] options)
         {
             Gui.BeginRow();
         }
@@ -109,7 +101,7 @@ namespace UnityEngine
 
         public static void Label(string text, params GUILayoutOption[] options)
         {
-            Gui.Text(text, true);
+            Gui.Label(text);
         }
 
         public static bool Button(string text, params GUILayoutOption[] options)

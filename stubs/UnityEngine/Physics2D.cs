@@ -1,6 +1,4 @@
 // Stand-in for Unity's 2D physics (colliders, Physics2D raycasts, RaycastHit2D, LayerMask): raycasts hit nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Collider2D : Behaviour
@@ -67,45 +65,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>No layers are set up here: every name is layer 0 ("Default").</summary>
     public struct LayerMask
     {
-        private static readonly List<string> s_Layers = new List<string>
-        {
-            "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null
-        };
-
-        /// <summary>Built-in layers keep their Unity numbers; any other name gets the next user
-        /// layer (8 upwards) the first time it is asked for.</summary>
         public static int NameToLayer(string layerName)
         {
-            if (string.IsNullOrEmpty(layerName))
-            {
-                return -1;
-            }
-
-            var index = s_Layers.IndexOf(layerName);
-            if (index < 0 && s_Layers.Count < 32)
-            {
-                s_Layers.Add(layerName);
-                index = s_Layers.Count - 1;
-            }
-
-            return index;
+            return 0;
         }
 
         public static int GetMask(params string[] layerNames)
         {
-            var mask = 0;
-            foreach (var name in layerNames)
-            {
-                var layer = NameToLayer(name);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-
-            return mask;
+            return 1;
         }
     }
 }

@@ -1,24 +1,17 @@
 // Stand-in for Unity's rendering types (Sprite, Texture, Material, Shader, renderers, Mesh, Camera): they hold values and draw nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
+    /// <summary>Textures here are 1x1 placeholders.</summary>
     public class Texture : Object
     {
-        internal Texture(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public int width => 1;
 
-        public virtual int width { get; set; }
-
-        public virtual int height { get; set; }
+        public int height => 1;
     }
 
     public sealed class Texture2D : Texture
     {
-        internal Texture2D(int width, int height) : base(width, height)
+        internal Texture2D()
         {
         }
     }
@@ -28,7 +21,7 @@ namespace UnityEngine
     {
         private Sprite()
         {
-            texture = new Texture2D(1, 1);
+            texture = new Texture2D();
             rect = new Rect(0f, 0f, 1f, 1f);
         }
 
@@ -55,10 +48,7 @@ namespace UnityEngine
     {
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
-
-        public Shader shader { get; set; }
 
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 
@@ -119,7 +109,6 @@ namespace UnityEngine
         public Mesh mesh
         {
             get { return m_Mesh ?? (m_Mesh = new Mesh()); }
-            set { m_Mesh = value; }
         }
     }
 
@@ -150,7 +139,7 @@ namespace UnityEngine
 
         public float aspect
         {
-            get { return Screen.height > 0 ? Screen.width / (float)Screen.height : 1f; }
+            get { return Screen.width / (float)Screen.height; }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)

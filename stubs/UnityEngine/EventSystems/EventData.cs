@@ -1,16 +1,9 @@
-// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData and PointerEventData.
+// Stand-in for Unity's UnityEngine.EventSystems.PointerEventData.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 

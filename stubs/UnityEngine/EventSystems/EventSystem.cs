@@ -22,12 +22,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
+        public bool IsPointerOverGameObject(int pointerId = -1)
         {
             return false;
         }

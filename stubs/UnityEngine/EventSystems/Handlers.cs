@@ -1,31 +1,27 @@
 // Stand-in for Unity's UnityEngine.EventSystems pointer and drag handler interfaces.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }

@@ -34,7 +34,6 @@ namespace UnityEngine.StandIn
 
         private static readonly List<Request> s_Requests = new List<Request>();
         private static readonly List<string> s_Rows = new List<string>();
-        private static readonly List<string> s_Drawn = new List<string>();
 
         static Gui()
         {
@@ -75,21 +74,11 @@ namespace UnityEngine.StandIn
             s_Requests.Add(new Request { Kind = Kind.Select, Key = item ?? string.Empty });
         }
 
-        /// <summary>Texts of the labels, buttons and toolbar items drawn in this frame's OnGUI pass
-        /// (the last frame's, between frames), in drawing order.</summary>
-        public static IReadOnlyList<string> Drawn
-        {
-            get { return s_Drawn; }
-        }
-
-        // Called by GUI and GUILayout.
-
         // Raised each frame before the OnGUI pass: what the last pass left is dropped, and what
         // was queued since is armed for this pass.
         private static void NextPass()
         {
             s_Rows.Clear();
-            s_Drawn.Clear();
             s_Requests.RemoveAll(r => r.Armed);
             foreach (var request in s_Requests)
             {
@@ -100,7 +89,6 @@ namespace UnityEngine.StandIn
         private static void Clear()
         {
             s_Rows.Clear();
-            s_Drawn.Clear();
             s_Requests.Clear();
         }
 
@@ -136,10 +124,10 @@ namespace UnityEngine.StandIn
             return null;
         }
 
-        internal static void Text(string text, bool layout)
+        // A label names the row it is drawn in when it is the row's first.
+        internal static void Label(string text)
         {
-            s_Drawn.Add(text);
-            if (layout && s_Rows.Count > 0 && s_Rows[s_Rows.Count - 1] == null)
+            if (s_Rows.Count > 0 && s_Rows[s_Rows.Count - 1] == null)
             {
                 s_Rows[s_Rows.Count - 1] = text;
             }
@@ -148,7 +136,6 @@ namespace UnityEngine.StandIn
         internal static bool Button(string text)
         {
             text = text ?? string.Empty;
-            s_Drawn.Add(text);
             var row = CurrentRow;
             return Take(Kind.Press, r => r.Key == text && (r.Row == null || r.Row == row)) != null;
         }
@@ -178,7 +165,6 @@ namespace UnityEngine.StandIn
 
         internal static int Toolbar(int selected, string[] texts)
         {
-            s_Drawn.AddRange(texts);
             var request = Take(Kind.Select, r => Array.IndexOf(texts, r.Key) >= 0);
             return request != null ? Array.IndexOf(texts, request.Key) : selected;
         }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.Button: a click invokes onClick's listeners.
-using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -7,17 +6,15 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable, IPointerClickHandler
     {
-        [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         /// <summary>A click on an active, enabled and interactable button invokes onClick.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     {
         private Color m_Color = new Color(1f, 1f, 1f, 1f);
 
-        public virtual Color color
+        public Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
@@ -29,7 +29,6 @@ namespace UnityEngine.UI
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
-            vh.Clear();
         }
     }
 

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
     {
         private float m_Value;
 
-        public virtual float value
+        public float value
         {
             get { return m_Value; }
             set { m_Value = Mathf.Clamp01(value); }

@@ -1,35 +1,18 @@
-// Stand-in for Unity's UnityEngine.UI.VertexHelper: collects vertices and triangles.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for Unity's UnityEngine.UI.VertexHelper: takes vertices and triangles and keeps nothing (nothing is drawn).
 namespace UnityEngine.UI
 {
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
-        private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
-        private readonly List<int> m_Indices = new List<int>();
-
         public void Clear()
         {
-            m_Vertices.Clear();
-            m_Indices.Clear();
         }
 
         public void AddVert(UIVertex v)
         {
-            m_Vertices.Add(v);
         }
 
         public void AddTriangle(int idx0, int idx1, int idx2)
         {
-            m_Indices.Add(idx0);
-            m_Indices.Add(idx1);
-            m_Indices.Add(idx2);
-        }
-
-        public void Dispose()
-        {
-            Clear();
         }
     }
 }
