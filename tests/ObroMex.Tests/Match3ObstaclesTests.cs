@@ -42,10 +42,16 @@ namespace ObroMex.Tests
             Shovel(3, 4);
             Assert.IsNotType<DirtDecorator>(game.Field[3, 4].Element);
 
-            // A chip removed over a level-2 tile takes one level off it.
             var before = tiles.CurrentAmount;
             Assert.Equal(0, player.GetBoostersAmount(BoosterType.Shovel));
             player.Boosters[BoosterType.Shovel] = 1;
+            // Let go off the field: the shovel is put back unused.
+            Get<ActivateBoosterSignal>().Fire(BoosterType.Shovel);
+            Get<ToggleSlotSignal>().Fire(new Vector2Int(-1, 0), SlotInteractionType.PointerUp);
+            Assert.Null(game.ActiveBooster);
+            Assert.Equal(1, player.GetBoostersAmount(BoosterType.Shovel));
+
+            // A chip removed over a level-2 tile takes one level off it.
             Shovel(2, 3);
             Assert.Equal(1, ((Tile)game.Field[2, 3].Floor).Level);
             Assert.Equal(before + 1, tiles.CurrentAmount);

@@ -25,7 +25,9 @@ namespace ObroMex.Tests
             Settle();
             Assert.Equal(20, game.Moves);
 
-            Swap(new Vector2Int(2, 3), new Vector2Int(3, 3));
+            // Pressing one chip and dragging onto the next swaps them too.
+            Get<ToggleSlotSignal>().Fire(new Vector2Int(2, 3), SlotInteractionType.PointerDown);
+            Get<ToggleSlotSignal>().Fire(new Vector2Int(3, 3), SlotInteractionType.Swipe);
             Settle();
             Assert.Equal(19, game.Moves);
             Assert.True(game.Opened);
@@ -52,12 +54,25 @@ namespace ObroMex.Tests
             var game = Start();
             var player = TestGame.Project.Resolve<Player>();
             var coins = player.SoftCurrency;
+            var health = player.Health;
+            // A sun left on the field is burned before the rewards are counted.
+            var sun = Put(6, 6, new Sun());
             int[] reward = null;
-            Get<CompleteLevelSignal>().Listen((level, moves, stars, total) => reward = new[] { level, moves, stars, total });
+            Get<CompleteLevelSignal>().Listen((level, moves, stars, total) =>
+            {
+                reward = new[] { level, moves, stars, total };
+                Assert.DoesNotContain(game.Field, s => s?.Element is Bomb || s?.Element is Sun);
+            });
             PlayOut();
             TestGame.Run(() => reward != null, 20);
             Assert.True(game.Tasks.All(t => t.Completed));
+            Assert.True(sun.Removed);
+            Assert.Equal(1f, Time.timeScale);
+            // Level 1 pays 20, plus half of it with half the moves left or more, plus 5 a star.
+            Assert.Equal(new[] { 20, game.Moves >= 10 ? 10 : game.Moves * 2 * 20 / 40, player.Stars * 5 }, reward.Take(3));
+            Assert.Equal(reward.Take(3).Sum(), reward[3]);
             Assert.Equal(2, player.Level);
+            Assert.Equal(health, player.Health, 2);
             Assert.Equal(coins + reward[3], player.SoftCurrency);
             Assert.Equal(2, PlayerPrefs.GetInt("level"));
 
