@@ -38,8 +38,19 @@ namespace ObroMex.Tests
             Settle();
             Assert.False(game.UILockedNow);
 
-            // The second offer is the next in the list; rejecting it loses the level.
-            Assert.NotSame(offer, LastMove(game));
+            // The second offer is the next in the list and adds a shovel and a level-2 bomb.
+            offer = LastMove(game);
+            Assert.Equal(new[] { BoosterType.Shovel }, offer.BoostersTypes);
+            player.PromoHardCurrency = offer.Price;
+            var shovels = player.GetBoostersAmount(BoosterType.Shovel);
+            var bombs = game.Field.Count(s => s?.Element is Bomb { Level: 2 });
+            Get<BuyMovesSignal>().Fire();
+            Settle();
+            Assert.Equal(shovels + 1, player.GetBoostersAmount(BoosterType.Shovel));
+            Assert.Equal(bombs + 1, game.Field.Count(s => s?.Element is Bomb { Level: 2 }));
+
+            // Rejecting the third loses the level.
+            LastMove(game);
             var lost = false;
             Get<LossLevelSignal>().Listen(() => lost = true);
             Get<RejectMovesBuyingSignal>().Fire();
