@@ -15,15 +15,9 @@ namespace UnityEngine.StandIn
 {
     public static class Engine
     {
-        private sealed class SceneData
-        {
-            public string Name;
-            public bool Loaded;
-        }
-
+        // A scene to load (Name set) or to unload (Handle set).
         private sealed class PendingSceneOp
         {
-            public bool Load;
             public string Name;
             public LoadSceneMode Mode;
             public int Handle;
@@ -36,12 +30,7 @@ namespace UnityEngine.StandIn
 
             public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
 
-            public void Clear()
-            {
-                while (_queue.TryDequeue(out _))
-                {
-                }
-            }
+            public void Clear() => _queue.Clear();
 
             // Runs what was queued before this call; work queued meanwhile waits for the next frame.
             public void Drain()
@@ -73,7 +62,7 @@ namespace UnityEngine.StandIn
         private static readonly List<Component> Deferred = new List<Component>();
         private static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
 
-        private static readonly Dictionary<int, SceneData> Scenes = new Dictionary<int, SceneData>();
+        private static readonly Dictionary<int, string> SceneNames = new Dictionary<int, string>();
         private static readonly List<int> Loaded = new List<int>();
         private static readonly Dictionary<string, Action> Registry = new Dictionary<string, Action>();
         private static readonly List<PendingSceneOp> SceneOps = new List<PendingSceneOp>();
@@ -133,17 +122,16 @@ namespace UnityEngine.StandIn
         /// <summary>Loads a registered scene now, as Unity loads build index 0 (single mode).</summary>
         public static void LoadFirstScene(string name)
         {
-            if (!Registry.ContainsKey(name))
-            {
-                throw new ArgumentException("Scene '" + name + "' is not registered", nameof(name));
-            }
-            DoLoad(new PendingSceneOp { Load = true, Name = name, Mode = LoadSceneMode.Single, Operation = new AsyncOperation() });
+            DoLoad(new PendingSceneOp { Name = name, Mode = LoadSceneMode.Single, Operation = new AsyncOperation() });
         }
 
         /// <summary>One frame: scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys, async continuations.</summary>
         public static void Frame()
         {
-            EnsureLoopThread();
+            if (SynchronizationContext.Current != Context)
+            {
+                SynchronizationContext.SetSynchronizationContext(Context);
+            }
             AdvanceTime();
 
             RunSceneOps();
@@ -176,25 +164,18 @@ namespace UnityEngine.StandIn
         }
 
         /// <summary>Sends OnApplicationPause(paused) to the behaviours of active objects.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (var mb in Behaviours.ToArray())
-            {
-                if (!mb._destroyed && mb._gameObject.activeInHierarchy)
-                {
-                    Send(mb, "OnApplicationPause", paused);
-                }
-            }
-        }
+        public static void Pause(bool paused) => SendToActive("OnApplicationPause", paused);
 
         /// <summary>Sends OnApplicationQuit to the behaviours of active objects.</summary>
-        public static void Quit()
+        public static void Quit() => SendToActive("OnApplicationQuit");
+
+        private static void SendToActive(string message, params object[] args)
         {
             foreach (var mb in Behaviours.ToArray())
             {
                 if (!mb._destroyed && mb._gameObject.activeInHierarchy)
                 {
-                    Send(mb, "OnApplicationQuit");
+                    Send(mb, message, args);
                 }
             }
         }
@@ -223,7 +204,7 @@ namespace UnityEngine.StandIn
             PendingDestroy.Clear();
             TimedDestroy.Clear();
             Deferred.Clear();
-            Scenes.Clear();
+            SceneNames.Clear();
             Loaded.Clear();
             Registry.Clear();
             SceneOps.Clear();
@@ -252,14 +233,6 @@ namespace UnityEngine.StandIn
         }
 
         // ---------------------------------------------------------------- loop internals
-
-        private static void EnsureLoopThread()
-        {
-            if (SynchronizationContext.Current != Context)
-            {
-                SynchronizationContext.SetSynchronizationContext(Context);
-            }
-        }
 
         internal static void PostToLoop(Action action) => Context.Post(_ => action(), null);
 
@@ -476,17 +449,7 @@ namespace UnityEngine.StandIn
             Objects.Add(go);
         }
 
-        private static bool IsAsset(GameObject go)
-        {
-            for (var t = go._transform; t != null; t = t._parent)
-            {
-                if (t._gameObject._isAsset)
-                {
-                    return true;
-                }
-            }
-            return go._isAsset;
-        }
+        private static bool IsAsset(GameObject go) => go._transform.root._gameObject._isAsset;
 
         internal static GameObject CreatePrefabPlaceholder(string name, Type componentType)
         {
@@ -555,18 +518,7 @@ namespace UnityEngine.StandIn
         private static void SwapToRectTransform(GameObject go)
         {
             var old = go._transform;
-            var previous = _constructingFor;
-            _constructingFor = go;
-            RectTransform rt;
-            try
-            {
-                rt = new RectTransform();
-            }
-            finally
-            {
-                _constructingFor = previous;
-            }
-            rt._gameObject = go;
+            var rt = new RectTransform { _gameObject = go };
             rt._parent = old._parent;
             rt._localPosition = old._localPosition;
             rt._localScale = old._localScale;
@@ -783,30 +735,14 @@ namespace UnityEngine.StandIn
         {
             var tree = new List<GameObject>();
             CollectTree(go._transform, tree);
-            foreach (var g in tree)
+            var behaviours = tree.SelectMany(g => g._components.OfType<MonoBehaviour>()).ToArray();
+            foreach (var mb in behaviours)
             {
-                foreach (var c in g._components.ToArray())
-                {
-                    if (c is MonoBehaviour mb)
-                    {
-                        StopAllCoroutines(mb);
-                        if (mb._enabledCalled)
-                        {
-                            mb._enabledCalled = false;
-                            Send(mb, "OnDisable");
-                        }
-                    }
-                }
+                Disable(mb);
             }
-            foreach (var g in tree)
+            foreach (var mb in behaviours)
             {
-                foreach (var c in g._components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && mb._awoken)
-                    {
-                        Send(mb, "OnDestroy");
-                    }
-                }
+                Destroyed(mb);
             }
             go._transform._parent?._children.Remove(go._transform);
             foreach (var g in tree)
@@ -823,19 +759,29 @@ namespace UnityEngine.StandIn
         {
             if (c is MonoBehaviour mb)
             {
-                StopAllCoroutines(mb);
-                if (mb._enabledCalled)
-                {
-                    mb._enabledCalled = false;
-                    Send(mb, "OnDisable");
-                }
-                if (mb._awoken)
-                {
-                    Send(mb, "OnDestroy");
-                }
+                Disable(mb);
+                Destroyed(mb);
             }
-            c._gameObject?._components.Remove(c);
+            c._gameObject._components.Remove(c);
             c._destroyed = true;
+        }
+
+        private static void Disable(MonoBehaviour mb)
+        {
+            StopAllCoroutines(mb);
+            if (mb._enabledCalled)
+            {
+                mb._enabledCalled = false;
+                Send(mb, "OnDisable");
+            }
+        }
+
+        private static void Destroyed(MonoBehaviour mb)
+        {
+            if (mb._awoken)
+            {
+                Send(mb, "OnDestroy");
+            }
         }
 
         // ---------------------------------------------------------------- instantiate
@@ -1111,7 +1057,7 @@ namespace UnityEngine.StandIn
 
         private static int NewScene(string name)
         {
-            Scenes[++_nextSceneHandle] = new SceneData { Name = name, Loaded = true };
+            SceneNames[++_nextSceneHandle] = name;
             return _nextSceneHandle;
         }
 
@@ -1129,21 +1075,14 @@ namespace UnityEngine.StandIn
 
         internal static int FindLoadedScene(string name)
         {
-            foreach (var handle in Loaded)
-            {
-                if (Scenes[handle].Name == name)
-                {
-                    return handle;
-                }
-            }
-            return 0;
+            return Loaded.FirstOrDefault(handle => SceneNames[handle] == name);
         }
 
-        internal static string SceneName(int handle) => Scenes.TryGetValue(handle, out var s) ? s.Name : null;
+        internal static string SceneName(int handle) => SceneNames.GetValueOrDefault(handle);
 
-        internal static bool SceneIsLoaded(int handle) => Scenes.TryGetValue(handle, out var s) && s.Loaded;
+        internal static bool SceneIsLoaded(int handle) => Loaded.Contains(handle);
 
-        internal static bool SceneIsValid(int handle) => Scenes.ContainsKey(handle);
+        internal static bool SceneIsValid(int handle) => SceneNames.ContainsKey(handle);
 
         internal static GameObject[] SceneRoots(int handle) =>
             Objects.Where(go => !go._destroyed && go._transform._parent == null && go._sceneHandle == handle).ToArray();
@@ -1166,7 +1105,7 @@ namespace UnityEngine.StandIn
                 return null;
             }
             var op = new AsyncOperation();
-            SceneOps.Add(new PendingSceneOp { Load = true, Name = name, Mode = mode, Operation = op });
+            SceneOps.Add(new PendingSceneOp { Name = name, Mode = mode, Operation = op });
             return op;
         }
 
@@ -1193,7 +1132,7 @@ namespace UnityEngine.StandIn
             SceneOps.Clear();
             foreach (var op in ops)
             {
-                if (op.Load)
+                if (op.Name != null)
                 {
                     DoLoad(op);
                 }
@@ -1240,10 +1179,6 @@ namespace UnityEngine.StandIn
                 DestroyNow(root);
             }
             Compact();
-            if (Scenes.TryGetValue(handle, out var scene))
-            {
-                scene.Loaded = false;
-            }
             Loaded.Remove(handle);
             if (_activeScene == handle)
             {
