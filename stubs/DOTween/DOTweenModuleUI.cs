@@ -24,7 +24,7 @@ namespace DG.Tweening
                 endValue, duration, Lerps.Float, Lerps.AddFloat, target);
         }
 
-        public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOValue(this Slider target, float endValue, float duration)
         {
             return new ValueTweener<float>(() => target.value, v => target.value = v, endValue, duration, Lerps.Float, Lerps.AddFloat, target);
         }

@@ -25,7 +25,6 @@ namespace DG.Tweening
 
     public enum PathType
     {
-        Linear,
         CatmullRom,
     }
 

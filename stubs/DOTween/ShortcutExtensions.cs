@@ -12,27 +12,27 @@ namespace DG.Tweening
             return new ValueTweener<Vector3>(() => target.position, v => target.position = v, endValue, duration, Lerps.V3, Lerps.AddV3, target);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return Axis(target, () => target.position, v => target.position = v, 0, endValue, duration);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return Axis(target, () => target.position, v => target.position = v, 1, endValue, duration);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new ValueTweener<Vector3>(() => target.localPosition, v => target.localPosition = v, endValue, duration, Lerps.V3, Lerps.AddV3, target);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Axis(target, () => target.localPosition, v => target.localPosition = v, 0, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Axis(target, () => target.localPosition, v => target.localPosition = v, 1, endValue, duration);
         }
@@ -62,17 +62,16 @@ namespace DG.Tweening
             return new ValueTweener<Vector3>(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, Lerps.Euler, Lerps.AddV3, target);
         }
 
-        /// <summary>Moves through the waypoints, starting from the current position.</summary>
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        /// <summary>Moves along a Catmull-Rom curve through the waypoints, starting from the current position.</summary>
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType)
         {
-            return PathTween(target, () => target.position, v => target.position = v, path, duration, pathType);
+            return PathTween(target, () => target.position, v => target.position = v, path, duration);
         }
 
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType,
+            PathMode pathMode, int resolution = 10)
         {
-            return PathTween(target, () => target.localPosition, v => target.localPosition = v, path, duration, pathType);
+            return PathTween(target, () => target.localPosition, v => target.localPosition = v, path, duration);
         }
 
         /// <summary>Tweens one axis (0 x, 1 y) of a vector, leaving the others as they are.</summary>
@@ -97,27 +96,23 @@ namespace DG.Tweening
         }
 
         private static Tweener PathTween(Transform target, System.Func<Vector3> get, System.Action<Vector3> set, Vector3[] waypoints,
-            float duration, PathType pathType)
+            float duration)
         {
             Vector3[] points = null;
             return new ValueTweener<float>(
                 () =>
                 {
                     var list = new List<Vector3> { get() };
-                    list.AddRange(waypoints ?? new Vector3[0]);
+                    list.AddRange(waypoints);
                     points = list.ToArray();
                     return 0f;
                 },
-                p => set(PathPoint(points, p, pathType)),
+                p => set(PathPoint(points, p)),
                 1f, duration, Lerps.Float, Lerps.AddFloat, target);
         }
 
-        private static Vector3 PathPoint(Vector3[] points, float p, PathType pathType)
+        private static Vector3 PathPoint(Vector3[] points, float p)
         {
-            if (points == null || points.Length == 0)
-            {
-                return Vector3.zero;
-            }
             int segments = points.Length - 1;
             if (segments == 0 || p <= 0f)
             {
@@ -132,10 +127,6 @@ namespace DG.Tweening
             float t = s - i;
             Vector3 p1 = points[i];
             Vector3 p2 = points[i + 1];
-            if (pathType != PathType.CatmullRom)
-            {
-                return Lerps.V3(p1, p2, t);
-            }
             Vector3 p0 = i > 0 ? points[i - 1] : p1;
             Vector3 p3 = i + 2 <= segments ? points[i + 2] : p2;
             float t2 = t * t;

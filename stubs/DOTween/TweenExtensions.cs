@@ -7,17 +7,9 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
-            if (t == null || !t.active)
-            {
-                return;
-            }
-            if (complete && t.parent == null && !float.IsInfinity(t.FullDuration))
-            {
-                t.MoveTo(t.FullDuration, true, true);
-            }
-            t.Kill();
+            t?.Kill();
         }
 
         public static T Pause<T>(this T t) where T : Tween
@@ -49,8 +41,8 @@ namespace DG.Tweening
             t.isPlaying = t.position > 0f;
         }
 
-        /// <summary>Sends the tween to a time (over all loops) without callbacks; it stays paused unless andPlay.</summary>
-        public static void Goto(this Tween t, float to, bool andPlay = false)
+        /// <summary>Sends the tween to a time (over all loops) without callbacks, paused.</summary>
+        public static void Goto(this Tween t, float to)
         {
             if (!t.active)
             {
@@ -59,7 +51,7 @@ namespace DG.Tweening
             t.GotoSilently(to);
             if (t.parent == null)
             {
-                t.isPlaying = andPlay;
+                t.isPlaying = false;
             }
         }
 
@@ -73,23 +65,16 @@ namespace DG.Tweening
             return t.isBackwards;
         }
 
-        public static float Duration(this Tween t, bool includeLoops = true)
+        /// <summary>With its loops.</summary>
+        public static float Duration(this Tween t)
         {
-            return includeLoops ? t.FullDuration : t.duration;
+            return t.FullDuration;
         }
 
-        public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
+        /// <summary>Of the whole tween with its loops (the game asks it of tweens that end).</summary>
+        public static float ElapsedPercentage(this Tween t)
         {
-            if (includeLoops && !float.IsInfinity(t.FullDuration))
-            {
-                return t.FullDuration > 0f ? t.position / t.FullDuration : 1f;
-            }
-            if (t.duration <= 0f)
-            {
-                return 1f;
-            }
-            float local = t.position - t.currentCycle * t.duration;
-            return System.Math.Min(System.Math.Max(local / t.duration, 0f), 1f);
+            return t.FullDuration > 0f ? t.position / t.FullDuration : 1f;
         }
 
         /// <summary>A coroutine that ends when the tween completes or is killed.</summary>

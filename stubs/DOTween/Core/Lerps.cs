@@ -25,11 +25,6 @@ namespace DG.Tweening.Core
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         }
 
-        internal static Vector2 V2(Vector2 a, Vector2 b, float t)
-        {
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
         /// <summary>Euler angles, each axis the short way round.</summary>
         internal static Vector3 Euler(Vector3 a, Vector3 b, float t)
         {

@@ -62,10 +62,6 @@ namespace DG.Tweening.Core
 
         internal static void Update(float deltaTime)
         {
-            if (Roots.Count == 0)
-            {
-                return;
-            }
             foreach (Tween t in Roots.ToArray())
             {
                 if (!t.active || !t.isPlaying || t.parent != null)

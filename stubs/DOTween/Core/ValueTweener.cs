@@ -33,7 +33,7 @@ namespace DG.Tweening.Core
             {
                 return;
             }
-            if (isRelative && _add != null)
+            if (isRelative)
             {
                 _endValue = _add(_startValue, _endValue);
             }
@@ -51,7 +51,7 @@ namespace DG.Tweening.Core
             {
                 return;
             }
-            _startValue = isRelative && _add != null ? _add(current, _endValue) : _endValue;
+            _startValue = isRelative ? _add(current, _endValue) : _endValue;
             _endValue = current;
             Set(_startValue);
         }
