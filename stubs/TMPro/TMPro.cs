@@ -33,11 +33,9 @@ namespace TMPro
 
     public struct TMP_LinkInfo
     {
-        internal string linkId;
-
         public string GetLinkID()
         {
-            return linkId ?? string.Empty;
+            return string.Empty;
         }
     }
 

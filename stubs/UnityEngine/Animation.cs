@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, Animation and ParticleSystem: they hold their state and animate nothing.
+// Stand-in for Unity's Animator, Animation and ParticleSystem: they animate nothing (a particle system keeps its shape's position).
 namespace UnityEngine
 {
     public class Animator : Behaviour

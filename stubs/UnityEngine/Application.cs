@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application, SystemInfo, QualitySettings, RemoteSettings and their enums.
+// Stand-in for Unity's Application, SystemInfo, QualitySettings, RemoteSettings, AndroidJavaObject and their enums.
 using System;
 using System.IO;
 using UnityEngine.StandIn;
@@ -58,7 +58,7 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier => "standin-device";
     }
 
-    public sealed class QualitySettings : Object
+    public sealed class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;
     }

@@ -22,18 +22,9 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Color32 color;
+        public Color color;
 
-        public static UIVertex simpleVert
-        {
-            get
-            {
-                var v = new UIVertex();
-                v.position = Vector3.zero;
-                v.color = new Color(1f, 1f, 1f, 1f);
-                return v;
-            }
-        }
+        public static UIVertex simpleVert => new UIVertex { color = new Color(1f, 1f, 1f) };
     }
 
     /// <summary>

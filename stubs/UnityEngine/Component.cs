@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
     }
 

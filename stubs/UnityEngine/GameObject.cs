@@ -85,9 +85,7 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, includeInactive).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(true, includeInactive).ToArray();
 
         public T GetComponentInParent<T>()
         {

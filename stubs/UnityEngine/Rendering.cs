@@ -1,19 +1,16 @@
-// Stand-in for Unity's rendering types (Sprite, Texture, Material, Shader, renderers, Mesh, Camera): they hold values and draw nothing.
+// Stand-in for Unity's rendering types (Sprite, Texture2D, Material, Shader, renderers, Mesh, Camera): they hold values and draw nothing.
 namespace UnityEngine
 {
     /// <summary>Textures here are 1x1 placeholders.</summary>
-    public class Texture : Object
-    {
-        public int width => 1;
-
-        public int height => 1;
-    }
-
-    public sealed class Texture2D : Texture
+    public sealed class Texture2D : Object
     {
         internal Texture2D()
         {
         }
+
+        public int width => 1;
+
+        public int height => 1;
     }
 
     /// <summary>A blank placeholder: a 1x1 texture and a 1x1 rect.</summary>
@@ -52,7 +49,7 @@ namespace UnityEngine
 
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 
-        public Texture mainTexture { get; set; }
+        public Texture2D mainTexture { get; set; }
     }
 
     public class Renderer : Component

@@ -13,11 +13,7 @@ namespace UnityEngine
         internal Vector3 _localScale = Vector3.one;
         internal Vector3 _localEulerAngles;
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => _parent;
 
         public Transform root
         {
@@ -66,7 +62,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 position) => this.position + Vector3.Scale(lossyScale, position);
 
-        public Vector3 InverseTransformPoint(Vector3 position)
+        private Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 s = lossyScale;
             Vector3 d = position - this.position;

@@ -1,6 +1,4 @@
-// Stand-in for Unity's Color, Color32, Rect and Bounds value types.
-using System;
-
+// Stand-in for Unity's Color, Rect and Bounds value types.
 namespace UnityEngine
 {
     public struct Color
@@ -21,26 +19,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f)
         {
         }
-    }
-
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        private static byte ToByte(float v) => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
-
-        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
     }
 
     public struct Rect
