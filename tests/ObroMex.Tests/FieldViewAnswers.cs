@@ -83,18 +83,8 @@ namespace ObroMex.Tests
         }
 
         /// <summary>Runs frames until the field is at rest with no iteration pending.</summary>
-        public static void Settle(float timeout = 20)
-        {
-            if (!UnityEngine.StandIn.Engine.RunUntil(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, timeout)) Dump();
+        public static void Settle(float timeout = 20) =>
             TestGame.Run(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, timeout);
-        }
-        public static void Dump()
-        {
-            var g = Current;
-            System.Console.WriteLine($"DBG fin={g.Finished} moves={g.Moves} made={g.MadeMoves} rest={g.FieldAtRest()} ui={g.UILockedNow} req={g.MainIterationRequested} anim={typeof(Game).GetField("_animations", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(g)} tut={g.LockedForTutorial}");
-            foreach (var s in g.Field) if (s != null && (s.LockedForFall || s.Element == null || !s.Element.NotBusy || s.Element.Falling)) System.Console.WriteLine($"DBG {s.Position} lock={s.LockedForFall} el={s.Element} em={s.Emitter} nb={s.Element?.NotBusy} f={s.Element?.Falling}");
-            foreach (var e in UnityEngine.StandIn.Engine.LoggedExceptions) System.Console.WriteLine("DBG " + e);
-        }
 
         /// <summary>Presses on one cell and lets go on the other, as the field view reports it.</summary>
         public static void Swap(Vector2Int from, Vector2Int to)
@@ -115,7 +105,7 @@ namespace ObroMex.Tests
             }
         }
 
-        /// <summary>Makes matching swaps (toggles when none is left) until the game ends, within a tutorial's cells.</summary>
+        /// <summary>Plays moves, within a tutorial's cells, until the game ends or the moves run out.</summary>
         public static void PlayOut(int maxMoves = 40)
         {
             for (var i = 0; i < maxMoves && !Current.Finished && Current.Moves > 0; i++)

@@ -67,6 +67,8 @@ namespace ObroMex.Tests
             TestGame.Run(() => reward != null, 20);
             Assert.True(game.Tasks.All(t => t.Completed));
             Assert.True(sun.Removed);
+            // Bombs fill the sun meter only from level 2 on.
+            Assert.Equal(0, game.CurrentArrowScore);
             Assert.Equal(1f, Time.timeScale);
             // Level 1 pays 20, plus half of it with half the moves left or more, plus 5 a star.
             Assert.Equal(new[] { 20, game.Moves >= 10 ? 10 : game.Moves * 2 * 20 / 40, player.Stars * 5 }, reward.Take(3));
