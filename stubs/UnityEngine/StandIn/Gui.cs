@@ -26,9 +26,7 @@ namespace UnityEngine.StandIn
             public Kind Kind;
             public string Key;
             public string Row;
-            public string Text;
-            public bool Flag;
-            public float Number;
+            public object Value;
             public bool Armed;
         }
 
@@ -52,20 +50,20 @@ namespace UnityEngine.StandIn
         /// is key, returns text instead of its own text.</summary>
         public static void Type(string key, string text)
         {
-            s_Requests.Add(new Request { Kind = Kind.Type, Key = key ?? string.Empty, Text = text ?? string.Empty });
+            s_Requests.Add(new Request { Kind = Kind.Type, Key = key ?? string.Empty, Value = text ?? string.Empty });
         }
 
         /// <summary>The next GUILayout.Toggle in this row returns value.</summary>
         public static void Check(string row, bool value)
         {
-            s_Requests.Add(new Request { Kind = Kind.Check, Row = row, Flag = value });
+            s_Requests.Add(new Request { Kind = Kind.Check, Row = row, Value = value });
         }
 
         /// <summary>The next GUILayout.HorizontalSlider in this row returns value (kept within
         /// the slider's bounds).</summary>
         public static void Slide(string row, float value)
         {
-            s_Requests.Add(new Request { Kind = Kind.Slide, Row = row, Number = value });
+            s_Requests.Add(new Request { Kind = Kind.Slide, Row = row, Value = value });
         }
 
         /// <summary>The next GUILayout.Toolbar that shows this item returns the item's index.</summary>
@@ -99,10 +97,7 @@ namespace UnityEngine.StandIn
 
         internal static void EndRow()
         {
-            if (s_Rows.Count > 0)
-            {
-                s_Rows.RemoveAt(s_Rows.Count - 1);
-            }
+            s_Rows.RemoveAt(s_Rows.Count - 1);
         }
 
         private static string CurrentRow
@@ -145,22 +140,21 @@ namespace UnityEngine.StandIn
             var row = CurrentRow;
             var current = text ?? string.Empty;
             var request = Take(Kind.Type, r => (row != null && r.Key == row) || r.Key == current);
-            return request != null ? request.Text : text;
+            return request != null ? (string)request.Value : text;
         }
 
         internal static bool Toggle(bool value)
         {
             var row = CurrentRow;
             var request = Take(Kind.Check, r => r.Row == row);
-            return request != null ? request.Flag : value;
+            return request != null ? (bool)request.Value : value;
         }
 
         internal static float Slider(float value, float leftValue, float rightValue)
         {
             var row = CurrentRow;
             var request = Take(Kind.Slide, r => r.Row == row);
-            var result = request != null ? request.Number : value;
-            return Math.Clamp(result, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue));
+            return Math.Clamp(request != null ? (float)request.Value : value, leftValue, rightValue);
         }
 
         internal static int Toolbar(int selected, string[] texts)
