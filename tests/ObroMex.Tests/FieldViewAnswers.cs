@@ -37,11 +37,23 @@ namespace ObroMex.Tests
                 from.Resolve<LevelFetchedSignal>().Listen(l => fetched = l);
                 from.Resolve<PrefetchLevelDataSignal>().Fire(level);
                 TestGame.Run(() => fetched != null);
-                var appeared = false;
-                TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
-                from.Resolve<SwitchToGameSignal>().Fire(new StartGameOptions(fetched, boosters ?? new BoosterType[0], bot));
-                TestGame.Run(() => appeared && Scene != null, 20);
+                return Switch(from, new StartGameOptions(fetched, boosters ?? new BoosterType[0], bot));
             }
+            return Begin();
+        }
+
+        /// <summary>Loads the Game scene with these options, as the launch window does, and starts it.</summary>
+        public static Game Switch(DiContainer from, StartGameOptions options)
+        {
+            var appeared = false;
+            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            from.Resolve<SwitchToGameSignal>().Fire(options);
+            TestGame.Run(() => appeared && Scene != null, 20);
+            return Begin();
+        }
+
+        private static Game Begin()
+        {
             Answer(Scene);
             TestGame.Run(() => Current.FieldAtRest());
             Get<StartGameSignal>().Fire();

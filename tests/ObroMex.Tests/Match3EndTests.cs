@@ -65,12 +65,10 @@ namespace ObroMex.Tests
             Get<PrefetchLevelDataSignal>().Fire(game.Level);
             TestGame.Run(() => fetched != null);
             Assert.Equal(3, fetched.Id);
-            var appeared = false;
-            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
-            Get<SwitchToGameSignal>().Fire(new StartGameOptions(fetched, new BoosterType[0]));
-            TestGame.Run(() => appeared, 20);
-            Assert.NotSame(game, Current);
-            Assert.Equal(3, Current.Level);
+            var again = Switch(Scene, new StartGameOptions(fetched, new BoosterType[0]));
+            Assert.NotSame(game, again);
+            Assert.Equal(3, again.Level);
+            Assert.Equal(25, again.Moves);
         }
 
         [Fact]

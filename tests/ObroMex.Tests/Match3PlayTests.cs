@@ -81,5 +81,21 @@ namespace ObroMex.Tests
             // The complete window's submit takes the reward to the lobby.
             Assert.Equal(reward[3], ToLobby(new GameResult { Win = true, SoftCurrencyReward = reward[3] }).SoftCurrencyReward);
         }
+    
+        [Fact]
+        public void WithoutLevelDataARandomTiledLevelIsPlayed()
+        {
+            Start();
+            var game = Switch(Scene, new StartGameOptions());
+            Assert.Equal(-1, game.Level);
+            Assert.Equal(new Vector2Int(10, 8), game.Field.Size);
+            Assert.All(game.Field, s => Assert.IsType<Tile>(s.Floor));
+            Assert.Equal(80, game.Tasks.Single().RequiredAmount);
+            Assert.Equal(20, game.Moves);
+            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            Settle();
+            Assert.Equal(19, game.Moves);
+            Assert.InRange(game.Tasks.Single().CurrentAmount, 3, 80);
+        }
     }
 }
