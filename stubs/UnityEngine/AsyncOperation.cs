@@ -8,15 +8,15 @@ namespace UnityEngine
     {
         private readonly TaskCompletionSource<bool> _tcs = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
-        public bool isDone { get; private set; }
+        private bool _isDone;
 
-        internal override bool KeepWaiting => !isDone;
+        internal override bool KeepWaiting => !_isDone;
 
         // Marks the operation done on the loop thread; awaiters resume through the engine's
         // SynchronizationContext.
         internal void Complete()
         {
-            isDone = true;
+            _isDone = true;
             _tcs.TrySetResult(true);
         }
 

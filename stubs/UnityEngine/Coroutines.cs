@@ -2,14 +2,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
     public class YieldInstruction
     {
         // A coroutine that yields this instruction waits while this is true (checked once a frame
-        // after Update). Stand-ins in this assembly (e.g. tween completion) override it.
+        // after Update). Coroutine and AsyncOperation override it.
         internal virtual bool KeepWaiting => false;
     }
 
@@ -56,12 +55,12 @@ namespace UnityEngine
 
         public bool MoveNext() => keepWaiting;
 
-        public virtual void Reset()
+        public void Reset()
         {
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         private float _waitUntil = -1f;
 
