@@ -64,10 +64,6 @@ namespace DG.Tweening
         {
             at = Math.Max(at, 0f);
             _lastTweenInsertTime = at;
-            if (t == null || t == this)
-            {
-                return this;
-            }
             TweenManager.Remove(t);
             t.parent = this;
             t.isPlaying = false;

@@ -28,7 +28,7 @@ namespace Servers
 
         public LevelBundles(string levelsRoot)
         {
-            foreach (string chainPath in Directory.GetDirectories(levelsRoot).OrderBy(p => p, StringComparer.Ordinal))
+            foreach (string chainPath in Directory.GetDirectories(levelsRoot))
             {
                 string manifestPath = Path.Combine(chainPath, "manifest.json");
                 if (File.Exists(manifestPath))
@@ -48,8 +48,8 @@ namespace Servers
         private void AddChain(string chain, string chainPath, string manifestPath)
         {
             var manifest = JsonNode.Parse(File.ReadAllText(manifestPath)).AsObject();
-            int bundleSize = Math.Max(1, (int?)manifest["bundle_size"] ?? 10);
-            string prefix = (string)manifest["bundle_prefix"] ?? chain;
+            int bundleSize = (int)manifest["bundle_size"];
+            string prefix = (string)manifest["bundle_prefix"];
 
             var groups = Directory.GetFiles(chainPath)
                 .Select(Path.GetFileName)

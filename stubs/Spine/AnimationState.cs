@@ -174,7 +174,7 @@ namespace Spine
             {
                 entry.Completions++;
                 entry.RaiseComplete();
-                Raise(Complete, entry);
+                Complete?.Invoke(entry);
             }
         }
 
@@ -194,25 +194,6 @@ namespace Spine
                 _queues.Add(new List<TrackEntry>());
             }
             return _queues[trackIndex];
-        }
-
-        internal static void Raise(TrackEntryDelegate handler, TrackEntry entry)
-        {
-            if (handler == null)
-            {
-                return;
-            }
-            foreach (TrackEntryDelegate listener in handler.GetInvocationList())
-            {
-                try
-                {
-                    listener(entry);
-                }
-                catch (Exception e)
-                {
-                    UnityEngine.Debug.LogException(e);
-                }
-            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Spine runtime's Skeleton (Spine): alpha, skin and bones; poses are not computed.
+// Stands in for the Spine runtime's Skeleton (Spine): its alpha; with no data, skins and poses change nothing and bones sit at the origin.
 namespace Spine
 {
     public class Skeleton

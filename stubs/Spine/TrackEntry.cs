@@ -29,7 +29,7 @@ namespace Spine
 
         internal void RaiseComplete()
         {
-            AnimationState.Raise(Complete, this);
+            Complete?.Invoke(this);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Spine.Unity
         /// <summary>Rebuilds the skeleton (initial skin) and a fresh AnimationState; without overwrite only when missing.</summary>
         public void Initialize(bool overwrite)
         {
-            if (overwrite || state == null || state.Owner != this)
+            if (overwrite || state == null || !ReferenceEquals(state.Owner, this))
             {
                 Build();
             }

@@ -23,7 +23,7 @@ namespace Spine.Unity
         /// <summary>Rebuilds the skeleton (initial skin) and a fresh AnimationState; without overwrite only when missing.</summary>
         public void Initialize(bool overwrite)
         {
-            if (overwrite || _state == null || _state.Owner != this)
+            if (overwrite || _state == null || !ReferenceEquals(_state.Owner, this))
             {
                 Build();
             }
