@@ -9,10 +9,6 @@ namespace UnityEngine
 
     public sealed class GUIStyle
     {
-        public GUIStyle()
-        {
-        }
-
         public int fontSize { get; set; }
 
         /// <summary>Unity looks the named style up in the current skin; here it is a blank style.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: kept in prefs.json under Application.persistentDataPath, saved on every change.
+// Stand-in for Unity's PlayerPrefs: kept in prefs.json under Application.persistentDataPath, saved on every change (main thread only, as in Unity).
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -14,7 +14,6 @@ namespace UnityEngine
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
-        private static readonly object Lock = new object();
         private static Store _store;
         private static string _file;
 
@@ -32,11 +31,8 @@ namespace UnityEngine
 
         internal static void Reload()
         {
-            lock (Lock)
-            {
-                _file = Path.Combine(Application.persistentDataPath, "prefs.json");
-                _store = File.Exists(_file) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(_file)) ?? new Store() : new Store();
-            }
+            _file = Path.Combine(Application.persistentDataPath, "prefs.json");
+            _store = File.Exists(_file) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(_file)) : new Store();
         }
 
         private static void Remove(string key)
@@ -48,90 +44,51 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            lock (Lock)
-            {
-                Remove(key);
-                Data.ints[key] = value;
-                Save();
-            }
+            Remove(key);
+            Data.ints[key] = value;
+            Save();
         }
 
         public static void SetFloat(string key, float value)
         {
-            lock (Lock)
-            {
-                Remove(key);
-                Data.floats[key] = value;
-                Save();
-            }
+            Remove(key);
+            Data.floats[key] = value;
+            Save();
         }
 
         public static void SetString(string key, string value)
         {
-            lock (Lock)
-            {
-                Remove(key);
-                Data.strings[key] = value ?? string.Empty;
-                Save();
-            }
+            Remove(key);
+            Data.strings[key] = value ?? string.Empty;
+            Save();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            lock (Lock)
-            {
-                return Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-            }
-        }
+        public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            lock (Lock)
-            {
-                return Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
-            }
-        }
+        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            lock (Lock)
-            {
-                return Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-            }
-        }
+        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
 
-        public static bool HasKey(string key)
-        {
-            lock (Lock)
-            {
-                return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-            }
-        }
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static void DeleteKey(string key)
         {
-            lock (Lock)
-            {
-                Remove(key);
-                Save();
-            }
+            Remove(key);
+            Save();
         }
 
         public static void DeleteAll()
         {
-            lock (Lock)
-            {
-                _store = new Store();
-                Save();
-            }
+            Data.ints.Clear();
+            Data.floats.Clear();
+            Data.strings.Clear();
+            Save();
         }
 
         private static void Save()
         {
-            lock (Lock)
-            {
-                File.WriteAllText(_file, JsonConvert.SerializeObject(Data, Formatting.Indented));
-            }
+            string json = JsonConvert.SerializeObject(Data, Formatting.Indented);
+            File.WriteAllText(_file, json);
         }
     }
 }
