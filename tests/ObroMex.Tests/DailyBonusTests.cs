@@ -12,8 +12,7 @@ namespace ObroMex.Tests
         [Fact]
         public void RefusedWithoutNetworkTime()
         {
-            TestGame.BootAndPlay(() => PlayerPrefs.SetInt("level", 3));
-            var lobby = TestGame.SceneContainer("Lobby");
+            var lobby = LobbyHelpers.Lobby();
             var errors = 0;
             lobby.Resolve<DailyBonusTakenErrorSignal>().Listen(() => errors++);
 
@@ -27,14 +26,9 @@ namespace ObroMex.Tests
         public void TakenWhenDueWithoutAThirdRepeat()
         {
             // Network time comes from the level server's stand-in.
-            TestGame.BootAndPlay(() =>
-            {
-                PlayerPrefs.SetInt("level", 3);
-                PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 2, 2 });
-            }, online: true);
+            var lobby = LobbyHelpers.Lobby(() => PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 2, 2 }), online: true);
             var realTime = TestGame.Project.Resolve<IRealTime>();
             TestGame.Run(() => realTime.ApproxNetworkTime() != 0);
-            var lobby = TestGame.SceneContainer("Lobby");
             var player = TestGame.Project.Resolve<Player>();
             DailyBonus.Reward taken = null;
             lobby.Resolve<DailyBonusTakenSignal>().Listen(reward => taken = reward);

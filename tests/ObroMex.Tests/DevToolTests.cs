@@ -12,13 +12,8 @@ namespace ObroMex.Tests
         [Fact]
         public void PlayerAndLobbyTabsChangeThePlayer()
         {
-            TestGame.BootAndPlay(() =>
-            {
-                PlayerPrefs.SetInt("level", 3);
-                PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 1, 1 });
-            });
+            var lobby = LobbyHelpers.Lobby(() => PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 1, 1 }));
             var player = TestGame.Project.Resolve<Player>();
-            var lobby = TestGame.SceneContainer("Lobby");
             var shown = new List<int>();
             lobby.Resolve<HardCurrencyUpdateSignal>().Listen(shown.Add);
             lobby.Resolve<PlayerLevelUpdateSignal>().Listen(shown.Add);
@@ -75,7 +70,7 @@ namespace ObroMex.Tests
         public void GameTabDrivesTheLevel()
         {
             TestGame.BootAndPlay();
-            var scene = TestGame.SceneContainer("Game");
+            var scene = Match3Play.Scene;
             var game = scene.Resolve<Game>();
             var moves = new List<int>();
             var shuffles = new List<bool>();

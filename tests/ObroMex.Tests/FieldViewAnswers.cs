@@ -61,7 +61,7 @@ namespace ObroMex.Tests
             return Current;
         }
 
-        public static void Answer(DiContainer c)
+        private static void Answer(DiContainer c)
         {
             c.Resolve<ElementReplaceSignal>().Listen((a, b, done) => Later(done));
             c.Resolve<ElementFallingSignal>().Listen((e, portal, done) => Later(done));
@@ -146,11 +146,6 @@ namespace ObroMex.Tests
             return TestGame.SceneContainer("Lobby").Resolve<GameResult>();
         }
 
-        /// <summary>The analytics events pushed so far, by type.</summary>
-        public static List<string> Events() =>
-            ((IEnumerable<ObroMex.Clicker.Event>)typeof(ObroMex.Clicker.ClickerEvents).GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .GetValue(TestGame.Project.Resolve<ObroMex.Clicker.ClickerEvents>())).Select(e => e.EventType).ToList();
-
         /// <summary>Sets a cell's element, for a test's own arrangement of the board.</summary>
         public static T Put<T>(int x, int y, T element) where T : IElement
         {
@@ -168,14 +163,11 @@ namespace ObroMex.Tests
             Settle();
         }
 
-        public static Move FindSwap() =>
-            Get<MovesFinder>().FindPossibleMoves().First(m => m.Type == MoveType.Swap && m.Matches.Length > 0 && m.Reactions.Length == 0);
-
-        public static List<T> Record<T>(Signal<T> signal)
+        /// <summary>Plays a swap that makes a match and sets nothing else off.</summary>
+        public static void SwapAny()
         {
-            var fired = new List<T>();
-            signal.Listen(fired.Add);
-            return fired;
+            var move = Get<MovesFinder>().FindPossibleMoves().First(m => m.Type == MoveType.Swap && m.Matches.Length > 0 && m.Reactions.Length == 0);
+            Swap(move.Slots[0].Position, move.Slots[1].Position);
         }
     }
 }

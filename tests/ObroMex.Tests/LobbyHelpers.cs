@@ -1,7 +1,4 @@
 using System;
-using System.Collections;
-using System.Reflection;
-using ObroMex.Clicker;
 using ObroMex.Meta;
 using UnityEngine;
 using Zenject;
@@ -13,13 +10,13 @@ namespace ObroMex.Tests
         /// <summary>
         /// A returning player (level 3) in the Lobby; prepare sets more saved prefs.
         /// </summary>
-        public static DiContainer Lobby(Action prepare = null)
+        public static DiContainer Lobby(Action prepare = null, bool online = false)
         {
             TestGame.BootAndPlay(() =>
             {
                 PlayerPrefs.SetInt("level", 3);
                 prepare?.Invoke();
-            });
+            }, online);
             return TestGame.SceneContainer("Lobby");
         }
 
@@ -43,15 +40,6 @@ namespace ObroMex.Tests
             started.Unlisten(onStarted);
             accepted.Unlisten(onAccepted);
             collect.Unlisten(onCollect);
-        }
-
-        /// <summary>
-        /// The analytics events queued and not yet flushed.
-        /// </summary>
-        public static IList QueuedEvents()
-        {
-            var field = typeof(ClickerEvents).GetField("_events", BindingFlags.NonPublic | BindingFlags.Instance);
-            return (IList)field.GetValue(TestGame.Project.Resolve<ClickerEvents>());
         }
     }
 }

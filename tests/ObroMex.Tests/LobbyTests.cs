@@ -52,7 +52,7 @@ namespace ObroMex.Tests
             var saved = PlayerPrefs.GetString("world_0");
             Assert.Contains("\"PrototypeId\":1", saved);
             Assert.Contains("\"y\":0.25", saved);
-            var transaction = Assert.IsType<TransactionEvent>(QueuedEvents().Cast<object>().Last());
+            var transaction = Assert.IsType<TransactionEvent>(TestGame.QueuedEvents().Last());
             Assert.Equal(((int)TransactionRef.DECOR, 100, 1), (transaction.Ref, transaction.Amount, transaction.RefId));
         }
 

@@ -20,7 +20,7 @@ namespace ObroMex.Tests
             Assert.Equal(all, game.UsedStartupBoosters);
             Assert.All(all, type => Assert.Equal(1, player.GetBoostersAmount(type)));
 
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            SwapAny();
             Settle();
             Assert.All(all, type => Assert.Equal(0, player.GetBoostersAmount(type)));
             Assert.Equal(all, game.UsedBoosters);

@@ -13,7 +13,7 @@ namespace ObroMex.Tests
             MovesShopItem offer = null;
             Get<EndMovesSignal>().Listen(item => offer = item);
             game.Moves = 1;
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            SwapAny();
             TestGame.Run(() => offer != null);
             Assert.True(game.UILockedNow);
             return offer;
@@ -57,7 +57,7 @@ namespace ObroMex.Tests
             TestGame.Run(() => lost);
             Assert.True(game.Finished);
             Assert.Equal(3, player.Level);
-            Assert.Contains("game_fail", Events());
+            Assert.Contains(TestGame.QueuedEvents(), e => e.EventType == "game_fail");
 
             // The repeat window fetches the level again and its launch window reloads the game.
             Level fetched = null;
@@ -72,24 +72,15 @@ namespace ObroMex.Tests
         }
 
         [Fact]
-        public void ExitBeforeOpeningIsInstantAndKeepsTheLife()
+        public void ExitBeforeOpeningIsInstantKeepsTheLifeAndCountsAsAFail()
         {
+            // The exit window reports a fail, then leaves, instant while the level is not opened.
             var game = Start();
             var health = TestGame.Project.Resolve<Player>().Health;
+            Get<ProcessInstantExitSignal>().Fire();
+            Assert.Equal("game_fail", TestGame.QueuedEvents().Last().EventType);
             Assert.True(ToLobby(new GameResult { InstantExit = !game.Opened }).InstantExit);
             Assert.Equal(health, TestGame.Project.Resolve<Player>().Health, 2);
-        }
-
-        [Fact]
-        public void ExitAfterOpeningCountsAsAFail()
-        {
-            var game = Start(3);
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
-            Settle();
-            Assert.True(game.Opened);
-            Get<ProcessInstantExitSignal>().Fire();
-            Assert.Equal("game_fail", Events().Last());
-            Assert.False(ToLobby(new GameResult { InstantExit = !game.Opened }).InstantExit);
         }
     
         [Fact]

@@ -55,7 +55,7 @@ namespace ObroMex.Tests
             Assert.Empty(turned);
 
             // The third move locks input until both screws have turned their rings.
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            SwapAny();
             TestGame.Run(() => game.MadeMoves == 3);
             Assert.True(game.UILockedNow);
             Settle();
@@ -75,7 +75,7 @@ namespace ObroMex.Tests
             Get<FloatRaiseUpSignal>().Listen((f, e, done) => raised.Add(f));
             for (var i = 0; i < 3; i++)
             {
-                Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+                SwapAny();
                 Settle();
             }
             Assert.Contains(lady, raised);
@@ -88,7 +88,7 @@ namespace ObroMex.Tests
             var top = Put(0, 7, new Float(ElementColor.Turquoise));
             FloatsMovesShopItem offer = null;
             Get<EndFloatsMovesSignal>().Listen((item, moves) => offer = item);
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            SwapAny();
             TestGame.Run(() => offer != null);
             player.PromoHardCurrency = offer.Price;
             Get<BuyFloatsMovesSignal>().Fire();

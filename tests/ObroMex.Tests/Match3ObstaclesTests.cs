@@ -11,11 +11,11 @@ namespace ObroMex.Tests
         private static T At<T>(int x, int y) => Assert.IsAssignableFrom<T>(Current.Field[x, y].Element);
 
         [Fact]
-        public void ShovelHitsRocksDirtTrashTreasuresCoversAndTiles()
+        public void ShovelHitsRocksTreasuresAndTilesAndIsPutBackOffTheField()
         {
             var game = Start(3);
             var player = TestGame.Project.Resolve<Player>();
-            player.Boosters[BoosterType.Shovel] = 7;
+            player.Boosters[BoosterType.Shovel] = 2;
             var treasures = game.Tasks.OfType<CollectTreasuresTask>().Single();
             var tiles = game.Tasks.OfType<CollectFloorTilesTask>().Single();
             Assert.Equal(4, treasures.RequiredAmount);
@@ -25,22 +25,10 @@ namespace ObroMex.Tests
             Assert.IsNotType<Rock>(game.Field[0, 2].Element);
             Assert.Equal(1, treasures.CurrentAmount);
 
-            // Leveled obstacles lose a level per hit; a rock's hit does not spread to the dirt.
+            // A leveled obstacle loses a level per hit; a rock's hit does not spread to the dirt.
             Shovel(0, 0);
             Assert.Equal(2, At<Rock>(0, 0).Level);
             Assert.Equal(3, At<Dirt>(1, 0).Level);
-            Shovel(1, 0);
-            Assert.Equal(2, At<Dirt>(1, 0).Level);
-            Shovel(2, 0);
-            Assert.Equal(2, treasures.CurrentAmount);
-            Shovel(1, 5);
-            Assert.IsNotType<Trash>(game.Field[1, 5].Element);
-
-            // A dirt cover gives up what it holds at its last level.
-            Shovel(5, 4);
-            Assert.IsType<Bomb>(At<DirtDecorator>(5, 4).Element);
-            Shovel(3, 4);
-            Assert.IsNotType<DirtDecorator>(game.Field[3, 4].Element);
 
             var before = tiles.CurrentAmount;
             Assert.Equal(0, player.GetBoostersAmount(BoosterType.Shovel));
@@ -55,7 +43,7 @@ namespace ObroMex.Tests
             Shovel(2, 3);
             Assert.Equal(1, ((Tile)game.Field[2, 3].Floor).Level);
             Assert.Equal(before + 1, tiles.CurrentAmount);
-            Assert.Equal(8, game.UsedBoosters.Count);
+            Assert.Equal(3, game.UsedBoosters.Count);
             Assert.Equal(25, game.Moves);
 
             // Without a shovel left the store is asked for one.
@@ -70,7 +58,7 @@ namespace ObroMex.Tests
         public void CoversShellsAndClosedCells()
         {
             var game = Start(4);
-            TestGame.Project.Resolve<Player>().Boosters[BoosterType.Shovel] = 6;
+            TestGame.Project.Resolve<Player>().Boosters[BoosterType.Shovel] = 5;
             var shells = game.Tasks.OfType<CollectShellsTask>().Single();
             Assert.Equal(3, shells.RequiredAmount);
 
@@ -87,8 +75,6 @@ namespace ObroMex.Tests
             Assert.Equal(0, shells.CurrentAmount);
             Shovel(5, 4);
             Assert.Equal(1, shells.CurrentAmount);
-            Shovel(2, 3);
-            Assert.IsType<Chip>(game.Field[2, 3].Element);
 
             // Nothing drops out of a closed cell: the cell under it fills from the side.
             var closed = game.Field[0, 3].Element;

@@ -20,7 +20,6 @@ namespace ObroMex.Tests
             Assert.True(game.CurrentMoveTutorialProcessed);
 
             // The first tutorial lets only its two cells be touched.
-            var before = game.Field.Select(s => s?.Element).ToArray();
             Swap(new Vector2Int(0, 3), new Vector2Int(1, 3));
             Settle();
             Assert.Equal(20, game.Moves);
@@ -92,7 +91,7 @@ namespace ObroMex.Tests
             Assert.All(game.Field, s => Assert.IsType<Tile>(s.Floor));
             Assert.Equal(80, game.Tasks.Single().RequiredAmount);
             Assert.Equal(20, game.Moves);
-            Swap(FindSwap().Slots[0].Position, FindSwap().Slots[1].Position);
+            SwapAny();
             Settle();
             Assert.Equal(19, game.Moves);
             Assert.InRange(game.Tasks.Single().CurrentAmount, 3, 80);

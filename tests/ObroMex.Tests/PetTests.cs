@@ -12,8 +12,7 @@ namespace ObroMex.Tests
         [Fact]
         public void HungryPetIsFedOnceThenRenamed()
         {
-            TestGame.BootAndPlay(() => PlayerPrefs.SetInt("level", 3));
-            var lobby = TestGame.SceneContainer("Lobby");
+            var lobby = LobbyHelpers.Lobby();
             var player = TestGame.Project.Resolve<Player>();
             var fed = new List<int[]>();
             lobby.Resolve<PetFedSignal>().Listen((soft, hard) => fed.Add(new[] { soft, hard }));

@@ -38,12 +38,7 @@ namespace ObroMex.Tests
             Assert.Equal(new[] { 48.0, 120, 240, 504 }, first.Select(id => NotificationManager.Pending.Single(n => n.Id == id).Delay.TotalHours));
 
             // A later start cancels the four reminders before it schedules new ones.
-            var saved = Path.Combine(Application.persistentDataPath, "prefs.json");
-            TestGame.Boot(() =>
-            {
-                File.Copy(saved, Path.Combine(Application.persistentDataPath, "prefs.json"));
-                Engine.Reset();
-            });
+            TestGame.Boot(keepData: true);
             TestGame.Run(() => !PlayerPrefsX.GetIntArray("retantion_notif_ids").SequenceEqual(first));
             Assert.DoesNotContain(NotificationManager.Pending, n => first.Contains(n.Id));
             Assert.Equal(4, PlayerPrefsX.GetIntArray("retantion_notif_ids").Count(id => NotificationManager.Pending.Any(n => n.Id == id)));

@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using ObroMex.Match3;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace ObroMex.Tests
@@ -12,7 +10,7 @@ namespace ObroMex.Tests
         [Fact]
         public void FirstStartTakesDefaultsAndLaterStartLoadsSavedProfile()
         {
-            TestGame.BootAndPlay(() => PlayerPrefs.SetInt("level", 3));
+            var lobby = LobbyHelpers.Lobby();
             var player = TestGame.Project.Resolve<Player>();
             // Config/Application defaults.
             Assert.Equal(new object[] { "main", 50, 200, 5f, 1, "Buddy", 0 }, new object[]
@@ -20,15 +18,10 @@ namespace ObroMex.Tests
                 player.Chain, player.HardCurrency, player.SoftCurrency, player.Health,
                 player.GetBoostersAmount(BoosterType.Shovel), player.PetName, player.InfinityLivesTime
             });
-            TestGame.SceneContainer("Lobby").Resolve<BuyBoosterSignal>().Fire(BoosterType.Shovel);
+            lobby.Resolve<BuyBoosterSignal>().Fire(BoosterType.Shovel);
 
             // A later start on the same device loads what the purchase saved.
-            var saved = Path.Combine(Application.persistentDataPath, "prefs.json");
-            TestGame.Boot(() =>
-            {
-                File.Copy(saved, Path.Combine(Application.persistentDataPath, "prefs.json"));
-                Engine.Reset();
-            });
+            TestGame.Boot(keepData: true);
             player = TestGame.Project.Resolve<Player>();
             TestGame.Run(() => player.Chain != null);
             Assert.Equal(new object[] { 3, 0, 4 }, new object[]
@@ -41,9 +34,8 @@ namespace ObroMex.Tests
         public void HealthRegeneratesAndInfiniteLivesSpareIt()
         {
             var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            TestGame.BootAndPlay(() =>
+            LobbyHelpers.Lobby(() =>
             {
-                PlayerPrefs.SetInt("level", 3);
                 PlayerPrefs.SetFloat("health", 2);
                 PlayerPrefs.SetInt("health_update_time", now - 2700);
             });

@@ -10,13 +10,8 @@ namespace ObroMex.Tests
         [Fact]
         public void AudioTogglesAreSavedAndRestoredAtSceneStart()
         {
-            TestGame.BootAndPlay(() =>
-            {
-                PlayerPrefs.SetInt("level", 3);
-                PlayerPrefs.SetInt("musicMute", 1);
-            });
+            var lobby = LobbyHelpers.Lobby(() => PlayerPrefs.SetInt("musicMute", 1));
             var audio = TestGame.Project.Resolve<IAudioPlayer>();
-            var lobby = TestGame.SceneContainer("Lobby");
             // The lobby's start restored the saved state.
             Assert.Equal(new[] { true, false }, new[] { audio.MuteMusic, audio.MuteEffects });
 

@@ -12,15 +12,13 @@ namespace ObroMex.Tests
         public void LivesTakePromoGemsBeforeRealUntilGemsRunShort()
         {
             var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            TestGame.BootAndPlay(() =>
+            var lobby = LobbyHelpers.Lobby(() =>
             {
-                PlayerPrefs.SetInt("level", 3);
                 PlayerPrefs.SetFloat("health", 0);
                 PlayerPrefs.SetInt("health_update_time", now);
                 PlayerPrefs.SetInt("hard_currency", 5);
                 PlayerPrefs.SetInt("real_hard_currency", 30);
             });
-            var lobby = TestGame.SceneContainer("Lobby");
             var player = TestGame.Project.Resolve<Player>();
             var lacks = 0;
             lobby.Resolve<HardCurrencyLackSignal>().Listen(() => lacks++);
@@ -42,12 +40,7 @@ namespace ObroMex.Tests
         [Fact]
         public void BoosterIsBoughtWithGemsAndStoreProductOnlyWhenPaid()
         {
-            TestGame.BootAndPlay(() =>
-            {
-                PlayerPrefs.SetInt("level", 3);
-                PlayerPrefs.SetInt("hard_currency", 100);
-            });
-            var lobby = TestGame.SceneContainer("Lobby");
+            var lobby = LobbyHelpers.Lobby(() => PlayerPrefs.SetInt("hard_currency", 100));
             var player = TestGame.Project.Resolve<Player>();
 
             // The booster window fires BuyBoosterSignal(type): Shovel costs 50 for 3.

@@ -95,6 +95,15 @@ namespace ObroMex.Tests
                 .FirstOrDefault(context => context != null)?.Container;
         }
 
+        /// <summary>
+        /// The analytics events pushed and not yet flushed, oldest first. (Flushed rows come back
+        /// from the database unordered and without their types, so the queue is read instead.)
+        /// </summary>
+        public static System.Collections.Generic.List<Clicker.Event> QueuedEvents() =>
+            (System.Collections.Generic.List<Clicker.Event>)typeof(Clicker.ClickerEvents)
+                .GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Project.Resolve<Clicker.ClickerEvents>());
+
         public static void Run(Func<bool> until, float timeoutSeconds = 10)
         {
             Assert.True(Engine.RunUntil(until, timeoutSeconds), "timed out");
