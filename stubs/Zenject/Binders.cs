@@ -157,9 +157,7 @@ namespace Zenject
         public FactoryToChoiceIdBinder<TParam1, TContract> FromFactory<TFactory>()
             where TFactory : IFactory<TParam1, TContract>
         {
-            var factoryBinding = new Binding(_binding.Container, typeof(TFactory)) { Cached = true };
-            _create = param => ((TFactory)factoryBinding.GetInstance()).Create(param);
-            return this;
+            return FromIFactory(binding => binding.To<TFactory>().AsCached());
         }
 
         /// <summary>The binder chooses the IFactory (To&lt;X&gt;(), AsCached, WithArguments, NonLazy).</summary>
@@ -178,26 +176,17 @@ namespace Zenject
     {
         private readonly Binding _poolBinding;
         private Func<TItem> _itemFactory;
-        private int _initialSize;
 
         internal MemoryPoolInitialSizeMaxSizeBinder(Binding poolBinding)
         {
             _poolBinding = poolBinding;
-            var container = poolBinding.Container;
             poolBinding.OnCreated = pool => ((MemoryPool<TItem>)pool).ItemFactory = () => _itemFactory();
-            // Pools with an initial size are filled when the container starts.
-            container.AddAfterInstall(() =>
-            {
-                if (_initialSize > 0)
-                {
-                    ((MemoryPool<TItem>)poolBinding.GetInstance()).Prefill(_initialSize);
-                }
-            });
         }
 
+        /// <summary>The pool is filled with that many items when the container starts.</summary>
         public MemoryPoolInitialSizeMaxSizeBinder<TItem> WithInitialSize(int size)
         {
-            _initialSize = size;
+            _poolBinding.Container.AddAfterInstall(() => ((MemoryPool<TItem>)_poolBinding.GetInstance()).Prefill(size));
             return this;
         }
 

@@ -41,9 +41,7 @@ namespace Zenject
         {
             if (!_declaredSignals.TryGetValue(signalType, out var binding))
             {
-                binding = new Binding(this, signalType);
-                binding.SetInstance(Activator.CreateInstance(signalType));
-                Register(binding);
+                binding = BindInstanceAs(signalType, Activator.CreateInstance(signalType));
                 _declaredSignals[signalType] = binding;
             }
             return ((ISignalCoreOwner)binding.GetInstance()).Core;

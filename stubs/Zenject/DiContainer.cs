@@ -35,10 +35,7 @@ namespace Zenject
 
         public ConcreteIdBinderGeneric<TContract> BindInstance<TContract>(TContract instance)
         {
-            var binding = new Binding(this, typeof(TContract));
-            binding.SetInstance(instance);
-            Register(binding);
-            return new ConcreteIdBinderGeneric<TContract>(binding);
+            return new ConcreteIdBinderGeneric<TContract>(BindInstanceAs(typeof(TContract), instance));
         }
 
         /// <summary>Binds each object to its own runtime type.</summary>
@@ -46,9 +43,7 @@ namespace Zenject
         {
             foreach (var instance in instances)
             {
-                var binding = new Binding(this, instance.GetType());
-                binding.SetInstance(instance);
-                Register(binding);
+                BindInstanceAs(instance.GetType(), instance);
             }
         }
 
@@ -67,6 +62,14 @@ namespace Zenject
         }
 
         // ------------------------------------------------------------------ internals
+
+        internal Binding BindInstanceAs(Type contract, object instance)
+        {
+            var binding = new Binding(this, contract);
+            binding.SetInstance(instance);
+            Register(binding);
+            return binding;
+        }
 
         internal void Register(Binding binding)
         {
@@ -348,7 +351,6 @@ namespace Zenject
             _instance = instance;
             _hasInstance = true;
             Cached = true;
-            Provider = () => instance;
         }
 
         internal object GetInstance()
