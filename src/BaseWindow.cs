@@ -44,14 +44,6 @@ namespace ObroMex
             get { return null; }
         }
 
-        /// <summary>
-        /// Sound played as the window hides; none unless a window overrides it.
-        /// </summary>
-        public virtual string HideSound
-        {
-            get { return null; }
-        }
-
         private bool _closed;
 
         /// <summary>
@@ -91,22 +83,17 @@ namespace ObroMex
 
         protected void PlayShowSound()
         {
-            PlaySound(ShowSound);
+            if (ShowSound != null)
+            {
+                _audioPlayer.Play(ShowSound);
+            }
         }
 
+        /// <summary>
+        /// No window has a hide sound, so this plays none.
+        /// </summary>
         protected void PlayHideSound()
         {
-            PlaySound(HideSound);
-        }
-
-        private void PlaySound(string soundId)
-        {
-            if (string.IsNullOrEmpty(soundId))
-            {
-                return;
-            }
-
-            _audioPlayer.Play(soundId);
         }
     }
 }

@@ -39,8 +39,8 @@ namespace ObroMex
         public static int[] PrepareBoosters(IEnumerable<BoosterType> usedBoosters, int movesPurchases, int floatMovesPurchases)
         {
             return usedBoosters.Select(ConvertBoosterType)
-                .Concat(Enumerable.Repeat(Constants.BoosterMoves, Math.Max(0, movesPurchases)))
-                .Concat(Enumerable.Repeat(Constants.BoosterGameplayStuff, Math.Max(0, floatMovesPurchases)))
+                .Concat(Enumerable.Repeat(Constants.BoosterMoves, movesPurchases))
+                .Concat(Enumerable.Repeat(Constants.BoosterGameplayStuff, floatMovesPurchases))
                 .ToArray();
         }
     }

@@ -3,8 +3,7 @@ using System;
 namespace ObroMex
 {
     /// <summary>
-    /// Calls onComplete once, after Signal has been called count times (at once when count is 0
-    /// or less, since no Signal will come).
+    /// Calls onComplete once, after Signal has been called count times.
     /// </summary>
     public class CountdownAction
     {
@@ -15,31 +14,11 @@ namespace ObroMex
         {
             _count = count;
             _onComplete = onComplete;
-
-            if (_count <= 0)
-            {
-                Complete();
-            }
         }
 
         public void Signal()
         {
-            if (_count <= 0)
-            {
-                return;
-            }
-
-            _count--;
-
-            if (_count == 0)
-            {
-                Complete();
-            }
-        }
-
-        private void Complete()
-        {
-            if (_onComplete != null)
+            if (--_count == 0)
             {
                 _onComplete();
             }

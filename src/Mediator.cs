@@ -15,11 +15,6 @@ namespace ObroMex
         private bool _started;
         private bool _registered;
 
-        private void Awake()
-        {
-            View = GetComponent<TView>();
-        }
-
         /// <summary>
         /// Called by the container after the fields are injected. Scene objects are injected
         /// before they start, but in the preloader the context runs only after Start, so either
@@ -49,11 +44,7 @@ namespace ObroMex
                 return;
             }
 
-            if (View == null)
-            {
-                View = GetComponent<TView>();
-            }
-
+            View = GetComponent<TView>();
             _registered = true;
             OnRegister();
         }

@@ -23,11 +23,6 @@ public static class PlayerPrefsX
     /// </summary>
     public static int[] GetIntArray(string key)
     {
-        if (!PlayerPrefs.HasKey(key))
-        {
-            return new int[0];
-        }
-
         var value = PlayerPrefs.GetString(key);
         if (string.IsNullOrEmpty(value))
         {

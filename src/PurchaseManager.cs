@@ -7,7 +7,7 @@ namespace ObroMex
 {
     /// <summary>
     /// The store front over Unity IAP. The products come from Config/Products; the store adds
-    /// their localized prices when it is initialized. One purchase runs at a time.
+    /// their localized prices when it is initialized.
     /// </summary>
     public class PurchaseManager : IPurchaseManager, IStoreListener
     {
@@ -27,7 +27,7 @@ namespace ObroMex
 
         public PurchaseManager(Settings settings)
         {
-            _products = settings.Products ?? new StoreProduct[0];
+            _products = settings.Products;
 
             var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             foreach (var product in _products)
@@ -45,7 +45,7 @@ namespace ObroMex
 
         public StoreProduct[] GetAllProducts()
         {
-            return _products.ToArray();
+            return _products;
         }
 
         public StoreProduct[] GetProductsByType(StoreProductType type)
@@ -55,14 +55,13 @@ namespace ObroMex
 
         /// <summary>
         /// Calls exactly one of the callbacks: onSuccess once the store has charged, otherwise
-        /// onFailure (also for an unknown product, an uninitialized store or a purchase already
-        /// running).
+        /// onFailure (also for an unknown product or an uninitialized store).
         /// </summary>
         public void Buy(string productId, Action<StoreProduct> onSuccess, Action<StoreProduct> onFailure)
         {
             var product = _products.FirstOrDefault(item => item.ID == productId);
 
-            if (product == null || product.Internal == null || !Initialized || _pendingProduct != null)
+            if (product?.Internal == null)
             {
                 onFailure(product);
                 return;
@@ -97,16 +96,7 @@ namespace ObroMex
             var product = _pendingProduct;
             ClearPending();
 
-            // A purchase nobody is waiting for (e.g. finished after a restart) grants nothing.
-            if (product != null && product.ID == e.purchasedProduct.definition.id)
-            {
-                onSuccess(product);
-            }
-            else
-            {
-                Debug.LogWarning("Unexpected purchase: " + e.purchasedProduct.definition.id);
-            }
-
+            onSuccess(product);
             return PurchaseProcessingResult.Complete;
         }
 
@@ -116,10 +106,7 @@ namespace ObroMex
             var pendingProduct = _pendingProduct;
             ClearPending();
 
-            if (onFailure != null)
-            {
-                onFailure(pendingProduct);
-            }
+            onFailure(pendingProduct);
         }
 
         private void ClearPending()

@@ -24,8 +24,7 @@ namespace ObroMex
         private int _networkTime;
         private int _uptimeAtSync;
         private bool _fetching;
-        private bool _fetchedOnce;
-        private int _lastFetchUptime;
+        private int _lastFetchUptime = -RetryInterval;
 
         public RealTime()
         {
@@ -61,11 +60,6 @@ namespace ObroMex
         {
             lock (_lock)
             {
-                if (_networkTime == 0)
-                {
-                    FetchNetworkTime();
-                }
-
                 return _networkTime;
             }
         }
@@ -93,13 +87,12 @@ namespace ObroMex
             lock (_lock)
             {
                 var uptime = SystemUptime();
-                if (_fetching || (_fetchedOnce && uptime - _lastFetchUptime < RetryInterval))
+                if (_fetching || uptime - _lastFetchUptime < RetryInterval)
                 {
                     return;
                 }
 
                 _fetching = true;
-                _fetchedOnce = true;
                 _lastFetchUptime = uptime;
             }
 

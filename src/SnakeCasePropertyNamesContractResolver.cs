@@ -9,7 +9,7 @@ namespace ObroMex
     {
         public SnakeCasePropertyNamesContractResolver()
         {
-            NamingStrategy = new SnakeCaseNamingStrategy { ProcessDictionaryKeys = false };
+            NamingStrategy = new SnakeCaseNamingStrategy();
         }
     }
 }

@@ -8,14 +8,9 @@ namespace ObroMex
     /// </summary>
     public class TempStorage
     {
-        public static readonly TempStorage Main = new TempStorage(Path.GetTempPath());
+        public static readonly TempStorage Main = new TempStorage();
 
-        private TempStorage(string root)
-        {
-            Root = root;
-        }
-
-        public string Root { get; private set; }
+        public string Root => Path.GetTempPath();
 
         /// <summary>
         /// A new unique file name, without folder or extension.

@@ -152,7 +152,7 @@ namespace ObroMex.Match3
         /// </summary>
         public TutorialData GetCurrentMoveTutorial()
         {
-            return LevelData?.Tutorials?.FirstOrDefault(tutorial => tutorial.Move == MadeMoves + 1);
+            return LevelData?.Tutorials.FirstOrDefault(tutorial => tutorial.Move == MadeMoves + 1);
         }
     }
 }

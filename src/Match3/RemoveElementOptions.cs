@@ -24,7 +24,7 @@ namespace ObroMex.Match3
         public bool Secondary { get; set; }
 
         /// <summary>
-        /// A debug removal that overrides the element's own refusals.
+        /// Set by the developer tool's removal; nothing reads it.
         /// </summary>
         public bool Sudo { get; set; }
 

@@ -10,7 +10,6 @@ namespace ObroMex.Match3
     [Flags]
     public enum WallType
     {
-        None = 0,
         Top = 1,
         Right = 2,
         Bottom = 4,
