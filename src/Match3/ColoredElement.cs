@@ -14,7 +14,7 @@ namespace ObroMex.Match3
         public ElementColor Color { get; set; }
 
         /// <summary>
-        /// The first four colours are drawn as splashing chips, yellow and green as leaves.
+        /// Yellow and green pieces are leaves (their match plays the leaf splash); the others splash.
         /// </summary>
         public bool IsSplashed => Color != ElementColor.Yellow && Color != ElementColor.Green;
 
