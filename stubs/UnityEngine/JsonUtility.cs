@@ -19,11 +19,7 @@ namespace UnityEngine
                 {
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)))
-                        {
-                            continue;
-                        }
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && seen.Add(f.Name))
                         {
                             members.Add(f);
                         }
@@ -37,16 +33,6 @@ namespace UnityEngine
                 var property = base.CreateProperty(member, memberSerialization);
                 property.Writable = true;
                 return property;
-            }
-
-            protected override JsonObjectContract CreateObjectContract(Type objectType)
-            {
-                var contract = base.CreateObjectContract(objectType);
-                if (contract.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface)
-                {
-                    contract.DefaultCreator = () => Activator.CreateInstance(objectType, true);
-                }
-                return contract;
             }
         }
 

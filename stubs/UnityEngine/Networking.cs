@@ -110,22 +110,17 @@ namespace UnityEngine.Networking
             {
                 using (var message = new HttpRequestMessage(new HttpMethod(_method), _url))
                 {
-                    string contentType = "application/octet-stream";
-                    foreach (var header in _headers)
-                    {
-                        if (string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
-                        {
-                            contentType = header.Value;
-                        }
-                        else
-                        {
-                            message.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                        }
-                    }
                     if (_uploadHandler != null)
                     {
                         message.Content = new ByteArrayContent(_uploadHandler._data);
-                        message.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                    }
+                    // Content-Type and the like belong to the body's headers.
+                    foreach (var header in _headers)
+                    {
+                        if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
+                        {
+                            message.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        }
                     }
                     using (var response = await Client.SendAsync(message).ConfigureAwait(false))
                     {
