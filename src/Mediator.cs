@@ -39,7 +39,7 @@ namespace ObroMex
 
         private void TryRegister()
         {
-            if (_registered || !_injected || !_started)
+            if (!_injected || !_started)
             {
                 return;
             }
