@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ObroMex.Match3;
@@ -27,29 +26,42 @@ namespace ObroMex.Tests
         /// preloader, others through the lobby's prefetch → launch → switch), answers the views
         /// and starts the game once the field is at rest.
         /// </summary>
-        public static Game Start(int level = 1, BoosterType[] boosters = null, BotMode? bot = null, Action prepare = null)
+        public static Game Start(int level = 1, BoosterType[] boosters = null)
         {
-            TestGame.BootAndPlay(() => { UnityEngine.StandIn.Engine.SeedRandom(level); PlayerPrefs.SetInt("level", level); prepare?.Invoke(); });
-            if (level > 1 || boosters != null || bot != null)
+            TestGame.BootAndPlay(() => { UnityEngine.StandIn.Engine.SeedRandom(level); PlayerPrefs.SetInt("level", level); });
+            if (level > 1 || boosters != null)
             {
                 var from = TestGame.SceneContainer(level > 1 ? "Lobby" : "Game");
-                Level fetched = null;
-                from.Resolve<LevelFetchedSignal>().Listen(l => fetched = l);
-                from.Resolve<PrefetchLevelDataSignal>().Fire(level);
-                TestGame.Run(() => fetched != null);
-                return Switch(from, new StartGameOptions(fetched, boosters ?? new BoosterType[0], bot));
+                return Switch(from, new StartGameOptions(Fetch(from, level), boosters ?? new BoosterType[0]));
             }
             return Begin();
+        }
+
+        /// <summary>Fetches a level's data, as the launch and repeat windows ask for it.</summary>
+        public static Level Fetch(DiContainer from, int level)
+        {
+            Level fetched = null;
+            from.Resolve<LevelFetchedSignal>().Listen(l => fetched = l);
+            from.Resolve<PrefetchLevelDataSignal>().Fire(level);
+            TestGame.Run(() => fetched != null);
+            return fetched;
         }
 
         /// <summary>Loads the Game scene with these options, as the launch window does, and starts it.</summary>
         public static Game Switch(DiContainer from, StartGameOptions options)
         {
+            var appeared = Appeared();
+            from.Resolve<SwitchToGameSignal>().Fire(options);
+            TestGame.Run(() => appeared() && Scene != null, 20);
+            return Begin();
+        }
+
+        /// <summary>Tells whether a scene has appeared since this call.</summary>
+        public static Func<bool> Appeared()
+        {
             var appeared = false;
             TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
-            from.Resolve<SwitchToGameSignal>().Fire(options);
-            TestGame.Run(() => appeared && Scene != null, 20);
-            return Begin();
+            return () => appeared;
         }
 
         private static Game Begin()
@@ -95,8 +107,8 @@ namespace ObroMex.Tests
         }
 
         /// <summary>Runs frames until the field is at rest with no iteration pending.</summary>
-        public static void Settle(float timeout = 20) =>
-            TestGame.Run(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, timeout);
+        public static void Settle() =>
+            TestGame.Run(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, 20);
 
         /// <summary>Presses on one cell and lets go on the other, as the field view reports it.</summary>
         public static void Swap(Vector2Int from, Vector2Int to)
@@ -106,11 +118,11 @@ namespace ObroMex.Tests
             toggle.Fire(to, SlotInteractionType.PointerUp);
         }
 
-        /// <summary>Two taps on one cell (a toggle move on an explosive element).</summary>
-        public static void Tap2(Vector2Int at)
+        /// <summary>Taps on one cell; two taps on an explosive element are a toggle move.</summary>
+        public static void Tap(Vector2Int at, int times = 1)
         {
             var toggle = Get<ToggleSlotSignal>();
-            for (var i = 0; i < 2; i++)
+            for (var i = 0; i < times; i++)
             {
                 toggle.Fire(at, SlotInteractionType.PointerDown);
                 toggle.Fire(at, SlotInteractionType.PointerUp);
@@ -128,7 +140,7 @@ namespace ObroMex.Tests
                 var move = moves.OrderByDescending(m => m.Type == MoveType.Toggle ? 100 : m.Matches.SelectMany(x => x.Slots)
                     .SelectMany(s => s.SideFourNodes.Append(s)).Distinct().Count(s => s.Floor != null || s.Element != null && !(s.Element is Chip))).First();
                 if (move.Type == MoveType.Toggle)
-                    Tap2(move.Slots[0].Position);
+                    Tap(move.Slots[0].Position, 2);
                 else
                     Swap(move.Slots[0].Position, move.Slots[1].Position);
                 Settle();
@@ -138,10 +150,9 @@ namespace ObroMex.Tests
         /// <summary>Leaves for the lobby as the windows do; the lobby's bound result.</summary>
         public static GameResult ToLobby(GameResult result)
         {
-            var appeared = false;
-            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            var appeared = Appeared();
             Get<SwitchToLobbySignal>().Fire(result);
-            TestGame.Run(() => appeared, 20);
+            TestGame.Run(appeared, 20);
             Assert.Null(Scene);
             return TestGame.SceneContainer("Lobby").Resolve<GameResult>();
         }
@@ -157,9 +168,7 @@ namespace ObroMex.Tests
         public static void Shovel(int x, int y)
         {
             Get<ActivateBoosterSignal>().Fire(BoosterType.Shovel);
-            var toggle = Get<ToggleSlotSignal>();
-            toggle.Fire(new Vector2Int(x, y), SlotInteractionType.PointerDown);
-            toggle.Fire(new Vector2Int(x, y), SlotInteractionType.PointerUp);
+            Tap(new Vector2Int(x, y));
             Settle();
         }
 

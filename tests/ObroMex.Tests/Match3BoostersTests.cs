@@ -52,16 +52,21 @@ namespace ObroMex.Tests
         public void TutorialsLeadTheFirstMovesOfLevelOne()
         {
             var game = Start();
-            // The first move's tutorial points at its swap; input waits for the field to settle.
+            // The first move's tutorial points at its swap.
             Assert.True(game.CurrentMoveTutorialProcessed);
             Assert.False(game.LockedForTutorial);
             Assert.Equal(new Vector2Int(2, 3), game.CurrentHint.Element.Slot.Position);
             Assert.Equal(new Vector2Int(3, 3), game.CurrentHint.TargetSlot.Position);
+            // Only its two cells can be touched.
+            Swap(new Vector2Int(0, 3), new Vector2Int(1, 3));
+            Settle();
+            Assert.Equal(20, game.Moves);
 
             GameTutorialOptions next = null;
             Get<GameTutorialShowSignal>().Listen(options => next = options);
             Swap(new Vector2Int(2, 3), new Vector2Int(3, 3));
             TestGame.Run(() => game.MadeMoves == 1);
+            // The next move has its tutorial: input stays locked until the field settles.
             Assert.True(game.LockedForTutorial);
             Settle();
             Assert.Equal(GameTutorialOptions.ExitConditionType.Confirm, next.ExitCondition);

@@ -60,10 +60,7 @@ namespace ObroMex.Tests
             Assert.Contains(TestGame.QueuedEvents(), e => e.EventType == "game_fail");
 
             // The repeat window fetches the level again and its launch window reloads the game.
-            Level fetched = null;
-            Get<LevelFetchedSignal>().Listen(level => fetched = level);
-            Get<PrefetchLevelDataSignal>().Fire(game.Level);
-            TestGame.Run(() => fetched != null);
+            var fetched = Fetch(Scene, game.Level);
             Assert.Equal(3, fetched.Id);
             var again = Switch(Scene, new StartGameOptions(fetched, new BoosterType[0]));
             Assert.NotSame(game, again);
@@ -87,10 +84,9 @@ namespace ObroMex.Tests
         public void BotPlaysTheLevelThroughAndStartsTheNextOne()
         {
             var game = Start();
-            var appeared = false;
-            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
+            var appeared = Appeared();
             Get<ActivateBotModeSignal>().Fire(BotMode.Chain);
-            TestGame.Run(() => appeared, 60);
+            TestGame.Run(appeared, 60);
             Assert.True(game.Finished);
             Assert.True(game.MadeMoves > 0);
             // The bot takes no reward: the next level is loaded straight away.

@@ -17,14 +17,8 @@ namespace ObroMex.Tests
             Assert.True(game.Started);
             Assert.Equal(20, game.Moves);
             var tiles = game.Tasks.Single();
-            Assert.True(game.CurrentMoveTutorialProcessed);
 
-            // The first tutorial lets only its two cells be touched.
-            Swap(new Vector2Int(0, 3), new Vector2Int(1, 3));
-            Settle();
-            Assert.Equal(20, game.Moves);
-
-            // Pressing one chip and dragging onto the next swaps them too.
+            // Pressing one chip and dragging onto the next swaps them.
             Get<ToggleSlotSignal>().Fire(new Vector2Int(2, 3), SlotInteractionType.PointerDown);
             Get<ToggleSlotSignal>().Fire(new Vector2Int(3, 3), SlotInteractionType.Swipe);
             Settle();

@@ -18,7 +18,7 @@ namespace ObroMex.Tests
             game.CurrentArrowScore = 10;
             var emitted = false;
             Get<AccrueBonusEmitSignal>().Listen((sun, chip, done) => emitted = true);
-            Tap2(new Vector2Int(2, 4));
+            Tap(new Vector2Int(2, 4), 2);
             Settle();
             Assert.Equal(21, game.Moves);
             Assert.All(ring, e => Assert.True(e.Removed));

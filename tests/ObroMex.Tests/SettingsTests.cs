@@ -30,7 +30,7 @@ namespace ObroMex.Tests
         {
             TestGame.Boot();
 
-            // As the settings window's Support button does.
+            // As the settings window's Support button does, its body cut to the device-id line.
             TestGame.Project.Resolve<MailToSignal>().Fire(new MailToOptions
             {
                 Email = TestGame.Project.Resolve<ApplicationSettings>().SupportEmail,
