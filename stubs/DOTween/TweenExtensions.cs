@@ -12,31 +12,21 @@ namespace DG.Tweening
             t?.Kill();
         }
 
+        // Play state matters to root tweens only (a sequence moves its own); the game plays roots.
         public static T Pause<T>(this T t) where T : Tween
         {
-            if (t.active && t.parent == null)
-            {
-                t.isPlaying = false;
-            }
+            t.isPlaying = false;
             return t;
         }
 
         public static void PlayForward(this Tween t)
         {
-            if (!t.active || t.parent != null)
-            {
-                return;
-            }
             t.isBackwards = false;
             t.isPlaying = !t.isComplete;
         }
 
         public static void PlayBackwards(this Tween t)
         {
-            if (!t.active || t.parent != null)
-            {
-                return;
-            }
             t.isBackwards = true;
             t.isPlaying = t.position > 0f;
         }
@@ -44,13 +34,9 @@ namespace DG.Tweening
         /// <summary>Sends the tween to a time (over all loops) without callbacks, paused.</summary>
         public static void Goto(this Tween t, float to)
         {
-            if (!t.active)
+            if (t.active)
             {
-                return;
-            }
-            t.GotoSilently(to);
-            if (t.parent == null)
-            {
+                t.GotoSilently(to);
                 t.isPlaying = false;
             }
         }

@@ -94,20 +94,17 @@ namespace Spine
 
         public void ClearTrack(int trackIndex)
         {
-            if (trackIndex < 0 || trackIndex >= _tracks.Count)
+            if (trackIndex < _tracks.Count)
             {
-                return;
+                _tracks[trackIndex] = null;
+                Queue(trackIndex).Clear();
             }
-            Queue(trackIndex).Clear();
-            _tracks[trackIndex] = null;
         }
 
         public void ClearTracks()
         {
-            for (int i = 0; i < _tracks.Count; i++)
-            {
-                ClearTrack(i);
-            }
+            _tracks.Clear();
+            _queues.Clear();
         }
 
         /// <summary>Poses the skeleton (nothing to pose here).</summary>

@@ -64,7 +64,7 @@ namespace DG.Tweening.Core
         {
             foreach (Tween t in Roots.ToArray())
             {
-                if (!t.active || !t.isPlaying || t.parent != null)
+                if (!t.active || !t.isPlaying)
                 {
                     continue;
                 }
