@@ -20,6 +20,13 @@ namespace ObroMex.Tests
             return TestGame.SceneContainer("Lobby");
         }
 
+        /// <summary>Saved health, last updated <paramref name="secondsAgo"/> seconds ago.</summary>
+        public static void SaveHealth(float health, int secondsAgo = 0)
+        {
+            PlayerPrefs.SetFloat("health", health);
+            PlayerPrefs.SetInt("health_update_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - secondsAgo);
+        }
+
         /// <summary>
         /// Fires AcquireDecorationSignal(id) as the store does and answers as the views would: the
         /// control panel accepts or declines, the world view places the item at position, the

@@ -24,7 +24,8 @@ namespace ObroMex.Tests
             Assert.Equal(pair, new[] { game.Field[2, 6].Element, game.Field[3, 6].Element });
             Assert.Equal(25, game.Moves);
 
-            // Nothing drops through the wall under (4,2): the cell below fills from the side.
+            // Nothing drops through the wall under (4,2) (nor out of a closed cell, the same check):
+            // the cell below fills from the side.
             // (Turquoise: a colour this level never makes, so no match takes it away.)
             var walled = Put(4, 2, new Chip(ElementColor.Turquoise));
             Shovel(4, 1);

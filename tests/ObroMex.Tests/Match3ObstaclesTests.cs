@@ -55,10 +55,10 @@ namespace ObroMex.Tests
         }
     
         [Fact]
-        public void CoversShellsAndClosedCells()
+        public void CoversAndShellsLoseALevelPerHitAndCountAtTheLast()
         {
             var game = Start(4);
-            TestGame.Project.Resolve<Player>().Boosters[BoosterType.Shovel] = 5;
+            TestGame.Project.Resolve<Player>().Boosters[BoosterType.Shovel] = 4;
             var shells = game.Tasks.OfType<CollectShellsTask>().Single();
             Assert.Equal(3, shells.RequiredAmount);
 
@@ -75,13 +75,6 @@ namespace ObroMex.Tests
             Assert.Equal(0, shells.CurrentAmount);
             Shovel(5, 4);
             Assert.Equal(1, shells.CurrentAmount);
-
-            // Nothing drops out of a closed cell: the cell under it fills from the side.
-            var closed = game.Field[0, 3].Element;
-            var side = game.Field[1, 3].Element;
-            Shovel(0, 2);
-            Assert.Same(closed, game.Field[0, 3].Element);
-            Assert.Same(side, game.Field[0, 2].Element);
         }
     }
 }

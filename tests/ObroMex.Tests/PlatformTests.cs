@@ -47,12 +47,7 @@ namespace ObroMex.Tests
         [Fact]
         public void PauseSchedulesOneTranslatedLivesReminder()
         {
-            var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            TestGame.Boot(() =>
-            {
-                PlayerPrefs.SetFloat("health", 2);
-                PlayerPrefs.SetInt("health_update_time", now);
-            });
+            TestGame.Boot(() => LobbyHelpers.SaveHealth(2));
             TestGame.Run(() => T.Catalog != null && PlayerPrefs.HasKey("retantion_notif_ids"));
 
             // A German catalog, loaded as ConfigureApplicationCommand loads one.

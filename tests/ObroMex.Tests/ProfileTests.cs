@@ -1,4 +1,3 @@
-using System;
 using ObroMex.Match3;
 using UnityEngine;
 using Xunit;
@@ -33,12 +32,7 @@ namespace ObroMex.Tests
         [Fact]
         public void HealthRegeneratesAndInfiniteLivesSpareIt()
         {
-            var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            LobbyHelpers.Lobby(() =>
-            {
-                PlayerPrefs.SetFloat("health", 2);
-                PlayerPrefs.SetInt("health_update_time", now - 2700);
-            });
+            LobbyHelpers.Lobby(() => LobbyHelpers.SaveHealth(2, 2700));
             var player = TestGame.Project.Resolve<Player>();
             // 2700 s at one life per 1800 s: 3.5 lives, the next in 900 s.
             Assert.Equal(3.5f, player.Health, 2);

@@ -1,4 +1,3 @@
-using System;
 using ObroMex.Match3;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -11,11 +10,9 @@ namespace ObroMex.Tests
         [Fact]
         public void LivesTakePromoGemsBeforeRealUntilGemsRunShort()
         {
-            var now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             var lobby = LobbyHelpers.Lobby(() =>
             {
-                PlayerPrefs.SetFloat("health", 0);
-                PlayerPrefs.SetInt("health_update_time", now);
+                LobbyHelpers.SaveHealth(0);
                 PlayerPrefs.SetInt("hard_currency", 5);
                 PlayerPrefs.SetInt("real_hard_currency", 30);
             });
