@@ -794,8 +794,7 @@ namespace UnityEngine.StandIn
             }
             GameObject source = original as GameObject ?? ((Component)original)._gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            _deferDepth++;
-            try
+            Build(() =>
             {
                 var root = CloneTree(source, map);
                 root.name = source.name + "(Clone)";
@@ -808,7 +807,6 @@ namespace UnityEngine.StandIn
                 }
                 if (parent != null)
                 {
-                    root._transform._localPosition = source._transform._localPosition;
                     SetParent(root._transform, parent, false);
                 }
                 else
@@ -817,11 +815,7 @@ namespace UnityEngine.StandIn
                     root._transform._localScale = source._transform.lossyScale;
                     root._transform._localEulerAngles = source._transform.eulerAngles;
                 }
-            }
-            finally
-            {
-                EndDefer();
-            }
+            });
             return (Object)map[original];
         }
 

@@ -52,8 +52,7 @@ namespace UnityEngine.StandIn
 
         private static bool IsSerialized(Type type)
         {
-            return typeof(Object).IsAssignableFrom(type) || type.IsPrimitive || type.IsEnum || type == typeof(string) ||
-                   type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
+            return typeof(Object).IsAssignableFrom(type) || type.IsValueType || type == typeof(string) || type.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 }
