@@ -50,18 +50,10 @@ namespace ObroMex.Tests
         /// <summary>Loads the Game scene with these options, as the launch window does, and starts it.</summary>
         public static Game Switch(DiContainer from, StartGameOptions options)
         {
-            var appeared = Appeared();
+            var appeared = TestGame.Appeared();
             from.Resolve<SwitchToGameSignal>().Fire(options);
             TestGame.Run(() => appeared() && Scene != null, 20);
             return Begin();
-        }
-
-        /// <summary>Tells whether a scene has appeared since this call.</summary>
-        public static Func<bool> Appeared()
-        {
-            var appeared = false;
-            TestGame.Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
-            return () => appeared;
         }
 
         private static Game Begin()
@@ -106,7 +98,7 @@ namespace ObroMex.Tests
             }));
         }
 
-        /// <summary>Runs frames until the field is at rest with no iteration pending.</summary>
+        /// <summary>Runs frames until the field is at rest, no iteration pending, input free, or the game has finished.</summary>
         public static void Settle() =>
             TestGame.Run(() => Current.FieldAtRest() && !Current.MainIterationRequested && !Current.UILockedNow || Current.Finished, 20);
 
@@ -129,10 +121,10 @@ namespace ObroMex.Tests
             }
         }
 
-        /// <summary>Plays moves, within a tutorial's cells, until the game ends or the moves run out.</summary>
-        public static void PlayOut(int maxMoves = 40)
+        /// <summary>Plays moves (40 at most), within a tutorial's cells, until the game ends or the moves run out.</summary>
+        public static void PlayOut()
         {
-            for (var i = 0; i < maxMoves && !Current.Finished && Current.Moves > 0; i++)
+            for (var i = 0; i < 40 && !Current.Finished && Current.Moves > 0; i++)
             {
                 var active = Current.GetCurrentMoveTutorial()?.Options.ActiveSlots;
                 var moves = Get<MovesFinder>().FindPossibleMoves().Where(m => active == null || m.Slots.All(s => active.Contains(s.Position))).ToArray();
@@ -150,7 +142,7 @@ namespace ObroMex.Tests
         /// <summary>Leaves for the lobby as the windows do; the lobby's bound result.</summary>
         public static GameResult ToLobby(GameResult result)
         {
-            var appeared = Appeared();
+            var appeared = TestGame.Appeared();
             Get<SwitchToLobbySignal>().Fire(result);
             TestGame.Run(appeared, 20);
             Assert.Null(Scene);

@@ -84,7 +84,7 @@ namespace ObroMex.Tests
         public void BotPlaysTheLevelThroughAndStartsTheNextOne()
         {
             var game = Start();
-            var appeared = Appeared();
+            var appeared = TestGame.Appeared();
             Get<ActivateBotModeSignal>().Fire(BotMode.Chain);
             TestGame.Run(appeared, 60);
             Assert.True(game.Finished);

@@ -72,10 +72,17 @@ namespace ObroMex.Tests
             Run(() => SceneContainer(GameHost.PreloaderSceneName) != null);
             SceneContainer(GameHost.PreloaderSceneName).Resolve<PreloadingCompleteSignal>().Listen(callback => play = callback);
             Run(() => play != null, 20);
+            var appeared = Appeared();
+            play();
+            Run(appeared);
+        }
+
+        /// <summary>Tells whether a scene has appeared since this call.</summary>
+        public static Func<bool> Appeared()
+        {
             var appeared = false;
             Project.Resolve<SceneAppearSignal>().Listen(() => appeared = true);
-            play();
-            Run(() => appeared);
+            return () => appeared;
         }
 
         public static DiContainer Project => ProjectContext.Instance.Container;
