@@ -9,7 +9,7 @@ namespace TMPro
         private string m_text = string.Empty;
         private readonly TMP_TextInfo m_textInfo = new TMP_TextInfo();
 
-        public virtual string text
+        public string text
         {
             get { return m_text; }
             set { m_text = value ?? string.Empty; }
