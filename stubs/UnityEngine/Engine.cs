@@ -449,6 +449,17 @@ namespace UnityEngine.StandIn
             Objects.Add(go);
         }
 
+        // A scene object no scene here holds (Camera.main, EventSystem.current): made on first use
+        // and again when the old one was destroyed.
+        internal static T Placeholder<T>(ref T cached, string name) where T : Component
+        {
+            if (cached == null)
+            {
+                cached = new GameObject(name).AddComponent<T>();
+            }
+            return cached;
+        }
+
         private static bool IsAsset(GameObject go) => go._transform.root._gameObject._isAsset;
 
         internal static GameObject CreatePrefabPlaceholder(string name, Type componentType)

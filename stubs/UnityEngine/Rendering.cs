@@ -119,18 +119,7 @@ namespace UnityEngine
 
         /// <summary>No scene holds a camera here: a placeholder camera on its own object, made
         /// again when the old one was destroyed.</summary>
-        public static Camera main
-        {
-            get
-            {
-                if (s_Main == null)
-                {
-                    s_Main = new GameObject("Main Camera").AddComponent<Camera>();
-                }
-
-                return s_Main;
-            }
-        }
+        public static Camera main => StandIn.Engine.Placeholder(ref s_Main, "Main Camera");
 
         public float orthographicSize { get; set; } = 5f;
 

@@ -9,18 +9,7 @@ namespace UnityEngine.EventSystems
         /// Scenes are not placed here, so this is a placeholder event system on its own object,
         /// made again when the old one was destroyed.
         /// </summary>
-        public static EventSystem current
-        {
-            get
-            {
-                if (s_current == null)
-                {
-                    s_current = new GameObject("EventSystem").AddComponent<EventSystem>();
-                }
-
-                return s_current;
-            }
-        }
+        public static EventSystem current => StandIn.Engine.Placeholder(ref s_current, "EventSystem");
 
         public bool IsPointerOverGameObject(int pointerId = -1)
         {
