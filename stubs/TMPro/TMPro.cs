@@ -1,13 +1,12 @@
-// Stand-in for TextMesh Pro (TMP_Text, TextMeshProUGUI, TMP_TextInfo, TMP_LinkInfo, TMP_TextUtilities): holds text, lays out nothing.
+// Stand-in for TextMesh Pro (TextMeshProUGUI, TMP_TextInfo, TMP_LinkInfo, TMP_TextUtilities): holds text, lays out nothing.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public class TextMeshProUGUI : MaskableGraphic
     {
         private string m_text = string.Empty;
-        private readonly TMP_TextInfo m_textInfo = new TMP_TextInfo();
 
         public string text
         {
@@ -15,14 +14,7 @@ namespace TMPro
             set { m_text = value ?? string.Empty; }
         }
 
-        public TMP_TextInfo textInfo
-        {
-            get { return m_textInfo; }
-        }
-    }
-
-    public class TextMeshProUGUI : TMP_Text
-    {
+        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
     }
 
     /// <summary>Filled by text layout, which does not happen here: no links.</summary>
@@ -42,7 +34,7 @@ namespace TMPro
     public static class TMP_TextUtilities
     {
         /// <summary>No text is laid out here, so no point is over a link: always -1.</summary>
-        public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
+        public static int FindIntersectingLink(TextMeshProUGUI text, Vector3 position, Camera camera)
         {
             return -1;
         }

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public Transform parent => _parent;
 
-        public Transform root
+        internal Transform root
         {
             get
             {
