@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.EventSystems.EventSystem: no pointer is ever over the UI.
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : UIBehaviour
+    public class EventSystem : MonoBehaviour
     {
         private static EventSystem s_current;
 

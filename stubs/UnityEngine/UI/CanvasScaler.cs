@@ -1,10 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI.CanvasScaler: holds its settings.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(Canvas))]
-    public class CanvasScaler : UIBehaviour
+    public class CanvasScaler : MonoBehaviour
     {
         public float matchWidthOrHeight { get; set; }
 

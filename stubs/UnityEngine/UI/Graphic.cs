@@ -1,10 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic: holds a colour, draws nothing (its object gets a RectTransform).
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         private Color m_Color = new Color(1f, 1f, 1f, 1f);
 

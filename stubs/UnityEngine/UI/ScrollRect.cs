@@ -1,10 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI.ScrollRect: holds its scroll position.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
         public float horizontalNormalizedPosition { get; set; }
     }

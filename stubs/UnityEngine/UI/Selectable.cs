@@ -1,9 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable: holds whether it is interactable.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
     }
