@@ -43,17 +43,10 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandler
+    public sealed class UploadHandlerRaw
     {
-        internal byte[] _data;
+        internal readonly byte[] _data;
 
-        internal UploadHandler()
-        {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
         public UploadHandlerRaw(byte[] data)
         {
             _data = data;
@@ -69,10 +62,10 @@ namespace UnityEngine.Networking
         private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
         private readonly string _url;
         private readonly string _method;
-        private readonly UploadHandler _uploadHandler;
+        private readonly UploadHandlerRaw _uploadHandler;
         private long _responseCode;
 
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandlerRaw uploadHandler)
         {
             _url = url;
             _method = method;
