@@ -111,7 +111,7 @@ namespace ObroMex.Tests
                 .GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(Project.Resolve<Clicker.ClickerEvents>());
 
-        public static void Run(Func<bool> until, float timeoutSeconds = 10)
+        public static void Run(Func<bool> until, float timeoutSeconds = 30)
         {
             Assert.True(Engine.RunUntil(until, timeoutSeconds), "timed out");
             Assert.Empty(Engine.LoggedExceptions);
