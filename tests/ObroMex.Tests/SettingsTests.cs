@@ -34,10 +34,10 @@ namespace ObroMex.Tests
             TestGame.Project.Resolve<MailToSignal>().Fire(new MailToOptions
             {
                 Email = TestGame.Project.Resolve<ApplicationSettings>().SupportEmail,
-                Subject = T.GetString("I have a problem with Ranch Adventures game!"),
+                Subject = T.GetString("Stuck on a level"),
                 Body = T.GetString("Device ID = {0}\n", SystemInfo.deviceUniqueIdentifier)
             });
-            Assert.Equal("mailto:support@obromex.example?subject=I%20have%20a%20problem%20with%20Ranch%20Adventures%20game%21"
+            Assert.Equal("mailto:support@obromex.example?subject=Stuck%20on%20a%20level"
                 + "&body=Device%20ID%20%3D%20" + WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier) + "%0A", Assert.Single(Engine.OpenedUrls));
         }
     }
