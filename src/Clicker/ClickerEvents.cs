@@ -163,9 +163,8 @@ namespace ObroMex.Clicker {
                 return false;
             }
 
-            // The body is encoded as UTF-16 (Encoding.Unicode), not UTF-8.
-            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(data);
-            UnityWebRequest request = new UnityWebRequest(_serverURL, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes));
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(data);
+            using UnityWebRequest request = new UnityWebRequest(_serverURL, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(bytes));
             request.SetRequestHeader("Content-Type", "application/json");
             AsyncOperation operation = request.SendWebRequest();
 			

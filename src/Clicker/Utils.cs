@@ -43,7 +43,7 @@ namespace ObroMex.Clicker {
         /// </summary>
         public static string GetHash(string str) {
             // Создаём новый экземпляр алгоритма хеширования, и задаём ему byte-представление нашей строки
-            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider(); 
+            using MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider(); 
             byte[] originalBytes = Encoding.UTF8.GetBytes(str); 
             byte[] encodedBytes = md5.ComputeHash(originalBytes); 
 
@@ -97,7 +97,7 @@ namespace ObroMex.Clicker {
 
             char previous = s[i];
             char current = s[i - 1];
-            char next = i >= s.Length - 2 ? '_' : s[i + 1];
+            char next = i >= s.Length - 1 ? '_' : s[i + 1];
             return current != '_' && (char.IsUpper(previous) && (char.IsLower(current) || char.IsLower(next)) || (char.IsNumber(previous) && !char.IsNumber(current)));
         }
 

@@ -142,7 +142,7 @@ namespace Servers
             return await NotFound(context);
         }
 
-        /// <summary>The game posts UTF-16 JSON: {"api_uid", "sign", "events": [{"type", "token", "data"}]}.</summary>
+        /// <summary>The game posts UTF-8 JSON: {"api_uid", "sign", "events": [{"type", "token", "data"}]}.</summary>
         private async Task<int> HandleEvents(HttpContext context)
         {
             byte[] body;
@@ -152,7 +152,7 @@ namespace Servers
                 body = buffer.ToArray();
             }
             int received;
-            using (var document = JsonDocument.Parse(Encoding.Unicode.GetString(body)))
+            using (var document = JsonDocument.Parse(body))
             {
                 var root = document.RootElement;
                 string apiUid = root.GetProperty("api_uid").GetString();
