@@ -107,7 +107,7 @@ namespace ObroMex
             var audioSource = _audioSourcePool.Spawn();
             audioSource.clip = audiClip;
             audioSource.loop = looped;
-            audioSource.mute = !_muteAll && !music ? _muteEffects : _muteMusic;
+            audioSource.mute = _muteAll || (music ? _muteMusic : _muteEffects);
             
             _audioInstances.Add(audioId, new AudioInstance
             {
@@ -279,7 +279,7 @@ namespace ObroMex
         {
             foreach (var audioInstance in _audioInstances.Values)
             {
-                audioInstance.Source.mute = !MuteAll && !audioInstance.Mute && !audioInstance.Music ? MuteEffects : MuteMusic;
+                audioInstance.Source.mute = MuteAll || audioInstance.Mute || (audioInstance.Music ? MuteMusic : MuteEffects);
             }
         }
 

@@ -90,25 +90,32 @@ public abstract class BaseDecorationView : View {
         transform.position = objectPosition;
 
         // A listener is added per initialized view, so every view hides the deny icon on any
-        // unselect.
-        _decorationUnselectedSignal.Listen((objects) => {
-            world.HideDenyIcon();
-        });
+        // unselect; OnDestroy removes it.
+        _decorationUnselectedSignal.Listen(OnDecorationUnselected);
 
         // Depth must be set before scale, since both read the final position.
         UpdateSortingOrder();
         ApplyWorldScale();
     }
 
+    private void OnDecorationUnselected(Decoration decoration) {
+        _world.HideDenyIcon();
+    }
+
+    private void OnDestroy() {
+        _decorationUnselectedSignal.Unlisten(OnDecorationUnselected);
+    }
+
     /// <summary>
-    /// Flies the decoration in from the store button. Without a tagged button it only starts the
-    /// fade pulse.
+    /// Flies the decoration in from the store button. Without a tagged button it only records the
+    /// rest position and starts the fade pulse.
     /// </summary>
     public void Spawn() {
         _startPositionOnDecorDown = transform.position;
 
         GameObject storeButton = GameObject.FindWithTag("DecorationStoreButton");
         if (storeButton == null) {
+            _targetPosition = transform.position;
             StartFade();
             return;
         }
@@ -258,6 +265,7 @@ public abstract class BaseDecorationView : View {
         // reports the move when done.
         if (blockingColliders.CheckAreaOnInclude(Camera.main.WorldToScreenPoint(transform.position))) {
             MoveToPoint(blockingColliders.GetNearPointFromBound(transform.position), 0.3f);
+            return;
         }
 
         // Reports a move only when both x and y differ from the press position.

@@ -7,7 +7,7 @@ public static class DeviceUptime
  {
      private static ulong GetDeviceUptime()
      {
-         using (var clock = new AndroidJavaObject("android.os.SystemClock"))
+         using (var clock = new AndroidJavaClass("android.os.SystemClock"))
          {
              // elapsedRealtime is in milliseconds since boot and includes deep sleep.
              var t = clock.CallStatic<long>("elapsedRealtime");

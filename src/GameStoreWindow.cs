@@ -135,25 +135,24 @@ namespace ObroMex
             var currencyItemsCount = 3;
             var kitItemsCount = 2;
             
-            // Currency packs and kits are filtered separately but share one flags array, indexed
-            // by position within each list.
+            // Currency packs and kits are filtered separately but share one flags array: the
+            // currency flags first, then the kit flags.
             var currencyItems = _products.Where(product => product.ProductType == StoreProductType.Currency).ToArray();
             var kitItems = _products.Where(product => product.ProductType == StoreProductType.Kit).ToArray();
 
-            // Sized for the longer list so both loops fit; with no products at all nothing short
-            // is built, not even the "show more" item.
-            var flags = new bool[Math.Max(currencyItems.Length, kitItems.Length)];
+            // Sized for both lists; with no products at all nothing short is built, not even the
+            // "show more" item.
+            var flags = new bool[currencyItems.Length + kitItems.Length];
 
             if (flags.Length == 0)
                 return;
 
-            // A flag is set if either the currency item or the kit item at this index was bought,
-            // so one purchase marks that slot in both lists.
+            // A flag is set if the item it stands for was bought.
             for (var i = 0; i < currencyItems.Length; i++)
                 flags[i] |= (Array.IndexOf(_purchasedProducts, currencyItems[i].ID) >= 0);
             
             for (var i = 0; i < kitItems.Length; i++)
-                flags[i] |= (Array.IndexOf(_purchasedProducts, kitItems[i].ID) >= 0);
+                flags[currencyItems.Length + i] |= (Array.IndexOf(_purchasedProducts, kitItems[i].ID) >= 0);
 
             // Unflagged items come first in order; flagged ones pass only in the last 3, so the
             // short view still fills up. Example: 5 packs with 0 and 1 bought gives 2, 3, 4.
@@ -162,7 +161,7 @@ namespace ObroMex
                 .Take(currencyItemsCount);
 
             var preparedKitItems = kitItems
-                .Where((item, index) => !flags[index] || index >= kitItems.Length - kitItemsCount)
+                .Where((item, index) => !flags[currencyItems.Length + index] || index >= kitItems.Length - kitItemsCount)
                 .Take(kitItemsCount);
 
             // Kits are added first, so they start the list the show animation staggers through.

@@ -58,11 +58,11 @@ namespace ObroMex
         }
         
         /// <summary>
-        /// Disposes every fly view that is still a child of this panel.
+        /// Disposes every fly view that is still beside this panel, under its parent.
         /// </summary>
         public void HideAllBonuses()
         {
-            foreach (Transform item in transform)
+            foreach (Transform item in transform.parent)
             {
                 var baseView = item.GetComponent<BaseFlyBonusView>();
                 if (baseView == null)

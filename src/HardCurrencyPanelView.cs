@@ -15,6 +15,7 @@ namespace ObroMex
         private Button _addButtonView;
 
         private CanvasGroup _canvasGroup;
+        private Tween _hideTween;
 
         public event Action AddButtonClicked = delegate { };
 
@@ -46,6 +47,7 @@ namespace ObroMex
 
         public void Show()
         {
+            _hideTween?.Kill();
             _canvasGroup.alpha = 0.1f;
             gameObject.SetActive(true);
             // Starts at 0.1 alpha and not 0, and hides by fading to 0.01 before turning the object
@@ -55,7 +57,7 @@ namespace ObroMex
 
         public void Hide()
         {
-            _canvasGroup.DOFade(0.01f, 0.2f).OnComplete(() => { gameObject.SetActive(false); });
+            _hideTween = _canvasGroup.DOFade(0.01f, 0.2f).OnComplete(() => { gameObject.SetActive(false); });
         }
     }
 }

@@ -13,9 +13,9 @@ namespace ObroMex
         [SerializeField]
         private Vector2 _hiddenOffset;
 
-        private Vector2 _targetPosition;
-        private Vector2 _hiddenPosition;
-        private Vector2 _targetScale;
+        private Vector3 _targetPosition;
+        private Vector3 _hiddenPosition;
+        private Vector3 _targetScale;
         private Sequence _sequence;
         private bool _hidden;
 
@@ -26,7 +26,7 @@ namespace ObroMex
             if (!_hidden)
             {
                 _targetPosition = transform.localPosition;
-                _hiddenPosition = _targetPosition + _hiddenOffset;
+                _hiddenPosition = _targetPosition + (Vector3)_hiddenOffset;
                 _targetScale = transform.localScale;
             }
 

@@ -93,8 +93,10 @@ namespace ObroMex {
             // This is true for every frame the button is held. Closing sets _opened to false,
             // which stops the check on the next frame.
             var mouseClicked = Input.GetMouseButton (0);
-            // A null camera fits a Screen Space Overlay canvas.
-            var mouseOutside = !RectTransformUtility.RectangleContainsScreenPoint (_menuPlate, Input.mousePosition, null);
+            // A null camera fits a Screen Space Overlay canvas. The main button counts as inside, so
+            // its own click closes the menu.
+            var mouseOutside = !RectTransformUtility.RectangleContainsScreenPoint (_menuPlate, Input.mousePosition, null)
+                && !RectTransformUtility.RectangleContainsScreenPoint (_mainButton.GetComponent<RectTransform> (), Input.mousePosition, null);
 
             if (mouseClicked && mouseOutside) {
                 ToggleMenuState ();

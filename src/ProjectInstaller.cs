@@ -118,7 +118,6 @@ namespace ObroMex
             Container.BindSignal<PlayerCheaterUpdateSignal, bool>().To<ActivateClickerCommand>();
 
             Container.BindSignal<ApplicationPauseSignal>().To<FlushClickerEventsCommand>();
-            Container.BindSignal<ApplicationPauseSignal>().To<ScheduleRefillLivesNotificationCommand>();
 
             Container.BindSignal<MailToSignal, MailToOptions>().To<MailToCommand, MailToOptions>();
         }

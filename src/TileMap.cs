@@ -182,10 +182,10 @@ namespace ObroMex {
         public void DrawSeparateBlock(Vector2 position) {
             float halfTileWidth = _tileSize.x / 2;
             float halfTileHeight = _tileSize.y / 2;
-            DrawRandomTile(_bottomLeftCornerTiles, position + new Vector2(-halfTileWidth, halfTileHeight));
-            DrawRandomTile(_bottomRightCornerTiles, position + new Vector2(halfTileWidth, halfTileHeight));
-            DrawRandomTile(_topLeftCornerTiles, position + new Vector2(-halfTileWidth, -halfTileHeight));
-            DrawRandomTile(_topRightCornerTiles, position + new Vector2(halfTileWidth, -halfTileHeight));
+            DrawRandomTile(_bottomLeftCornerTiles, position + new Vector2(-halfTileWidth, -halfTileHeight));
+            DrawRandomTile(_bottomRightCornerTiles, position + new Vector2(halfTileWidth, -halfTileHeight));
+            DrawRandomTile(_topLeftCornerTiles, position + new Vector2(-halfTileWidth, halfTileHeight));
+            DrawRandomTile(_topRightCornerTiles, position + new Vector2(halfTileWidth, halfTileHeight));
         }
 
         public void DrawMap(bool[,] map, FillTilesDrawMode fillTilesDrawMode = FillTilesDrawMode.Ignore) {

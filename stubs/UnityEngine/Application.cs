@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application, SystemInfo, QualitySettings, RemoteSettings, AndroidJavaObject and their enums.
+// Stand-in for Unity's Application, SystemInfo, QualitySettings, RemoteSettings, AndroidJavaClass and their enums.
 using System;
 using System.IO;
 using UnityEngine.StandIn;
@@ -68,9 +68,9 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => defaultValue;
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaClass : IDisposable
     {
-        public AndroidJavaObject(string className)
+        public AndroidJavaClass(string className)
         {
         }
 
