@@ -221,9 +221,10 @@ namespace ObroMex.Match3 {
     private async Task<bool> DownloadLevelsBundle(string bundleFileURL, string targetDirectoryPath)
     {
       var backend = new DownloadHandlerFile (targetDirectoryPath);
-      var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, backend, null);
-      await request.SendWebRequest ();      
-      return !(request.isNetworkError || request.isHttpError);
+      using (var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, backend, null)) {
+        await request.SendWebRequest ();      
+        return !(request.isNetworkError || request.isHttpError);
+      }
     }
 
     private bool UnpackLevelsBundleFile (string bundleFilePath, string targetDirectoryPath) 
@@ -250,6 +251,7 @@ namespace ObroMex.Match3 {
             //NOTE: Ignore entries that resolve outside the target directory
             continue;
           }
+          Directory.CreateDirectory(Path.GetDirectoryName(fullZipToPath));
           using (FileStream streamWriter = File.Create(fullZipToPath))
           {
             ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zipStream, streamWriter, buffer);
@@ -336,9 +338,10 @@ namespace ObroMex.Match3 {
 
     private async Task<string> LoadTextFileUsingNetwork(string url) 
     {
-      var request = UnityWebRequest.Get(url);
-      await request.SendWebRequest();
-      return request.isNetworkError || request.isHttpError ? null : request.downloadHandler.text;
+      using (var request = UnityWebRequest.Get(url)) {
+        await request.SendWebRequest();
+        return request.isNetworkError || request.isHttpError ? null : request.downloadHandler.text;
+      }
     }
 
     private string ReadTextFileInDeviceFileSystem (string path)

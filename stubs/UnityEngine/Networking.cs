@@ -53,7 +53,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
 
@@ -84,6 +84,11 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
 
         public void SetRequestHeader(string name, string value) => _headers[name] = value;
+
+        // Nothing native to release here.
+        public void Dispose()
+        {
+        }
 
         // Sends on a worker thread; the operation completes on the loop thread.
         public AsyncOperation SendWebRequest()
