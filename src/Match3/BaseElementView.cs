@@ -183,9 +183,7 @@ namespace ObroMex.Match3
 
             transform.localPosition = target;
 
-            // Unlike the accelerated move, this leaves _moving true after arrival, so FixedUpdate
-            // never decays _velocity after this kind of move.
-            _moving = true;
+            _moving = false;
             onComplete();
         }
 

@@ -33,9 +33,8 @@ namespace ObroMex.Match3 {
             _locked = locked;
             _interval = 1f;
             _amountLabel.text = _amount.ToString();
-            // Only the delegate attached when this call runs is added to the button. Handlers
-            // added to the event later are not called on click.
-            _mainButton.onClick.AddListener(ToggleButtonClicked.Invoke);
+            // The event is read on each click, so handlers added after this call are called too.
+            _mainButton.onClick.AddListener(() => ToggleButtonClicked());
             UpdateElementsConfiguration();
         }
 

@@ -502,11 +502,12 @@ namespace ObroMex.Match3
         {
             _audioPlayer.Play(SunSpawnStartSoundId);
             // These waits are fixed timings between the start and end sounds: 2.9 s, then the old
-            // element's view is disposed, then 0.6 s more before the sun appears. The old view is
-            // not taken out of the registry here.
+            // element's view is disposed and taken out of the registry, then 0.6 s more before the
+            // sun appears.
             yield return new WaitForSeconds(2.9f);
             var elementView = GetElementView(element, false);
             elementView?.Dispose();
+            _elementsViewRegistry.Remove(element);
             yield return new WaitForSeconds(0.6f);
             _audioPlayer.Play(SunSpawnEndSoundId);
             SpawnElement(bonus);
@@ -775,6 +776,7 @@ namespace ObroMex.Match3
             var elementView = GetElementView(element, false);
 
             elementView?.Dispose();
+            _elementsViewRegistry.Remove(element);
 
             SpawnElement(replacementElement, e => onComplete());
         }

@@ -86,12 +86,12 @@ namespace ObroMex.Match3
             _targetValue = amount;
             _amount = amount;
             _incresaingPlay = true;
-            UpdateElementsConfiguration();
             
             if (_amount > 0)
             {
                 _selected = true;
             }
+            UpdateElementsConfiguration();
         }
 
         private void OnMainButtonClicked()
@@ -110,8 +110,8 @@ namespace ObroMex.Match3
         }
 
         /// <summary>
-        /// One step of the count-up. At the target the timer is reset for the next run, the real
-        /// amount is shown, and a non-empty slot is selected.
+        /// One step of the count-up. At the target the timer is reset for the next run and the real
+        /// amount is shown; the selection made meanwhile is kept.
         /// </summary>
         private void IncreaseBoosterLabel()
         {
@@ -122,7 +122,6 @@ namespace ObroMex.Match3
                 _amountLabel.text = _amount.ToString();
                 if (_amount > 0)
                 {
-                    _selected = true;
                     UpdateElementsConfiguration();
                 }
                 return;

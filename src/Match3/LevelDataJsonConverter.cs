@@ -56,7 +56,7 @@ namespace ObroMex.Match3
         private void WriteCellUnionData(LevelData.CellUnionData data, JsonWriter writer, JsonSerializer serializer)
         {
             // CellClass is checked first, so when both members are set only the object form is
-            // written; when neither is set nothing is written.
+            // written; when neither is set null is written, which reads back with neither set.
             if (data.CellClass != null)
             {
                 serializer.Serialize(writer, data.CellClass);
@@ -66,6 +66,10 @@ namespace ObroMex.Match3
                 // Writes the nullable int as a bare JSON number, so a cell saved from an integer
                 // reads back through the Integer branch.
                 serializer.Serialize(writer, data.Integer);
+            }
+            else
+            {
+                writer.WriteNull();
             }
         }
 

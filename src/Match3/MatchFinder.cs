@@ -161,7 +161,8 @@ namespace ObroMex.Match3 {
             }
 
             // Merges any two runs that share a slot, e.g. a row and a column crossing, into one.
-            // The absorbed run is set to null so later passes skip it.
+            // The absorbed run is set to null so later passes skip it; after a merge the grown run
+            // is checked again against every later run.
             for (var i = 0; i < stacks.Count; i++) {
                 for (var j = i + 1; j < stacks.Count; j++) {
                     var stack = stacks[i];
@@ -171,6 +172,7 @@ namespace ObroMex.Match3 {
                         if (anotherStack.Contains(slot)) {
                             stacks[i] = stack.Concat(anotherStack).Distinct().ToList();
                             stacks[j] = null;
+                            j = i;
                             break;
                         }
                     }

@@ -88,11 +88,11 @@ namespace ObroMex.Match3 {
                 var elements = getRemovingElements();
                 elements.Shuffle();
                 for (var j = 0; j < elements.Length; j++) {
-                    // Each piece gets two sorting slots above the running total: the ray at
-                    // Animation+layer, a decorated inner view at +1 and the outer view at +2. For
+                    // Each piece gets two sorting slots above those of the pieces before it: the ray
+                    // at Animation+layer, a decorated inner view at +1 and the outer view at +2. For
                     // example, piece 3 of a first wave gets the ray at Animation+6 and the view at
                     // Animation+8.
-                    var layer = totalElementsCount + j * 2;
+                    var layer = (totalElementsCount + j) * 2;
                     // Rays are fired one at a time, each on the next emitRay event from the
                     // looping middle animation.
                     yield return new WaitForSpineEvent(_skeletonAnimation.state, EmitRayEventName);

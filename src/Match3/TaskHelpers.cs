@@ -108,7 +108,7 @@ namespace ObroMex.Match3
 
                 if (task.Data.Type == LevelData.ElementType.Float)
                 {
-                    return T.GetString("Collect all the ladybags");
+                    return T.GetString("Collect all the ladybugs");
                 }
             }
 

@@ -32,6 +32,15 @@ namespace ObroMex.Tests
             Assert.Same(walled, game.Field[4, 2].Element);
             Assert.NotNull(game.Field[4, 1].Element);
 
+            // No swap across that wall either, though the chip above would make a row below it.
+            Put(3, 1, new Chip(ElementColor.Turquoise));
+            Put(4, 1, new Chip(ElementColor.Purple));
+            Put(5, 1, new Chip(ElementColor.Turquoise));
+            Swap(new Vector2Int(4, 1), new Vector2Int(4, 2));
+            Settle();
+            Assert.Same(walled, game.Field[4, 2].Element);
+            Assert.Equal(25, game.Moves);
+
             // Column 6 has no emitter: its top cell is fed through the portal at (0,4).
             Shovel(6, 0);
             Assert.NotEmpty(portalFalls);
