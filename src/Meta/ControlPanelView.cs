@@ -42,6 +42,8 @@ namespace ObroMex.Meta
 
         private RectTransform _rectTransform;
 
+        private Tween _hideTween;
+
         private Action _onDecline;
         private Action _onAccept;
 
@@ -154,6 +156,8 @@ namespace ObroMex.Meta
         /// </summary>
         public void ShowAcquirePanel(Decoration decoration, int beauty, Action onAccept, Action onDecline)
         {
+            _hideTween.Kill();
+
             if (beauty > 0)
             {
                 _beautyInfoLabel.text = T.GetString("You'll earn: +{0}<sprite name=beauty>", new object[] { beauty.ToString() });
@@ -199,8 +203,8 @@ namespace ObroMex.Meta
             _decoration = null;
 
             // ResetPanel runs only after the slide-out ends, so the acquire buttons stay visible
-            // while the panel leaves.
-            _rectTransform.DOMoveY(-_rectTransform.rect.height * _rectTransform.lossyScale.y, 0.2f).OnComplete(() => ResetPanel());
+            // while the panel leaves; an acquire panel shown meanwhile stops it.
+            _hideTween = _rectTransform.DOMoveY(-_rectTransform.rect.height * _rectTransform.lossyScale.y, 0.2f).OnComplete(() => ResetPanel());
         }
 
         private void Update()

@@ -60,15 +60,13 @@ namespace ObroMex.Meta
             public string Booster;
 
             /// <summary>
-            /// Enum.Parse throws on a null or unknown name, and this never returns null. Since the
-            /// command checks BoosterType last, a non-booster reward with no name throws when the
-            /// check is reached.
+            /// Null when the reward names no booster; Enum.Parse throws on an unknown name.
             /// </summary>
             public BoosterType? BoosterType
             {
                 get
                 {
-                    return (BoosterType)Enum.Parse(typeof(BoosterType), Booster);
+                    return string.IsNullOrEmpty(Booster) ? (BoosterType?)null : (BoosterType)Enum.Parse(typeof(BoosterType), Booster);
                 }
             }
         }

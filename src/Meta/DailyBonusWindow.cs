@@ -187,7 +187,7 @@ namespace ObroMex.Meta
                 rewardView.Initialize(dailyBonus.InfinityLives);
                 return rewardView;
             }
-            if (dailyBonus.Booster != null)
+            if (dailyBonus.BoosterType != null)
             {
                 var rewardView = _boosterReward.Initialized ? Instantiate(_boosterReward, _boosterReward.transform.parent.transform) : _boosterReward;
                 rewardView.Initialize(dailyBonus.BoosterType.Value);

@@ -25,10 +25,14 @@ namespace ObroMex.Meta
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             var jo = JObject.Load(reader);
-            // The saved PrototypeId picks the prototype. Array.Find returns null when no prototype
-            // matches.
+            // The saved PrototypeId picks the prototype. A decoration whose prototype is gone reads
+            // as null.
             var prototypeId = (int)jo["PrototypeId"];
             var prototype  = Array.Find(prototypes, proto => proto.Id == prototypeId);
+            if (prototype == null)
+            {
+                return null;
+            }
             var decoration = new Decoration(prototype);
             
             // Populate fills the opted-in properties. PrototypeId has only a getter, so it is not

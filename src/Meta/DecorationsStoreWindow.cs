@@ -106,8 +106,8 @@ namespace ObroMex.Meta
             int lockedIndex = Array.FindIndex(_currentDecorations, (DecorationPrototype decoration) => decoration.AccessLevel > _playerLevel);
             if (lockedIndex == -1)
             {
-                // With no decorations in the tab, _pagesCount is 0 and this returns -1.
-                return _pagesCount - 1;
+                // With no decorations in the tab, _pagesCount is 0 and this returns page 0.
+                return Math.Max(0, _pagesCount - 1);
             }
 
             if (lockedIndex == 0)

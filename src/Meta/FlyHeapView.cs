@@ -104,12 +104,12 @@ namespace ObroMex.Meta
                 //animate icons
                 sequence.Insert(0, graphic.DOFade(1, 0.3f));
                 sequence.Insert(0, item.transform.DOScale(GetScale(), 0.5f));
-                sequence.Insert(0, item.transform.DOLocalMoveX(_startPosition.x + _sideValue * offsetX,
+                sequence.Insert(0, item.transform.DOMoveX(_startPosition.x + _sideValue * offsetX,
                     1.5f));
                 // Rises 20% of screen height in 0.5 s, then falls back with a bounce in 1 s.
-                sequence.Insert(0,item.transform.DOLocalMoveY(_startPosition.y + Screen.height * 0.2f + offsetY, 0.5f)
+                sequence.Insert(0,item.transform.DOMoveY(_startPosition.y + Screen.height * 0.2f + offsetY, 0.5f)
                     .SetEase(Ease.OutSine));
-                sequence.Insert(0.5f,item.transform.DOLocalMoveY(_startPosition.y + offsetY, 1f)
+                sequence.Insert(0.5f,item.transform.DOMoveY(_startPosition.y + offsetY, 1f)
                     .SetEase(Ease.OutBounce));
                 sequence.Insert(1.3f,item.Shadow.DOFade(1, 0.2f));
             
@@ -145,7 +145,7 @@ namespace ObroMex.Meta
             {
                 Vector3[] waypoints = new[]
                 {
-                    item.transform.localPosition,
+                    item.transform.position,
                     new Vector3(
                         item.transform.position.x + (_targetTransform.position.x + _targetOffset.x - item.transform.position.x) * 0.3f,
                         item.transform.position.y + (_targetTransform.position.y + _targetOffset.y - item.transform.position.y) * 0.2f
@@ -168,7 +168,7 @@ namespace ObroMex.Meta
                 {
                     // Progress runs over the 1.2 s sequence, so the flight lasts as long as the
                     // scaling.
-                    item.transform.localPosition = Utils.Bezier(sequence.ElapsedPercentage(), 
+                    item.transform.position = Utils.Bezier(sequence.ElapsedPercentage(), 
                         waypoints[0], waypoints[1], waypoints[2], _targetTransform.position + _targetOffset);
                 });
                 

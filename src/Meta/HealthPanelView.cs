@@ -97,11 +97,12 @@ namespace ObroMex.Meta
 		}
 
 		/// <summary>
-		/// Disposes only children carrying a fly-bonus view; other children are left alone.
+		/// Disposes only the parent's children carrying a fly-bonus view (CollectBonus puts them
+		/// there); other children are left alone.
 		/// </summary>
 		public void HideAllBonuses()
 		{
-			foreach (Transform child in transform) {
+			foreach (Transform child in transform.parent) {
 				var bonusView = child.GetComponent<BaseFlyBonusView>();
 				if (bonusView == null) {
 					continue;

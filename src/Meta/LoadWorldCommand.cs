@@ -20,8 +20,8 @@ namespace ObroMex.Meta
         private WorldLoadedSignal _worldLoadedSignal;
         
         /// <summary>
-        /// Rebuilds a world from its prototype, adds the decorations stored in PlayerPrefs, and
-        /// replaces the current world.
+        /// Rebuilds a world from its prototype, adds the decorations stored in PlayerPrefs (but not
+        /// those whose prototype is gone), and replaces the current world.
         /// </summary>
         public void Execute(int worldId)
         {
@@ -37,7 +37,7 @@ namespace ObroMex.Meta
                 var converter = new DecorationConverter(_metaGame.DecorationPrototypes.ToArray());
                 var decorations = JsonConvert.DeserializeObject<Decoration[]>(json, converter);
                 
-                world.Decorations.AddRange(decorations);
+                world.Decorations.AddRange(decorations.Where(decoration => decoration != null));
             }
             
             if (_metaGame.CurrentWorld != null)

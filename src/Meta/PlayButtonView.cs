@@ -54,7 +54,7 @@ namespace ObroMex.Meta
 
 		public void HideAllBonuses()
 		{
-			foreach (Transform child in transform) {
+			foreach (Transform child in transform.parent) {
 				var bonusView = child.GetComponent<BaseFlyBonusView>();
 				if (bonusView == null) {
 					continue;

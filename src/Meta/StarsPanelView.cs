@@ -86,11 +86,12 @@ namespace ObroMex.Meta
         }
 
         /// <summary>
-        /// Only children with a fly bonus component are disposed; other children are left alone.
+        /// Only the parent's children with a fly bonus component (CollectExperience puts them there)
+        /// are disposed; other children are left alone.
         /// </summary>
         public void HideAllBeauties()
         {
-            foreach (Transform child in transform)
+            foreach (Transform child in transform.parent)
             {
                 var bonusView = child.GetComponent<BaseFlyBonusView>();
                 if (null == bonusView)

@@ -91,6 +91,7 @@ namespace ObroMex.Meta
             }
             else
             {
+                _initialTimeScale = pet.DogAnimation.timeScale;
                 Exit(pet); 
             }
         }

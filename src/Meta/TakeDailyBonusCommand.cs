@@ -73,8 +73,8 @@ namespace ObroMex.Meta
 
             var previous = -1;
 
-            // If two recent previous rewards match, that id is barred from this draw, which
-            // prevents a third repeat. The && operators bind tighter than ||.
+            // If two recent previous rewards match, that id is barred from this draw when another
+            // id can be drawn, which prevents a third repeat. The && operators bind tighter than ||.
             if (_player.DailyBonusPrevious.Count >= 2 &&
                     _player.DailyBonusPrevious[0] == _player.DailyBonusPrevious[1] ||
                 _player.DailyBonusPrevious.Count >= 3 &&
@@ -105,7 +105,7 @@ namespace ObroMex.Meta
                         break;
                     }
                 }
-            } while (reward.Id == previous);
+            } while (reward.Id == previous && System.Array.Exists(dailyBonus.Rewards, other => other.Id != previous && other.Weight > 0));
 
             _player.TakeDailyBonus(now, reward.Id);
 

@@ -43,5 +43,21 @@ namespace ObroMex.Tests
             Assert.InRange(next.Delay.TotalSeconds, 86390, 86400);
             Assert.False(player.DailyBonusExist());
         }
+
+        [Fact]
+        public void ASingleRewardIsTakenAfterTwoRepeats()
+        {
+            var lobby = LobbyHelpers.Lobby(() => PlayerPrefsX.SetIntArray("daily_bonus_previous", new[] { 1, 1 }), online: true);
+            var realTime = TestGame.Project.Resolve<IRealTime>();
+            TestGame.Run(() => realTime.ApproxNetworkTime() != 0);
+            var bonus = TestGame.Project.Resolve<ApplicationSettings>().DailyBonuses[0];
+            bonus.Rewards = new[] { bonus.Rewards[0] };
+            DailyBonus.Reward taken = null;
+            lobby.Resolve<DailyBonusTakenSignal>().Listen(reward => taken = reward);
+
+            // Id 1 was given twice already, but it is the only one to draw.
+            lobby.Resolve<TakeDailyBonusSignal>().Fire();
+            Assert.Equal(1, taken.Id);
+        }
     }
 }

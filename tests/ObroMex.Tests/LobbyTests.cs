@@ -34,6 +34,16 @@ namespace ObroMex.Tests
         }
 
         [Fact]
+        public void ASavedDecorationWhosePrototypeIsGoneIsDropped()
+        {
+            var lobby = Lobby(() => PlayerPrefs.SetString("world_0", SavedBirdhouse.Replace("\"PrototypeId\":3", "\"PrototypeId\":99")));
+            Assert.Empty(lobby.Resolve<MetaGame>().CurrentWorld.Decorations);
+
+            lobby.Resolve<SaveCurrentWorldSignal>().Fire();
+            Assert.Equal("[]", PlayerPrefs.GetString("world_0"));
+        }
+
+        [Fact]
         public void AcceptedPurchaseSpendsEarnsAStarAtItsThresholdAndSaves()
         {
             var lobby = Lobby(() => PlayerPrefs.SetInt("soft_currency", 500));
