@@ -95,10 +95,10 @@ namespace ObroMex.Clicker {
                 return false;
             }
 
-            char previous = s[i];
-            char current = s[i - 1];
+            char current = s[i];
+            char previous = s[i - 1];
             char next = i >= s.Length - 1 ? '_' : s[i + 1];
-            return current != '_' && (char.IsUpper(previous) && (char.IsLower(current) || char.IsLower(next)) || (char.IsNumber(previous) && !char.IsNumber(current)));
+            return previous != '_' && (char.IsUpper(current) && (char.IsLower(previous) || char.IsLower(next)) || (char.IsNumber(current) && !char.IsNumber(previous)));
         }
 
     }
