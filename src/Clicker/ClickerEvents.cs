@@ -182,7 +182,7 @@ namespace ObroMex.Clicker {
                 if (request.isDone) {
                     Debug.Log("Events post is done");
 
-                    var token = Newtonsoft.Json.Linq.JToken.Parse(request.downloadHandler.text);
+                    Newtonsoft.Json.Linq.JToken.Parse(request.downloadHandler.text);
                 }
             }
 
