@@ -12,7 +12,7 @@ namespace ObroMex
     public class GradualCounterLabel : MonoBehaviour
     {
         private Text _text;
-        private bool _variable;
+        private bool _counting;
         private int _value;
         private int _startValue;
         private int _targetValue;
@@ -28,9 +28,9 @@ namespace ObroMex
             set
             {
                 UpdateValue(value);
-                if (_variable)
+                if (_counting)
                 {
-                    _variable = false;
+                    _counting = false;
                     LabelSettled();
                 }
             }
@@ -91,12 +91,12 @@ namespace ObroMex
 
             _duration = duration;
             _currentDuration = 0f;
-            _variable = true;
+            _counting = true;
         }
         
         private void Update()
         {
-            if (!_variable)
+            if (!_counting)
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace ObroMex
 
                 if (_value == _targetValue)
                 {
-                    _variable = false;
+                    _counting = false;
                     LabelSettled();
                 }
             }
