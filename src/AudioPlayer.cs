@@ -89,8 +89,8 @@ namespace ObroMex
 
         private int PlayInternal(string soundId, bool looped, bool music)
         {
-            var audiClip = GetClip(soundId);
-            if (audiClip == null)
+            var audioClip = GetClip(soundId);
+            if (audioClip == null)
             {
                 if (Debug.isDebugBuild)
                     Debug.LogWarning($"Unknown sound {soundId}");
@@ -105,7 +105,7 @@ namespace ObroMex
             var audioId = ++_currentUid;
 
             var audioSource = _audioSourcePool.Spawn();
-            audioSource.clip = audiClip;
+            audioSource.clip = audioClip;
             audioSource.loop = looped;
             audioSource.mute = _muteAll || (music ? _muteMusic : _muteEffects);
             

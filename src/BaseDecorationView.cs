@@ -30,7 +30,7 @@ public abstract class BaseDecorationView : View {
     private float _worldScale;
     private float _decorationScale = 1;
     private bool _reflection;
-    private bool _isDraging;
+    private bool _isDragging;
     private bool _includeInArea = true;
 
     [Inject] private AreaUIColliders blockingColliders;
@@ -239,12 +239,12 @@ public abstract class BaseDecorationView : View {
     public void OnDecorUp() {
         _world.HideDenyIcon();
 
-        if (_isDraging == false) {
+        if (_isDragging == false) {
             DecorationSelected();
             return;
         }
 
-        _isDraging = false;
+        _isDragging = false;
 
         if (!_includeInArea) {
             Vector3 distance = _world.GetDistanceToArea(WorldArea.Access, transform.position);
@@ -286,9 +286,9 @@ public abstract class BaseDecorationView : View {
         // still fits after depth scaling changes size.
         var possiblePos = mousePos + _dragOffset * (transform.localScale.magnitude / _startDecorScale.magnitude);
 
-        if (_isDraging == false) {
+        if (_isDragging == false) {
             if ((_startPositionOnDecorDown - possiblePos).magnitude > _dragDeadZone) {
-                _isDraging = true;
+                _isDragging = true;
             }
 
             // The frame that crosses the dead zone does not move the object; movement starts next
