@@ -77,9 +77,9 @@ namespace ObroMex
 
 			// The corner button is a square sized at 5% of the screen width. For example, a
 			// 1080-pixel-wide screen gives a 54x54 button at (5, 5).
-			var multiplier = Screen.width * 0.05f;
+			var buttonSize = Screen.width * 0.05f;
 			
-			_rootRect       = new Rect(5, 5, multiplier, multiplier);
+			_rootRect       = new Rect(5, 5, buttonSize, buttonSize);
 			// An empty title gives the button no visible label.
 			_rootRectTitle  = String.Empty;
 		}
@@ -288,15 +288,15 @@ namespace ObroMex
 			LoadDefaultValues();
 		}
 
-		private void LogPersistanceDataDirectoryFiles()
+		private void LogPersistentDataDirectoryFiles()
 		{
 			// Lists every file under persistentDataPath, including subfolders, one log line per
 			// file.
 			var files = Directory.GetFiles(Application.persistentDataPath, "*.*", SearchOption.AllDirectories);
 			
-			foreach (var it in files)
+			foreach (var file in files)
 			{
-				Debug.Log(it);
+				Debug.Log(file);
 			}
 		}
 
@@ -354,7 +354,7 @@ namespace ObroMex
 			
 			if (GUILayout.Button("Вывести", GUILayout.Width(Screen.width * 0.2f)))
 			{
-				LogPersistanceDataDirectoryFiles();
+				LogPersistentDataDirectoryFiles();
 			}
 			
 			GUILayout.EndHorizontal();

@@ -67,7 +67,7 @@ namespace ObroMex
             ToggleActive();
         }
 
-        private void ActiveGameBot(BotMode mode)
+        private void ActivateGameBot(BotMode mode)
         {
             _activateBotModeCommand.Execute(mode);
             ToggleActive();
@@ -118,11 +118,11 @@ namespace ObroMex
             // command.
             if (GUILayout.Button("Для уровня", GUILayout.Width(Screen.width * 0.2f)))
             {
-                ActiveGameBot(BotMode.Single);
+                ActivateGameBot(BotMode.Single);
             }
             if (GUILayout.Button("Последовательно", GUILayout.Width(Screen.width * 0.2f)))
             {
-                ActiveGameBot(BotMode.Chain);
+                ActivateGameBot(BotMode.Chain);
             }
             GUILayout.EndHorizontal();
         }
