@@ -142,26 +142,26 @@ namespace ObroMex
 
             // Sized for both lists; with no products at all nothing short is built, not even the
             // "show more" item.
-            var flags = new bool[currencyItems.Length + kitItems.Length];
+            var purchasedFlags = new bool[currencyItems.Length + kitItems.Length];
 
-            if (flags.Length == 0)
+            if (purchasedFlags.Length == 0)
                 return;
 
             // A flag is set if the item it stands for was bought.
             for (var i = 0; i < currencyItems.Length; i++)
-                flags[i] |= (Array.IndexOf(_purchasedProducts, currencyItems[i].ID) >= 0);
+                purchasedFlags[i] |= (Array.IndexOf(_purchasedProducts, currencyItems[i].ID) >= 0);
             
             for (var i = 0; i < kitItems.Length; i++)
-                flags[currencyItems.Length + i] |= (Array.IndexOf(_purchasedProducts, kitItems[i].ID) >= 0);
+                purchasedFlags[currencyItems.Length + i] |= (Array.IndexOf(_purchasedProducts, kitItems[i].ID) >= 0);
 
             // Unflagged items come first in order; flagged ones pass only in the last 3, so the
             // short view still fills up. Example: 5 packs with 0 and 1 bought gives 2, 3, 4.
             var preparedCurrencyItems = currencyItems
-                .Where((item, index) => !flags[index] || index >= currencyItems.Length - currencyItemsCount)
+                .Where((item, index) => !purchasedFlags[index] || index >= currencyItems.Length - currencyItemsCount)
                 .Take(currencyItemsCount);
 
             var preparedKitItems = kitItems
-                .Where((item, index) => !flags[currencyItems.Length + index] || index >= kitItems.Length - kitItemsCount)
+                .Where((item, index) => !purchasedFlags[currencyItems.Length + index] || index >= kitItems.Length - kitItemsCount)
                 .Take(kitItemsCount);
 
             // Kits are added first, so they start the list the show animation staggers through.

@@ -64,13 +64,13 @@ namespace ObroMex
         {
             foreach (Transform item in transform.parent)
             {
-                var baseView = item.GetComponent<BaseFlyBonusView>();
-                if (baseView == null)
+                var flyView = item.GetComponent<BaseFlyBonusView>();
+                if (flyView == null)
                 {
                     continue;
                 }
                 
-                baseView.Dispose();
+                flyView.Dispose();
             }
         }
 
