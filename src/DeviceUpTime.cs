@@ -10,8 +10,7 @@ public static class DeviceUptime
          using (var clock = new AndroidJavaClass("android.os.SystemClock"))
          {
              // elapsedRealtime is in milliseconds since boot and includes deep sleep.
-             var t = clock.CallStatic<long>("elapsedRealtime");
-             return (ulong)t;
+             return (ulong)clock.CallStatic<long>("elapsedRealtime");
          }
      }
      public static ulong GetSystemUptime()
