@@ -57,10 +57,10 @@ namespace ObroMex
                 {
                     LevelId = _player.Level,
                     Cohort = _player.Cohort,
-                    Debit = 0,
-                    Type = 0, // hard
+                    Debit = Constants.DebitSink,
+                    Type = Constants.TransactionTypeCrystall, // hard
                     Amount = amount,
-                    Ref = 6
+                    Ref = Constants.TransactionRefBuyLives
                 });
             }
             else

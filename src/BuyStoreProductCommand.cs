@@ -69,10 +69,10 @@ namespace ObroMex
                 transactionEvent = new TransactionEvent();
                 transactionEvent.LevelId = _player.Level;
                 transactionEvent.Cohort = _player.Cohort;
-                transactionEvent.Debit = 1; // Purchase
-                transactionEvent.Type = 0; // hard
+                transactionEvent.Debit = Constants.DebitSource; // Purchase
+                transactionEvent.Type = Constants.TransactionTypeCrystall; // hard
                 transactionEvent.Amount = product.Reward.HardCurrency;
-                transactionEvent.Ref = 11; // Shop
+                transactionEvent.Ref = Constants.TransactionRefBankBuy; // Shop
                 transactionEvent.RefId = product.RefID;
                 _clicker.PushEvent(transactionEvent);
             }
@@ -85,10 +85,10 @@ namespace ObroMex
                 transactionEvent = new TransactionEvent();
                 transactionEvent.LevelId = _player.Level;
                 transactionEvent.Cohort = _player.Cohort;
-                transactionEvent.Debit = 1; // Purchase
-                transactionEvent.Type = 1; // soft
+                transactionEvent.Debit = Constants.DebitSource; // Purchase
+                transactionEvent.Type = Constants.TransactionTypeCoin; // soft
                 transactionEvent.Amount = product.Reward.SoftCurrency;
-                transactionEvent.Ref = 11; // Shop
+                transactionEvent.Ref = Constants.TransactionRefBankBuy; // Shop
                 transactionEvent.RefId = product.RefID;
                 _clicker.PushEvent(transactionEvent);
             }
@@ -106,10 +106,10 @@ namespace ObroMex
                     transactionEvent = new TransactionEvent();
                     transactionEvent.LevelId = _player.Level;
                     transactionEvent.Cohort = _player.Cohort;
-                    transactionEvent.Debit = 1; // Purchase
+                    transactionEvent.Debit = Constants.DebitSource; // Purchase
                     transactionEvent.Type = ClickerUtils.ConvertBoosterType(booster.BoosterType);
                     transactionEvent.Amount = booster.Amount;
-                    transactionEvent.Ref = 11; // Shop
+                    transactionEvent.Ref = Constants.TransactionRefBankBuy; // Shop
                     transactionEvent.RefId = product.RefID;
                     _clicker.PushEvent(transactionEvent);
                 }
@@ -122,7 +122,7 @@ namespace ObroMex
                 Cohort = _player.Cohort,
                 Amount = product.Internal.metadata.localizedPrice.ToString(),
                 Currency = product.Internal.metadata.isoCurrencyCode,
-                Ref = 6, // Buy
+                Ref = Constants.PaymentRefDirect, // Buy
                 RefId = product.RefID
             });
 

@@ -28,8 +28,8 @@ namespace ObroMex
         public void Execute()
         {
             string deviceId = SystemInfo.deviceUniqueIdentifier;
-            _clicker.RegisterApiData(11, deviceId, Application.version);
-            _clicker.RegisterEndPoint("Release");
+            _clicker.RegisterApiData(Constants.Android, deviceId, Application.version);
+            _clicker.RegisterEndPoint(Constants.Release);
 
             // The install flag is stored before sending, so install events are queued at most once
             // per device even if sending later fails.
@@ -50,19 +50,19 @@ namespace ObroMex
                 transactionEvent = new TransactionEvent();
                 transactionEvent.LevelId = _player.Level;
                 transactionEvent.Cohort = _player.Cohort;
-                transactionEvent.Debit = 1; // Install
-                transactionEvent.Type = 1; // soft
+                transactionEvent.Debit = Constants.DebitSource; // Install
+                transactionEvent.Type = Constants.TransactionTypeCoin; // soft
                 transactionEvent.Amount = _player.PromoSoftCurrency;
-                transactionEvent.Ref = 16; // Install
+                transactionEvent.Ref = Constants.TransactionRefNewUser; // Install
                 _clicker.PushEvent(transactionEvent);
 
                 transactionEvent = new TransactionEvent();
                 transactionEvent.LevelId = _player.Level;
                 transactionEvent.Cohort = _player.Cohort;
-                transactionEvent.Debit = 1; // Install
-                transactionEvent.Type = 0; // hard
+                transactionEvent.Debit = Constants.DebitSource; // Install
+                transactionEvent.Type = Constants.TransactionTypeCrystall; // hard
                 transactionEvent.Amount = _player.PromoHardCurrency;
-                transactionEvent.Ref = 16; // Install
+                transactionEvent.Ref = Constants.TransactionRefNewUser; // Install
                 _clicker.PushEvent(transactionEvent);
 
                 // Iterates every BoosterType value, so new enum members are reported
@@ -72,10 +72,10 @@ namespace ObroMex
                     transactionEvent = new TransactionEvent();
                     transactionEvent.LevelId = _player.Level;
                     transactionEvent.Cohort = _player.Cohort;
-                    transactionEvent.Debit = 1; // Install
+                    transactionEvent.Debit = Constants.DebitSource; // Install
                     transactionEvent.Type = ClickerUtils.ConvertBoosterType(type);
                     transactionEvent.Amount = _player.GetBoostersAmount(type);
-                    transactionEvent.Ref = 16; // Install
+                    transactionEvent.Ref = Constants.TransactionRefNewUser; // Install
                     _clicker.PushEvent(transactionEvent);
                 }
             }
