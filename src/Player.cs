@@ -95,9 +95,9 @@ namespace ObroMex
                 var now = _realTime.Now(true);
                 // Negative elapsed time, when now is before the update time, counts as zero.
                 var time = Math.Max(0, now - HealthUpdateTime);
-                var heath = HealthValue + (float) time / _settings.HealthRepairTimeout;
+                var health = HealthValue + (float) time / _settings.HealthRepairTimeout;
 
-                return Math.Max(0f, Math.Min(heath, _settings.MaxHealth));
+                return Math.Max(0f, Math.Min(health, _settings.MaxHealth));
             }
             set
             {
