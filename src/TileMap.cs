@@ -189,11 +189,11 @@ namespace ObroMex {
         }
 
         public void DrawMap(bool[,] map, FillTilesDrawMode fillTilesDrawMode = FillTilesDrawMode.Ignore) {
-            int size1 = map.GetLength(0);
-            int size2 = map.GetLength(1);
+            int width = map.GetLength(0);
+            int height = map.GetLength(1);
             if (fillTilesDrawMode == FillTilesDrawMode.Before) {
-                for (int x = 0; x < size1; ++x) {
-                    for (int y = 0; y < size2; ++y) {
+                for (int x = 0; x < width; ++x) {
+                    for (int y = 0; y < height; ++y) {
                         if (map[x, y]) {
                             // Fill tiles sit on cell centres, half a tile off the corner grid.
                             DrawRandomTile(FillTiles, Vector2.Scale(_tileSize, new Vector2(x, y)) + _tileSize / 2);
@@ -202,14 +202,14 @@ namespace ObroMex {
                 }
             }
             // Walks (size+1)×(size+1) corners so the outer edge of the map gets border tiles too.
-            for (int x = 0; x <= size1; ++x) {
-                for (int y = 0; y <= size2; ++y) {
+            for (int x = 0; x <= width; ++x) {
+                for (int y = 0; y <= height; ++y) {
                     // The four cells meeting at corner (x, y); cells outside the map count as
                     // empty.
-                    bool leftTop = x > 0 && y < size2 && map[x - 1, y];
-                    bool rightTop = x < size1 && y < size2 && map[x, y];
+                    bool leftTop = x > 0 && y < height && map[x - 1, y];
+                    bool rightTop = x < width && y < height && map[x, y];
                     bool leftBottom = x > 0 && y > 0 && map[x - 1, y - 1];
-                    bool rightBottom = x < size1 && y > 0 && map[x, y - 1];
+                    bool rightBottom = x < width && y > 0 && map[x, y - 1];
                     Tile[] tiles = null;
                     // Empty and diagonal-only patterns match no branch and draw nothing at that
                     // corner.
@@ -252,8 +252,8 @@ namespace ObroMex {
             }
             // After mode places fill tiles on top of the edges, Before beneath them.
             if (fillTilesDrawMode == FillTilesDrawMode.After) {
-                for (int x = 0; x < size1; ++x) {
-                    for (int y = 0; y < size2; ++y) {
+                for (int x = 0; x < width; ++x) {
+                    for (int y = 0; y < height; ++y) {
                         if (map[x, y]) {
                             DrawRandomTile(FillTiles, Vector2.Scale(_tileSize, new Vector2(x, y)) + _tileSize / 2);
                         }
