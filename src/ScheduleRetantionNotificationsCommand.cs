@@ -31,11 +31,10 @@ namespace ObroMex
                 }
             }
 
-            int id0 = NotificationManager.SendWithAppIcon(System.TimeSpan.FromHours(48),
+            ids[0] = NotificationManager.SendWithAppIcon(System.TimeSpan.FromHours(48),
                 T.GetString("Your pet missed you!"),
                 T.GetString("Your pet missed you! Come back and continue your adventure!"), new Color(0f, 0.6f, 1f),
                 NotificationIcon.Heart);
-            ids[0] = id0;
 
             ids[1] = NotificationManager.SendWithAppIcon(System.TimeSpan.FromHours(120),
                 T.GetString("Come and play now!"),

@@ -70,8 +70,7 @@ namespace ObroMex
             var secondLerp = Vector3.Lerp(secondPair, thirdPair, t);
 
             // final
-            var finalLerp = Vector3.Lerp(firstLerp, secondLerp, t);
-            return finalLerp;
+            return Vector3.Lerp(firstLerp, secondLerp, t);
         }
     }
 }
