@@ -6,8 +6,8 @@ namespace ObroMex
 {
     /// <summary>
     /// Times are int Unix seconds. Network time is the Date header of the level server's reply
-    /// to a HEAD request (the server the game already syncs levels with; no time source is named
-    /// in the code). It is fetched when the object is created and again, at most every
+    /// to a HEAD request (the server the game already syncs levels with).
+    /// It is fetched when the object is created and again, at most every
     /// RetryInterval seconds, while it is still unknown. Between fetches it advances with the
     /// device uptime, so turning the device clock back does not move it.
     /// </summary>
