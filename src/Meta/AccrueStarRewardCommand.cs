@@ -58,10 +58,10 @@ namespace ObroMex.Meta
                         {
                             LevelId = _player.Level,
                             Cohort = _player.Cohort,
-                            Debit = 1,
+                            Debit = (int)DebitCredit.CREDIT,
                             Type = ClickerUtils.ConvertBoosterType(boosterType),
                             Amount = 1,
-                            Ref = 3,
+                            Ref = Constants.TransactionRefStarsReward,
                             RefId = star
                         });
                     }
@@ -74,10 +74,10 @@ namespace ObroMex.Meta
                         {
                             LevelId = _player.Level,
                             Cohort = _player.Cohort,
-                            Debit = 1,
-                            Type = 0,
+                            Debit = (int)DebitCredit.CREDIT,
+                            Type = (int)BalanceType.HARD,
                             Amount = reward.HardCurrency,
-                            Ref = 3,
+                            Ref = Constants.TransactionRefStarsReward,
                             RefId = star
                         });
                     }

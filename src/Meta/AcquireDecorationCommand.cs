@@ -148,7 +148,7 @@ namespace ObroMex.Meta
                     {
                         LevelId = _player.Level,
                         Cohort = _player.Cohort,
-                        Debit = 0,
+                        Debit = Constants.DebitSink,
                         Type = (int)BalanceType.SOFT,
                         Amount = decoration.Price,
                         Ref = (int)TransactionRef.DECOR,
