@@ -67,7 +67,7 @@ namespace ObroMex.Meta
         
             // A free restore shows a price of 0. A purchase shows the price converted to
             // experience.
-            var price = !_player.ArchivedDecorations.Contains(decorId) ? _metaGame.ConvertPriceToExperience(prototype.Price) : 0;
+            var experience = !_player.ArchivedDecorations.Contains(decorId) ? _metaGame.ConvertPriceToExperience(prototype.Price) : 0;
         
             var decoration = new Decoration(prototype)
             {
@@ -75,7 +75,7 @@ namespace ObroMex.Meta
                 Reflection = false                
             };
 
-            _decorationAcquireStartedSignal.Fire(decoration, price, () => OnAccept(decoration), () => OnDecline(decoration));   
+            _decorationAcquireStartedSignal.Fire(decoration, experience, () => OnAccept(decoration), () => OnDecline(decoration));   
         }
 
         /// <summary>

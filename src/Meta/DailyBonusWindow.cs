@@ -165,32 +165,32 @@ namespace ObroMex.Meta
         /// The first positive field decides the view, in this order: hard currency, soft currency,
         /// lives, then booster. Returns null when none is set.
         /// </summary>
-        private View GetRewardView(DailyBonus.Reward dailyBonus)
+        private View GetRewardView(DailyBonus.Reward reward)
         {
-            if (dailyBonus.HardCurrency > 0)
+            if (reward.HardCurrency > 0)
             {
                 // The serialized template is used as-is the first time and cloned afterwards, so
                 // one reward type can appear in several baskets.
                 var rewardView = _currencyReward.Initialized ? Instantiate(_currencyReward, _currencyReward.transform.parent.transform) : _currencyReward;
-                rewardView.Initialize(true, dailyBonus.HardCurrency);
+                rewardView.Initialize(true, reward.HardCurrency);
                 return rewardView;
             }
-            if (dailyBonus.SoftCurrency > 0)
+            if (reward.SoftCurrency > 0)
             {
                 var rewardView = _currencyReward.Initialized ? Instantiate(_currencyReward, _currencyReward.transform.parent.transform) : _currencyReward;
-                rewardView.Initialize(false, dailyBonus.SoftCurrency);
+                rewardView.Initialize(false, reward.SoftCurrency);
                 return rewardView;
             }
-            if (dailyBonus.InfinityLives > 0)
+            if (reward.InfinityLives > 0)
             {
                 var rewardView = _livesReward.Initialized ? Instantiate(_livesReward, _livesReward.transform.parent.transform) : _livesReward;
-                rewardView.Initialize(dailyBonus.InfinityLives);
+                rewardView.Initialize(reward.InfinityLives);
                 return rewardView;
             }
-            if (dailyBonus.BoosterType != null)
+            if (reward.BoosterType != null)
             {
                 var rewardView = _boosterReward.Initialized ? Instantiate(_boosterReward, _boosterReward.transform.parent.transform) : _boosterReward;
-                rewardView.Initialize(dailyBonus.BoosterType.Value);
+                rewardView.Initialize(reward.BoosterType.Value);
                 return rewardView;
             }
             return null;

@@ -44,9 +44,9 @@ namespace ObroMex.Meta
             this.View.BasketClicked -= _takeDailyBonusSignal.Fire;
         }
         
-        private IEnumerator ShowDailyBonusRoutine(DailyBonus.Reward dailyBonus)
+        private IEnumerator ShowDailyBonusRoutine(DailyBonus.Reward reward)
         {
-            this.View.ShowDailyBonus(dailyBonus);
+            this.View.ShowDailyBonus(reward);
             // Waits 1.6 seconds so the basket reveal animations finish before the reward flies
             // off.
             yield return new WaitForSeconds(1.6f);
@@ -55,19 +55,19 @@ namespace ObroMex.Meta
             // The collect signal is chosen in the same priority order the window uses to pick its
             // view.
             flyObject.Initialize(this.View.GetDailyRewardView(), false, 0.7f);
-            if (dailyBonus.HardCurrency > 0)
+            if (reward.HardCurrency > 0)
             {
-                _hardCurrencyBonusCollectSignal.Fire(dailyBonus.HardCurrency, flyObject);
+                _hardCurrencyBonusCollectSignal.Fire(reward.HardCurrency, flyObject);
             }
-            else if (dailyBonus.SoftCurrency > 0)
+            else if (reward.SoftCurrency > 0)
             {
-                _softCurrencyBonusCollectSignal.Fire(dailyBonus.SoftCurrency, flyObject);
+                _softCurrencyBonusCollectSignal.Fire(reward.SoftCurrency, flyObject);
             }
-            else if (dailyBonus.InfinityLives > 0)
+            else if (reward.InfinityLives > 0)
             {
                 _healthBonusCollectSignal.Fire(flyObject);
             }
-            else if (dailyBonus.BoosterType != null)
+            else if (reward.BoosterType != null)
             {
                 _boosterBonusCollectSignal.Fire(flyObject);
             }

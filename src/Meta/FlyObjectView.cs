@@ -30,11 +30,11 @@ namespace ObroMex.Meta
         /// Takes ownership of the given object: reparents it here and moves this view to where it
         /// stood.
         /// </summary>
-        public void Initialize(GameObject gameObject, bool withShine, float targetScale)
+        public void Initialize(GameObject flyingObject, bool withShine, float targetScale)
         {
-            _startPosition = gameObject.transform.position;
-            gameObject.transform.SetParent(transform);
-            gameObject.transform.position = Vector2.zero;
+            _startPosition = flyingObject.transform.position;
+            flyingObject.transform.SetParent(transform);
+            flyingObject.transform.position = Vector2.zero;
             transform.position = _startPosition;
             _targetScale = targetScale;
             _shine.SetActive(withShine);

@@ -25,8 +25,8 @@ namespace ObroMex.Meta
         /// </summary>
         private void OnUnlockButtonClicked()
         {
-            var world = (NewLocationWindowOptions)View.Options;
-            _loadWorldSignal.Fire(world.World.Id);
+            var options = (NewLocationWindowOptions)View.Options;
+            _loadWorldSignal.Fire(options.World.Id);
             View.Close();
         }
     }

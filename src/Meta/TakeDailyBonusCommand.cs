@@ -71,7 +71,7 @@ namespace ObroMex.Meta
                 return;
             }
 
-            var previous = -1;
+            var barredId = -1;
 
             // If two recent previous rewards match, that id is barred from this draw when another
             // id can be drawn, which prevents a third repeat. The && operators bind tighter than ||.
@@ -80,7 +80,7 @@ namespace ObroMex.Meta
                 _player.DailyBonusPrevious.Count >= 3 &&
                     _player.DailyBonusPrevious[1] == _player.DailyBonusPrevious[2])
             {
-                previous = _player.DailyBonusPrevious[1];
+                barredId = _player.DailyBonusPrevious[1];
             }
             
             var reward = dailyBonus.Rewards[0];
@@ -105,7 +105,7 @@ namespace ObroMex.Meta
                         break;
                     }
                 }
-            } while (reward.Id == previous && System.Array.Exists(dailyBonus.Rewards, other => other.Id != previous && other.Weight > 0));
+            } while (reward.Id == barredId && System.Array.Exists(dailyBonus.Rewards, other => other.Id != barredId && other.Weight > 0));
 
             _player.TakeDailyBonus(now, reward.Id);
 

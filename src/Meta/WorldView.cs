@@ -227,9 +227,9 @@ namespace ObroMex.Meta
         {
             // Screen point (0, 0) is the bottom-left corner, so this is the minimum world x and y,
             // and the second point is the maximum.
-            var convertPositionNW = Camera.main.ScreenToWorldPoint(Vector2.zero);
-            var convertPositionSE = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
-            if (position.x > convertPositionSE.x || position.x < convertPositionNW.x || position.y > convertPositionSE.y || position.y < convertPositionNW.y)
+            var bottomLeft = Camera.main.ScreenToWorldPoint(Vector2.zero);
+            var topRight = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+            if (position.x > topRight.x || position.x < bottomLeft.x || position.y > topRight.y || position.y < bottomLeft.y)
             {
                 return false;
             }
@@ -240,12 +240,12 @@ namespace ObroMex.Meta
         //установка pos внутрь экрана
         public Vector2 ChangePosInScreen(Vector2 position)
         {
-            var convertPositionNW = Camera.main.ScreenToWorldPoint(Vector2.zero);
-            var convertPositionSE = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+            var bottomLeft = Camera.main.ScreenToWorldPoint(Vector2.zero);
+            var topRight = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
 
             // Clamps each axis separately to the visible rectangle. A point already on screen is
             // returned unchanged.
-            return new Vector2(Math.Min(convertPositionSE.x, Math.Max(convertPositionNW.x, position.x)), Math.Min(convertPositionSE.y, Math.Max(convertPositionNW.y, position.y)));
+            return new Vector2(Math.Min(topRight.x, Math.Max(bottomLeft.x, position.x)), Math.Min(topRight.y, Math.Max(bottomLeft.y, position.y)));
         }
 
         /// <summary>
@@ -441,8 +441,8 @@ namespace ObroMex.Meta
                 {
                     if (hits.Length > 0 && hits[0].collider && hits[0].collider.gameObject)
                     {
-                        var type = hits[0].collider.GetComponent<BaseDecorationView>();
-                        if (type == _acquiringDecoration)
+                        var hitDecoration = hits[0].collider.GetComponent<BaseDecorationView>();
+                        if (hitDecoration == _acquiringDecoration)
                         {
                             _draggingDecoration = _acquiringDecoration;
                             _draggingDecoration.OnDecorDown();
