@@ -86,7 +86,7 @@ namespace ObroMex.Meta
         {
             var decorId = decoration.PrototypeId;
             var purchased = false;
-            var newStarEared = false;
+            var newStarEarned = false;
             
             if (_player.ArchivedDecorations.Contains(decorId))
             {
@@ -109,7 +109,7 @@ namespace ObroMex.Meta
                 var oldStars = _player.Stars;
                 _player.AccrueExperience(_metaGame.ConvertPriceToExperience(decoration.Price));
                 
-                newStarEared = oldStars < _player.Stars;
+                newStarEarned = oldStars < _player.Stars;
                 purchased = true;
             }
         
@@ -135,7 +135,7 @@ namespace ObroMex.Meta
                     {
                         _playerExperienceUpdateSignal.Fire(_player.Experience);
 
-                        if (newStarEared)
+                        if (newStarEarned)
                         {
                             _starEarnedSignal.Fire(_player.Stars);
                         }

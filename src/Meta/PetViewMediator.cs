@@ -54,7 +54,7 @@ namespace ObroMex.Meta
         /// resets the win count.
         /// </summary>
         private static int _wins;
-        private static int _loses;
+        private static int _losses;
 
         public override void OnRegister()
         {
@@ -331,7 +331,7 @@ namespace ObroMex.Meta
         private void WinGameBehaviour()
         {
             _wins++;
-            _loses = 0;
+            _losses = 0;
             
             View.PlayByTime("idle", 0.1f);
             
@@ -384,14 +384,14 @@ namespace ObroMex.Meta
         
         private void LoseGameBehaviour()
         {
-            _loses++;
+            _losses++;
             _wins = 0;
             
             View.PlayByTime("idle", 0.1f);
             
             string[][] text;
             // A streak of two or more losses, counted after the increment above.
-            if (_loses > 1)
+            if (_losses > 1)
             {
                 text = new string[][]{
                     new string[]{
