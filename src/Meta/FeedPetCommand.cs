@@ -73,12 +73,12 @@ namespace ObroMex.Meta
                 // after subtracting a positive weight.
                 _player.FeedPetRewardsBag[i] -= 1;
                 
-                var reward2 = _settings.FeedPetRewards[i];
+                var pickedReward = _settings.FeedPetRewards[i];
 
                 // A reward may grant both currencies. Each one is credited and logged on its own.
-                if (reward2.SoftCurrency > 0)
+                if (pickedReward.SoftCurrency > 0)
                 {
-                    _player.AccrueSoftCurrency(reward2.SoftCurrency);
+                    _player.AccrueSoftCurrency(pickedReward.SoftCurrency);
 
                     _clicker.PushEvent(new TransactionEvent()
                     {
@@ -86,14 +86,14 @@ namespace ObroMex.Meta
                         Cohort = _player.Cohort,
                         Debit = (int)DebitCredit.CREDIT,
                         Type = (int)BalanceType.SOFT,
-                        Amount = reward2.SoftCurrency,
+                        Amount = pickedReward.SoftCurrency,
                         Ref = (int)TransactionRef.FEED_PET,
                     });
                 }
                 
-                if (reward2.HardCurrency > 0)
+                if (pickedReward.HardCurrency > 0)
                 {
-                    _player.AccrueHardCurrency(reward2.HardCurrency);
+                    _player.AccrueHardCurrency(pickedReward.HardCurrency);
 
                     _clicker.PushEvent(new TransactionEvent()
                     {
@@ -101,14 +101,14 @@ namespace ObroMex.Meta
                         Cohort = _player.Cohort,
                         Debit = (int)DebitCredit.CREDIT,
                         Type = (int)BalanceType.HARD,
-                        Amount = reward2.HardCurrency,
+                        Amount = pickedReward.HardCurrency,
                         Ref = (int)TransactionRef.FEED_PET,
                     });
                 }
                 
                 _savePlayerProfileSignal.Fire();
                 
-                _petFedSignal.Fire(reward2.SoftCurrency, reward2.HardCurrency);
+                _petFedSignal.Fire(pickedReward.SoftCurrency, pickedReward.HardCurrency);
             }
         }
     }
