@@ -45,8 +45,7 @@ namespace ObroMex.Meta
         {
             base.Initialize(options);
             _canvasGroup = GetComponent<CanvasGroup>();
-            var caption = _enCaption;
-            _caption.sprite = caption;
+            _caption.sprite = _enCaption;
             _caption.SetNativeSize();
 
             // Always wires exactly nine baskets, so _baskets needs at least nine entries or this

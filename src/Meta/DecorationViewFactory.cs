@@ -24,9 +24,7 @@ namespace ObroMex.Meta
             
             // Made through the container so the injected fields on the prefab's components are
             // filled.
-            var view = _container.InstantiatePrefabForComponent<BaseDecorationView>(prefab);
-            
-            return view;
+            return _container.InstantiatePrefabForComponent<BaseDecorationView>(prefab);
         }
     }
 }

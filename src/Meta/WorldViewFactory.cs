@@ -23,9 +23,7 @@ namespace ObroMex.Meta
             var prefab = Resources.Load(path);
             
             // Made through the container so the injected fields on the world view are filled.
-            var view = _container.InstantiatePrefabForComponent<WorldView>(prefab);
-            
-            return view;
+            return _container.InstantiatePrefabForComponent<WorldView>(prefab);
         }
     }
 }
