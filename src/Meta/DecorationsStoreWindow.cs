@@ -158,7 +158,7 @@ namespace ObroMex.Meta
             });
 
             // Rounds up, so 13 items with 6 per page gives 3 pages.
-            _pagesCount = (int)Mathf.Ceil((float)_currentDecorations.Length / (float)_pageAmount);
+            _pagesCount = (int)Mathf.Ceil((float)_currentDecorations.Length / _pageAmount);
 
             // Page priority: a new item in this tab, then the page remembered for the tab, then
             // the first page with a locked item.

@@ -31,7 +31,7 @@ namespace ObroMex.Meta
 		{
 			_healthLabel.Value = health;
 			_addButtonView.onClick.AddListener(() => AddButtonClicked());
-			_addButtonView.gameObject.SetActive((int)Mathf.Floor(health) == 0);
+			_addButtonView.gameObject.SetActive(health == 0);
 			UpdateHealthTimeLabel(repairTimeout, infinityLivesTime);
 		}
 
