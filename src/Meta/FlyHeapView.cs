@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.CanvasGroupExtensions;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Zenject;

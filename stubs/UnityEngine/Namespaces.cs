@@ -12,10 +12,3 @@ namespace UnityEngine.Assertions
     {
     }
 }
-
-namespace UnityEngine.CanvasGroupExtensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
