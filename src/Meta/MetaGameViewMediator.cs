@@ -42,7 +42,7 @@ namespace ObroMex.Meta
 			// OnRemove must unlisten the same View methods that were listened here.
 			_itemBoughtSignal.Listen(View.ItemBought);
 			_worldLoadedSignal.Listen(View.SwitchWorld);
-			_starEarnedSignal.Listen(OnStarRewardEarned);
+			_starEarnedSignal.Listen(OnStarEarned);
 			View.Initialize(_metaGame.CurrentWorld);
 		}
 
@@ -54,7 +54,7 @@ namespace ObroMex.Meta
 			_playerHealthLackSignal.Unlisten(OnHealthLack);
 			_itemBoughtSignal.Unlisten(View.ItemBought);
 			_worldLoadedSignal.Unlisten(View.SwitchWorld);
-			_starEarnedSignal.Unlisten(OnStarRewardEarned);
+			_starEarnedSignal.Unlisten(OnStarEarned);
 		}
 
 		void TryShowUnlockedBoosters()
@@ -88,7 +88,7 @@ namespace ObroMex.Meta
 			_pushWindowSignal.Fire(typeof(HealthStoreWindow), WindowOptions.Empty);
 		}
 
-		void OnStarRewardEarned(int star)
+		void OnStarEarned(int star)
 		{
 			// Offers the star reward only for stars above those already rewarded, and only when a
 			// reward is defined.
