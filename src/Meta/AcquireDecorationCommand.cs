@@ -67,7 +67,7 @@ namespace ObroMex.Meta
         
             // A free restore shows a price of 0. A purchase shows the price converted to
             // experience.
-            var price = !_player.ArchivedDecorations.Contains(decorId) ? _metaGame.ConvertPriceToExperience(prototype.Price) : 0;
+            var experience = !_player.ArchivedDecorations.Contains(decorId) ? _metaGame.ConvertPriceToExperience(prototype.Price) : 0;
         
             var decoration = new Decoration(prototype)
             {
@@ -75,7 +75,7 @@ namespace ObroMex.Meta
                 Reflection = false                
             };
 
-            _decorationAcquireStartedSignal.Fire(decoration, price, () => OnAccept(decoration), () => OnDecline(decoration));   
+            _decorationAcquireStartedSignal.Fire(decoration, experience, () => OnAccept(decoration), () => OnDecline(decoration));   
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ObroMex.Meta
         {
             var decorId = decoration.PrototypeId;
             var purchased = false;
-            var newStarEared = false;
+            var newStarEarned = false;
             
             if (_player.ArchivedDecorations.Contains(decorId))
             {
@@ -109,7 +109,7 @@ namespace ObroMex.Meta
                 var oldStars = _player.Stars;
                 _player.AccrueExperience(_metaGame.ConvertPriceToExperience(decoration.Price));
                 
-                newStarEared = oldStars < _player.Stars;
+                newStarEarned = oldStars < _player.Stars;
                 purchased = true;
             }
         
@@ -135,7 +135,7 @@ namespace ObroMex.Meta
                     {
                         _playerExperienceUpdateSignal.Fire(_player.Experience);
 
-                        if (newStarEared)
+                        if (newStarEarned)
                         {
                             _starEarnedSignal.Fire(_player.Stars);
                         }
@@ -148,7 +148,7 @@ namespace ObroMex.Meta
                     {
                         LevelId = _player.Level,
                         Cohort = _player.Cohort,
-                        Debit = 0,
+                        Debit = Constants.DebitSink,
                         Type = (int)BalanceType.SOFT,
                         Amount = decoration.Price,
                         Ref = (int)TransactionRef.DECOR,
