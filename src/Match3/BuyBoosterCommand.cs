@@ -54,10 +54,10 @@ namespace ObroMex.Match3
                 {
                     LevelId = _player.Level,
                     Cohort = _player.Cohort,
-                    Debit = 0,
-                    Type = 0,
+                    Debit = Constants.DebitSink,
+                    Type = Constants.TransactionTypeCrystall,
                     Amount = shopItem.Price,
-                    Ref = 8,
+                    Ref = Constants.TransactionRefBuyBooster,
                     RefId = ClickerUtils.ConvertBoosterType(boosterType)
                 };
 
@@ -67,10 +67,10 @@ namespace ObroMex.Match3
                 {
                     LevelId = _player.Level,
                     Cohort = _player.Cohort,
-                    Debit = 1,
+                    Debit = Constants.DebitSource,
                     Type = ClickerUtils.ConvertBoosterType(boosterType),
                     Amount = shopItem.Amount,
-                    Ref = 8,
+                    Ref = Constants.TransactionRefBuyBooster,
                     RefId = ClickerUtils.ConvertBoosterType(boosterType)
                 };
 

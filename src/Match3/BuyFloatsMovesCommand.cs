@@ -64,10 +64,10 @@ namespace ObroMex.Match3
                     LevelId = _game.LevelData.Id,
                     LevelTime = _game.LevelData.Data.System.Time,
                     Cohort = _game.LevelData.Cohort,
-                    Debit = 0,
-                    Type = 0,
+                    Debit = Constants.DebitSink,
+                    Type = Constants.TransactionTypeCrystall,
                     Amount = shopItem.Price,
-                    Ref = 10
+                    Ref = Constants.TransactionRefBuyGameplayStuff
                 };
 
                 _clicker.PushEvent(transactionEvent);

@@ -116,10 +116,10 @@ namespace ObroMex.Match3
                         LevelId = _game.LevelData.Id,
                         LevelTime = _game.LevelData.Data.System.Time,
                         Cohort = _game.LevelData.Cohort,
-                        Debit = 1,
+                        Debit = Constants.DebitSource,
                         Type = ClickerUtils.ConvertBoosterType(boosterType),
                         Amount = 1,
-                        Ref = 7,
+                        Ref = Constants.TransactionRefBuyMoves,
                         RefId = _game.NumOfMovesPurchases + 1
                     };
 
@@ -142,10 +142,10 @@ namespace ObroMex.Match3
                     LevelId = _game.LevelData.Id,
                     LevelTime = _game.LevelData.Data.System.Time,
                     Cohort = _game.LevelData.Cohort,
-                    Debit = 0,
-                    Type = 0,
+                    Debit = Constants.DebitSink,
+                    Type = Constants.TransactionTypeCrystall,
                     Amount = shopItem.Price,
-                    Ref = 7,
+                    Ref = Constants.TransactionRefBuyMoves,
                     RefId = _game.NumOfMovesPurchases + 1
                 };
 
