@@ -96,7 +96,7 @@ namespace ObroMex.Match3 {
                 _map[x, y] = true;
                 // A cell counts as static when its y sits within 0.01 of the middle of a 0.78-high
                 // band, for example y = 1.17 gives 1.17 % 0.78 = 0.39.
-                _staticMap[x, y] = Math.Abs(0.39f - point.y % 0.78f) < 0.01f;
+                _staticMap[x, y] = Math.Abs(FieldViewUtils.TileSize.y / 2 - point.y % FieldViewUtils.TileSize.y) < 0.01f;
             }
             Vector2 tileTextureSize = _dirtTile.rect.size;
             // Half the overhang of the drawn tile beyond a grid cell, trimmed from each side that
