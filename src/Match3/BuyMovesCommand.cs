@@ -83,12 +83,12 @@ namespace ObroMex.Match3
         
         public void Execute()
         {
-            var amountOfTypes = _gameSettings.MovesShopItemsByAttempt.Length;
+            var tierCount = _gameSettings.MovesShopItemsByAttempt.Length;
             // Price tiers follow the purchase count. With 3 tiers, purchases 0, 1 and 2 use their
             // own tier and every later one reuses the last. An empty array gives index -1 and
             // throws.
-            var shopItem = amountOfTypes <= _game.NumOfMovesPurchases
-                ? _gameSettings.MovesShopItemsByAttempt[amountOfTypes - 1]
+            var shopItem = tierCount <= _game.NumOfMovesPurchases
+                ? _gameSettings.MovesShopItemsByAttempt[tierCount - 1]
                 : _gameSettings.MovesShopItemsByAttempt[_game.NumOfMovesPurchases];
             
             if (_player.TakeHardCurrency(shopItem.Price))
@@ -137,7 +137,7 @@ namespace ObroMex.Match3
                 _itemBoughtSignal.Fire();
                 _savePlayerProfileSignal.Fire();
 
-                var transactionEvent2 = new TransactionEvent
+                var currencyTransactionEvent = new TransactionEvent
                 {
                     LevelId = _game.LevelData.Id,
                     LevelTime = _game.LevelData.Data.System.Time,
@@ -149,7 +149,7 @@ namespace ObroMex.Match3
                     RefId = _game.NumOfMovesPurchases + 1
                 };
 
-                _clicker.PushEvent(transactionEvent2); 
+                _clicker.PushEvent(currencyTransactionEvent); 
             }
             
             else

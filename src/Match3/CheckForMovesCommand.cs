@@ -21,9 +21,9 @@ namespace ObroMex.Match3
             if (!_game.Finished && _game.Moves == 0 && _game.FieldAtRest())
             {
                 _game.Animate(true);
-                var amountOfTypes = _gameSettings.MovesShopItemsByAttempt.Length;
-                var shopItem = amountOfTypes <= _game.NumOfMovesPurchases
-                    ? _gameSettings.MovesShopItemsByAttempt[amountOfTypes - 1]
+                var tierCount = _gameSettings.MovesShopItemsByAttempt.Length;
+                var shopItem = tierCount <= _game.NumOfMovesPurchases
+                    ? _gameSettings.MovesShopItemsByAttempt[tierCount - 1]
                     : _gameSettings.MovesShopItemsByAttempt[_game.NumOfMovesPurchases];
                 _endMovesSignal.Fire(shopItem);
             }
