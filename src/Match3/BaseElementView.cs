@@ -104,14 +104,14 @@ namespace ObroMex.Match3
         /// <summary>
         /// Move element
         /// </summary>
-        private IEnumerator MoveToPointWithAccelerationRoutine(Vector2 _target, Action onComplete)
+        private IEnumerator MoveToPointWithAccelerationRoutine(Vector2 point, Action onComplete)
         {
             // While true, FixedUpdate leaves _velocity alone, so the fall keeps its speed instead
             // of being halved each step.
             _moving = true;
 
             // Keeps the current z so only x and y move and the sorting depth is not changed.
-            var target = new Vector3(_target.x, _target.y, transform.localPosition.z);
+            var target = new Vector3(point.x, point.y, transform.localPosition.z);
             var remainingDistance = transform.localPosition - target;
             var sqrRemainingDistance = remainingDistance.sqrMagnitude;
             var wait = new WaitForFixedUpdate();
@@ -163,11 +163,11 @@ namespace ObroMex.Match3
         /// <summary>
         /// Move element with velocity
         /// </summary>
-        private IEnumerator MoveToPointWithVelocityRoutine(Vector2 _target, float vel, Action onComplete)
+        private IEnumerator MoveToPointWithVelocityRoutine(Vector2 point, float vel, Action onComplete)
         {
             _moving = true;
 
-            var target = new Vector3(_target.x, _target.y, transform.localPosition.z);
+            var target = new Vector3(point.x, point.y, transform.localPosition.z);
             var remainingDistance = transform.localPosition - target;
             var sqrRemainingDistance = remainingDistance.sqrMagnitude;
             var wait = new WaitForFixedUpdate();
@@ -283,9 +283,9 @@ namespace ObroMex.Match3
         /// </summary>
         private void FixedUpdate()
         {
-            var distance = -_springStiffness * _bodyTransform.localPosition;
+            var springForce = -_springStiffness * _bodyTransform.localPosition;
             var damping = _springDamping * _bodyVelocity;
-            var force = distance - damping;
+            var force = springForce - damping;
             var acceleration = force / _mass;
             _bodyVelocity += acceleration * Time.fixedDeltaTime;
             _bodyTransform.localPosition += _bodyVelocity * Time.fixedDeltaTime;
