@@ -17,7 +17,7 @@ namespace ObroMex.Match3 {
 
         private bool _locked;
         private int _amount;
-        private bool _incresaingPlay;
+        private bool _increasingPlay;
         private int _currentValue;
         private int _targetValue;
         private float _interval;
@@ -44,7 +44,7 @@ namespace ObroMex.Match3 {
             if (amount > _amount) {
                 _currentValue = _amount;
                 _amount = amount;
-                _incresaingPlay = true;
+                _increasingPlay = true;
             } else {
                 _amount = amount;
                 _amountLabel.text = _amount.ToString();
@@ -70,7 +70,7 @@ namespace ObroMex.Match3 {
         /// </summary>
         private void IncreaseBoosterLabel() {
             if(_currentValue >= _amount) {
-                _incresaingPlay = false;
+                _increasingPlay = false;
                 _currentInterval = _interval;
                 _amountLabel.text = _amount.ToString();
                 // Only the final value with _amount above 0 needs this call.
@@ -86,7 +86,7 @@ namespace ObroMex.Match3 {
         }
 
         private void Update() {
-            if (!_incresaingPlay) {
+            if (!_increasingPlay) {
                 return;
             }
 
