@@ -19,14 +19,14 @@ namespace ObroMex.Match3
         {
             var element = (IElement) node;
             var worldPosition = _fieldView.GridToWorldPosition(element.Slot.Position);
-            var targetPosition = Camera.main.WorldToScreenPoint(worldPosition);
+            var screenPosition = Camera.main.WorldToScreenPoint(worldPosition);
 
-            var float_ = _taskFloatViewFactory.Create();
+            var floatView = _taskFloatViewFactory.Create();
             // With worldPositionStays false, the UI scale stays local to the panel.
-            float_.transform.SetParent(transform, worldPositionStays: false);
+            floatView.transform.SetParent(transform, worldPositionStays: false);
             // The skin comes from the element colour and is set before Emit starts the animation.
-            float_.Initialize(((ColoredElement)node).Color);
-            float_.Emit(targetPosition, onComplete);
+            floatView.Initialize(((ColoredElement)node).Color);
+            floatView.Emit(screenPosition, onComplete);
         }
     }
 }

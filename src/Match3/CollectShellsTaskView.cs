@@ -20,11 +20,11 @@ namespace ObroMex.Match3
         {
             var element = (IElement) node;
             var worldPosition = _fieldView.GridToWorldPosition(element.Slot.Position);
-            var targetPosition = Camera.main.WorldToScreenPoint(worldPosition);
+            var screenPosition = Camera.main.WorldToScreenPoint(worldPosition);
 
             var shell = _taskShellViewFactory.Create();
             shell.transform.SetParent(transform, worldPositionStays: false);
-            shell.Emit(targetPosition, onComplete);
+            shell.Emit(screenPosition, onComplete);
         }
     }
 }

@@ -20,11 +20,11 @@ namespace ObroMex.Match3
         {
             var element = (IElement) node;
             var worldPosition = _fieldView.GridToWorldPosition(element.Slot.Position);
-            var targetPosition = Camera.main.WorldToScreenPoint(worldPosition);
+            var screenPosition = Camera.main.WorldToScreenPoint(worldPosition);
 
             var chest = _taskChestViewFactory.Create();
             chest.transform.SetParent(transform, worldPositionStays: false);
-            chest.Emit(targetPosition, onComplete);
+            chest.Emit(screenPosition, onComplete);
         }
     }
 }
