@@ -20,16 +20,16 @@ namespace ObroMex.Match3
             if (!sunElement.CanBeRemoved(options)) return;
 
             // The reagent is cast without a check, so a combo reagent must be a Sun.
-            var secondarySun = (Sun) options.Reagent;
+            var partnerSun = (Sun) options.Reagent;
 
             // The sun removed first marks its partner as secondary. Only the first sun's
             // OnRemoveElements then hits the field.
-            if (!sunElement.Secondary) secondarySun.Secondary = true;
+            if (!sunElement.Secondary) partnerSun.Secondary = true;
             
             sunElement.Remove();
             
             _comboSunElementsRemovingSignal.Fire(
-                sunElement, secondarySun,
+                sunElement, partnerSun,
                 () => OnRemoveElements(sunElement),
                 () => OnElementRemoved(sunElement, options));
         }
