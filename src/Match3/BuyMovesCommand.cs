@@ -83,12 +83,12 @@ namespace ObroMex.Match3
         
         public void Execute()
         {
-            var amountOfTypes = _gameSettings.MovesShopItemsByAttempt.Length;
+            var tierCount = _gameSettings.MovesShopItemsByAttempt.Length;
             // Price tiers follow the purchase count. With 3 tiers, purchases 0, 1 and 2 use their
             // own tier and every later one reuses the last. An empty array gives index -1 and
             // throws.
-            var shopItem = amountOfTypes <= _game.NumOfMovesPurchases
-                ? _gameSettings.MovesShopItemsByAttempt[amountOfTypes - 1]
+            var shopItem = tierCount <= _game.NumOfMovesPurchases
+                ? _gameSettings.MovesShopItemsByAttempt[tierCount - 1]
                 : _gameSettings.MovesShopItemsByAttempt[_game.NumOfMovesPurchases];
             
             if (_player.TakeHardCurrency(shopItem.Price))
@@ -116,10 +116,10 @@ namespace ObroMex.Match3
                         LevelId = _game.LevelData.Id,
                         LevelTime = _game.LevelData.Data.System.Time,
                         Cohort = _game.LevelData.Cohort,
-                        Debit = 1,
+                        Debit = Constants.DebitSource,
                         Type = ClickerUtils.ConvertBoosterType(boosterType),
                         Amount = 1,
-                        Ref = 7,
+                        Ref = Constants.TransactionRefBuyMoves,
                         RefId = _game.NumOfMovesPurchases + 1
                     };
 
@@ -137,19 +137,19 @@ namespace ObroMex.Match3
                 _itemBoughtSignal.Fire();
                 _savePlayerProfileSignal.Fire();
 
-                var transactionEvent2 = new TransactionEvent
+                var currencyTransactionEvent = new TransactionEvent
                 {
                     LevelId = _game.LevelData.Id,
                     LevelTime = _game.LevelData.Data.System.Time,
                     Cohort = _game.LevelData.Cohort,
-                    Debit = 0,
-                    Type = 0,
+                    Debit = Constants.DebitSink,
+                    Type = Constants.TransactionTypeCrystall,
                     Amount = shopItem.Price,
-                    Ref = 7,
+                    Ref = Constants.TransactionRefBuyMoves,
                     RefId = _game.NumOfMovesPurchases + 1
                 };
 
-                _clicker.PushEvent(transactionEvent2); 
+                _clicker.PushEvent(currencyTransactionEvent); 
             }
             
             else
