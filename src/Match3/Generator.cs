@@ -141,21 +141,21 @@ namespace ObroMex.Match3
         public IElement Get()
         {
             // The roll is 0..99 and is tested with <=, so a chance of 10 covers 11 rolls, 0 to 10.
-            int generator = _random.Next(0, 100);
+            int roll = _random.Next(0, 100);
             {
                 int chance = _game.LevelSettings.TrashChance;
-                if (chance > 0 && generator <= chance && GetElementsLimit<Trash>(_game.LevelSettings.TrashLimit) > 0)
+                if (chance > 0 && roll <= chance && GetElementsLimit<Trash>(_game.LevelSettings.TrashLimit) > 0)
                 {
                     return GetTrash();
                 }
                 // The marks check uses what is left of the roll after the trash chance. When the
                 // trash limit refuses a low roll, that roll goes negative and so also passes the
                 // marks check.
-                generator -= chance;
+                roll -= chance;
             }
             {
                 int chance = _game.LevelSettings.MarksChance;
-                if (chance > 0 && generator <= chance && GetElementsLimit<MarkedChip>(_game.LevelSettings.MarksLimit, _collectMarkedChipsTask) > 0)
+                if (chance > 0 && roll <= chance && GetElementsLimit<MarkedChip>(_game.LevelSettings.MarksLimit, _collectMarkedChipsTask) > 0)
                 {
                     return GetMarkedChip();
                 }
