@@ -16,10 +16,10 @@ namespace ObroMex.Match3 {
 
             // Any float on the field may need to rise after this move, so processing is requested
             // even when no spawn is due.
-            var environmentChanged = _game.Field.Any(slot => slot?.Element is Float);
+            var floatsOnField = _game.Field.Any(slot => slot?.Element is Float);
             var spawnRequested = _game.FloatsMovesCounter >= _game.LevelSettings.FloatsFrequency;
 
-            if (environmentChanged || spawnRequested) {
+            if (floatsOnField || spawnRequested) {
                 _game.FloatsProcessingRequested = true;
                 // Assigned every time processing is requested, so a spawn flag from an earlier
                 // move is overwritten here.
