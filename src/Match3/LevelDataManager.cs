@@ -218,10 +218,10 @@ namespace ObroMex.Match3 {
       return true;
     }
 
-    private async Task<bool> DownloadLevelsBundle(string bundleFileURL, string targetDirectoryPath)
+    private async Task<bool> DownloadLevelsBundle(string bundleFileURL, string targetFilePath)
     {
-      var backend = new DownloadHandlerFile (targetDirectoryPath);
-      using (var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, backend, null)) {
+      var downloadHandler = new DownloadHandlerFile (targetFilePath);
+      using (var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, downloadHandler, null)) {
         await request.SendWebRequest ();      
         return !(request.isNetworkError || request.isHttpError);
       }
