@@ -95,9 +95,9 @@ namespace ObroMex.Match3 {
 
     private LevelData FlipLevelData(LevelData levelData)
     {
-      foreach (var slot in levelData.Field.Cells) {
-        int row = slot [1].Integer ?? 0;
-        slot[1].Integer = levelData.Field.Height - row - 1;
+      foreach (var cell in levelData.Field.Cells) {
+        int row = cell [1].Integer ?? 0;
+        cell[1].Integer = levelData.Field.Height - row - 1;
       }
       return levelData;
     }
