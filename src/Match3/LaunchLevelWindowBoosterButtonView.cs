@@ -50,7 +50,7 @@ namespace ObroMex.Match3
 
         private bool _locked;
 
-        private bool _incresaingPlay;
+        private bool _increasingPlay;
 
         private int _currentValue;
         private int _targetValue;
@@ -85,7 +85,7 @@ namespace ObroMex.Match3
             _currentValue = _amount;
             _targetValue = amount;
             _amount = amount;
-            _incresaingPlay = true;
+            _increasingPlay = true;
             
             if (_amount > 0)
             {
@@ -117,7 +117,7 @@ namespace ObroMex.Match3
         {
             if (_currentValue >= _targetValue)
             {
-                _incresaingPlay = false;
+                _increasingPlay = false;
                 _currentInterval = _interval;
                 _amountLabel.text = _amount.ToString();
                 if (_amount > 0)
@@ -154,7 +154,7 @@ namespace ObroMex.Match3
 
         private void Update()
         {
-            if (!_incresaingPlay)
+            if (!_increasingPlay)
             {
                 return;
             }
