@@ -34,12 +34,12 @@ namespace ObroMex.Match3
 
             // The screen size of one tile, found by taking the difference of two projected points.
             // It is valid only for a camera without rotation.
-            var tileOrigin = camera.WorldToScreenPoint(FieldViewUtils.TileSize)
+            var tileScreenSize = camera.WorldToScreenPoint(FieldViewUtils.TileSize)
                              - camera.WorldToScreenPoint(Vector2.zero);
-            var localScale = rectTransform.lossyScale;
+            var lossyScale = rectTransform.lossyScale;
             // Divides by the lossy scale so the quad matches the tile's screen size on a scaled
             // canvas.
-            var tileSize = new Vector2(tileOrigin.x / localScale.x, tileOrigin.y / localScale.y);
+            var tileSize = new Vector2(tileScreenSize.x / lossyScale.x, tileScreenSize.y / lossyScale.y);
 
             vh.Clear();
 
