@@ -338,13 +338,13 @@ namespace ObroMex.Match3
          */
         private Slot SelectSlotForBonusSpawn()
         {
-            var allChips = _game.Field.Where(slot =>
+            var chipSlots = _game.Field.Where(slot =>
                     slot?.Element is Chip && !(slot.Element is MarkedChip) &&
                     slot.Element.NotBusy && // то есть не пустой, не лишний, не занятый, не заблокированный
                     slot.SideFourNodes.Count > 0);
             // Random.Range with int arguments excludes the upper bound. For an empty set, Range(0,
             // 0) gives 0 and ElementAtOrDefault returns null.
-            return allChips.ElementAtOrDefault(UnityEngine.Random.Range(0, allChips.Count()));
+            return chipSlots.ElementAtOrDefault(UnityEngine.Random.Range(0, chipSlots.Count()));
         }
         
         private Slot SelectSideSlotForBonusSwap(Slot bonusSlot)
