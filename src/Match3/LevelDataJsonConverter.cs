@@ -34,7 +34,7 @@ namespace ObroMex.Match3
             switch (reader.TokenType)
             {
                 case JsonToken.Integer:
-                    data.Integer = new int?(serializer.Deserialize<int>(reader));
+                    data.Integer = serializer.Deserialize<int>(reader);
                     break;
 
                 case JsonToken.StartObject:
