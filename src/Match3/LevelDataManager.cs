@@ -95,9 +95,9 @@ namespace ObroMex.Match3 {
 
     private LevelData FlipLevelData(LevelData levelData)
     {
-      foreach (var slot in levelData.Field.Cells) {
-        int row = slot [1].Integer ?? 0;
-        slot[1].Integer = levelData.Field.Height - row - 1;
+      foreach (var cell in levelData.Field.Cells) {
+        int row = cell [1].Integer ?? 0;
+        cell[1].Integer = levelData.Field.Height - row - 1;
       }
       return levelData;
     }
@@ -218,10 +218,10 @@ namespace ObroMex.Match3 {
       return true;
     }
 
-    private async Task<bool> DownloadLevelsBundle(string bundleFileURL, string targetDirectoryPath)
+    private async Task<bool> DownloadLevelsBundle(string bundleFileURL, string targetFilePath)
     {
-      var backend = new DownloadHandlerFile (targetDirectoryPath);
-      using (var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, backend, null)) {
+      var downloadHandler = new DownloadHandlerFile (targetFilePath);
+      using (var request = new UnityWebRequest (bundleFileURL, UnityWebRequest.kHttpVerbGET, downloadHandler, null)) {
         await request.SendWebRequest ();      
         return !(request.isNetworkError || request.isHttpError);
       }
