@@ -51,9 +51,9 @@ namespace ObroMex.Match3
 
         private IEnumerator RemoveElementRoutine(Action onComplete)
         {
-            // This uses the literal "destroy" on the chip skeleton; MarkDestroyAnimationName
-            // drives the mark skeleton.
-            var track = SkeletonAnimation.state.SetAnimation(0, "destroy", false);
+            // DestroyAnimationName drives the chip skeleton; MarkDestroyAnimationName drives the
+            // mark skeleton.
+            var track = SkeletonAnimation.state.SetAnimation(0, DestroyAnimationName, false);
 
             // All the waits are created before the first yield so that events fired in the
             // meantime are not missed.
