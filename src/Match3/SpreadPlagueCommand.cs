@@ -19,8 +19,8 @@ namespace ObroMex.Match3
             if (!_game.PlagueSpreadRequested)
                 return;
             
-            var elementsSlots = new List<Slot>();
-            var escelocElementSlots = new List<Slot>();
+            var coloredElementSlots = new List<Slot>();
+            var boosterElementSlots = new List<Slot>();
             
             foreach (var plagueSlot in _game.Field)
             {
@@ -37,27 +37,27 @@ namespace ObroMex.Match3
                 if (!(element is Plague) && !(element is PlagueFactory))
                     continue;
 
-                foreach (var secondarySlot in plagueSlot.SideFourNodes)
+                foreach (var sideSlot in plagueSlot.SideFourNodes)
                 {
                     // Empty, busy and walled-off neighbours cannot be infected.
-                    if (secondarySlot.Element == null || !secondarySlot.Element.NotBusy || plagueSlot.HasAWallWithSlot(secondarySlot))
+                    if (sideSlot.Element == null || !sideSlot.Element.NotBusy || plagueSlot.HasAWallWithSlot(sideSlot))
                         continue;
 
-                    switch (secondarySlot.Element)
+                    switch (sideSlot.Element)
                     {
                         case ColoredElement _:
-                            elementsSlots.Add(secondarySlot);
+                            coloredElementSlots.Add(sideSlot);
                             break;
                         case Sun _:
                         case Bomb _:
-                            escelocElementSlots.Add(secondarySlot);
+                            boosterElementSlots.Add(sideSlot);
                             break;
                     }
                 }
             }
 
             // Sun and Bomb targets are used only when no coloured neighbour is available.
-            var slots = elementsSlots.Count > 0 ? elementsSlots : escelocElementSlots;
+            var slots = coloredElementSlots.Count > 0 ? coloredElementSlots : boosterElementSlots;
             
             if (slots.Count > 0)
             {
