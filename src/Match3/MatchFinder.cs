@@ -109,12 +109,12 @@ namespace ObroMex.Match3 {
         public Match[] GetMatches() {
             var field = _game.Field;
             var stacks = new List<List<Slot>>();
-            var stackChips = new List<Slot>();
+            var stackSlots = new List<Slot>();
             Slot prevSlot = null;
             // Rows run from the top index down. x goes one past the edge so a run touching the
             // right border is still flushed by the null slot there.
             for (int y = field.Size.y - 1; y >= 0; y--) {
-                stackChips.Clear();
+                stackSlots.Clear();
                 prevSlot = null;
                 for (var x = 0; x <= field.Size.x; x++) {
                     var slot = Utils.CoordsWithinBounds(x, y, Vector2Int.zero, field.Size) ? field[x, y] : null;
@@ -122,39 +122,39 @@ namespace ObroMex.Match3 {
                     // A break in the run (gap, unmatchable slot or different element) closes the
                     // current run. It is kept only if it reached length 3.
                     if (!matchable || prevSlot == null || !HasMatch(slot, prevSlot)) {
-                        if (stackChips.Count >= 3) {
-                            stacks.Add(stackChips.ToList());
+                        if (stackSlots.Count >= 3) {
+                            stacks.Add(stackSlots.ToList());
                         }
 
-                        stackChips.Clear();
+                        stackSlots.Clear();
                         prevSlot = null;
                     }
 
                     if (matchable) {
-                        stackChips.Add(slot);
+                        stackSlots.Add(slot);
                         prevSlot = slot;
                     }
                 }
             }
 
             for (var x = 0; x < field.Size.x; x++) {
-                stackChips.Clear();
+                stackSlots.Clear();
                 prevSlot = null;
                 for (var y = 0; y <= field.Size.y; y++) {
                     var slot = Utils.CoordsWithinBounds(x, y, Vector2Int.zero, field.Size) ? field[x, y] : null;
                     // Once a vertical run has 3 or more, moving elements may extend it.
-                    var matchable = slot != null && ValidSlotForMatching(slot, stackChips.Count >= 3);
+                    var matchable = slot != null && ValidSlotForMatching(slot, stackSlots.Count >= 3);
                     if (!matchable || prevSlot == null || !HasMatch(slot, prevSlot)) {
-                        if (stackChips.Count >= 3) {
-                            stacks.Add(stackChips.ToList());
+                        if (stackSlots.Count >= 3) {
+                            stacks.Add(stackSlots.ToList());
                         }
 
-                        stackChips.Clear();
+                        stackSlots.Clear();
                         prevSlot = null;
                     }
 
                     if (matchable) {
-                        stackChips.Add(slot);
+                        stackSlots.Add(slot);
                         prevSlot = slot;
                     }
                 }

@@ -102,11 +102,11 @@ namespace ObroMex.Match3
 
 		public void SwapElement(Slot secondSlot)
 		{
-			var firstChip = Element;
+			var firstElement = Element;
 			// The first element is saved before overwriting, so each slot ends up owning the
 			// other's element with its back-reference updated.
 			SetElement(secondSlot.Element);
-			secondSlot.SetElement(firstChip);
+			secondSlot.SetElement(firstElement);
 		}
 
 		public void SetElement(IElement element)
