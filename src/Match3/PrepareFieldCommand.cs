@@ -99,10 +99,10 @@ namespace ObroMex.Match3
             // For a decorator, only the primary element inside it is recoloured and the decorator
             // stays in place. Anything that is not a ColoredElement is left alone.
             var decorator = slot.Element as IDecorator;
-            var cElement = (decorator == null ? slot.Element : decorator.GetPrimaryElement()) as ColoredElement;
-            if (cElement != null)
+            var coloredElement = (decorator == null ? slot.Element : decorator.GetPrimaryElement()) as ColoredElement;
+            if (coloredElement != null)
             {
-                var newElement = (ColoredElement)cElement.Clone();
+                var newElement = (ColoredElement)coloredElement.Clone();
                 newElement.Color = _generator.GetRandomColor();
                 if (decorator != null)
                 {
@@ -114,7 +114,7 @@ namespace ObroMex.Match3
                 }
 
                 // The old element is disposed only after its replacement has been installed.
-                cElement.Dispose();
+                coloredElement.Dispose();
             }
         }
     }

@@ -86,9 +86,9 @@ namespace ObroMex.Match3
                     element = decorator.GetPrimaryElement();
                 }
 
-                if (element is ColoredElement cElement)
+                if (element is ColoredElement coloredElement)
                 {
-                    colors.Add(cElement.Color);
+                    colors.Add(coloredElement.Color);
                 }
             }
 
