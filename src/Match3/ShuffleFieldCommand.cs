@@ -97,7 +97,7 @@ namespace ObroMex.Match3
             
             // Elements are caught so that nothing else acts on them while the shuffle animates.
             // OnComplete releases them.
-            var catchedElements = availableSlots
+            var caughtElements = availableSlots
                 .Select(slot =>
                 {
                     slot.Element.Catch();
@@ -107,7 +107,7 @@ namespace ObroMex.Match3
             _game.Animate(false);
             // Elements that were recoloured and replaced during the shuffle are passed separately
             // from the ones still on the field.
-            _fieldShufflingSignal.Fire(catchedElements, initialElements.Except(catchedElements).ToArray(), () => OnComplete(catchedElements));
+            _fieldShufflingSignal.Fire(caughtElements, initialElements.Except(caughtElements).ToArray(), () => OnComplete(caughtElements));
         }
 
         private void ShuffleField(Slot[] slots)
@@ -155,9 +155,9 @@ namespace ObroMex.Match3
             }
         }
 
-        private void OnComplete(IElement[] catchedElements)
+        private void OnComplete(IElement[] caughtElements)
         {
-            foreach (var element in catchedElements)
+            foreach (var element in caughtElements)
                 element.Release();
             
             _game.Release(false);

@@ -50,7 +50,7 @@ namespace ObroMex.Match3
             }
         }
 
-        private void ProcessStandartInput(Vector2Int position, SlotInteractionType interactionType)
+        private void ProcessStandardInput(Vector2Int position, SlotInteractionType interactionType)
         {
             var slot = Utils.VectorWithinBounds(position, Vector2Int.zero, _game.Field.Size) ? _game.Field[position] : null;
             
@@ -171,7 +171,7 @@ namespace ObroMex.Match3
             if (_game.ActiveBooster.HasValue)
                 ProcessBoosterInput(position, interactionType);
             else
-                ProcessStandartInput(position, interactionType);
+                ProcessStandardInput(position, interactionType);
         }
     }
 }
