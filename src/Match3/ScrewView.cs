@@ -69,9 +69,9 @@ namespace ObroMex.Match3
 			var mainTrack = _skeletonAnimation.AnimationState.GetCurrent(0);
 
 			// Steps of 0.1 per frame take the spin from 1x up to about 4x over roughly 30 frames.
-			for (var i = 1f; i <= 4f; i += 0.1f)
+			for (var timeScale = 1f; timeScale <= 4f; timeScale += 0.1f)
 			{
-				mainTrack.TimeScale = i;
+				mainTrack.TimeScale = timeScale;
 				yield return null;
 			}
 
@@ -98,11 +98,11 @@ namespace ObroMex.Match3
 
 			yield return waitSlowDownEvent;
 
-			for (var i = 4f; i >= 1f; i -= 0.2f)
+			for (var timeScale = 4f; timeScale >= 1f; timeScale -= 0.2f)
 			{
 				// Max keeps the scale from dropping below 1, since the float steps can end just
 				// under it.
-				mainTrack.TimeScale = Math.Max(1f, i);
+				mainTrack.TimeScale = Math.Max(1f, timeScale);
 				yield return null;
 			}
 

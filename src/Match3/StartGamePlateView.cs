@@ -42,10 +42,10 @@ namespace ObroMex.Match3 {
             yield return tween.WaitForCompletion ();
 
             // The plate holds for about 1 second of frame time. A click skips the wait.
-            var timescale = 1f;
+            var timeLeft = 1f;
 
-            while (timescale > 0f && !Input.GetMouseButtonDown (0)) {
-                timescale -= Time.deltaTime;
+            while (timeLeft > 0f && !Input.GetMouseButtonDown (0)) {
+                timeLeft -= Time.deltaTime;
                 yield return null;
             }
 
