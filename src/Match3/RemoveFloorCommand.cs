@@ -19,20 +19,20 @@ namespace ObroMex.Match3
             floor.Remove();
             _floorRemovingSignal.Fire(floor, () =>
             {
-                OnElementRemoved(floor, options);
+                OnFloorRemoved(floor, options);
             });
 
             var spawnNext = floor.NextState();
             if (spawnNext != null)
             {
                 // The next floor state is put in the slot before the removal animation completes,
-                // so OnElementRemoved does not clear it.
+                // so OnFloorRemoved does not clear it.
                 floor.Slot.SetFloor(spawnNext);
                 _floorSpawnSignal.Fire(spawnNext);
             }
         }
 
-        private void OnElementRemoved(IFloor floor, RemoveElementOptions options)
+        private void OnFloorRemoved(IFloor floor, RemoveElementOptions options)
         {
             _nodeRemovedSignal.Fire(floor, options);
 

@@ -37,7 +37,7 @@ namespace ObroMex.Match3 {
         }
 
         public void Initialize(ElementColor color, int layer) {
-            _skeletonAnimation.skeleton.SetSkin(GetSkinNameByElement(color));
+            _skeletonAnimation.skeleton.SetSkin(GetSkinNameByColor(color));
             _renderer.sortingOrder = layer;
         }
 
@@ -84,7 +84,7 @@ namespace ObroMex.Match3 {
         /// Skin names don't match the color names one to one, so any new ElementColor needs its own
         /// case here or it throws.
         /// </summary>
-        private static string GetSkinNameByElement(ElementColor color) {
+        private static string GetSkinNameByColor(ElementColor color) {
             switch (color) {
                 case ElementColor.Blue:
                     return "deepblue";
