@@ -37,9 +37,9 @@ namespace ObroMex.Match3
                     continue;
 
                 // Null elements pass the test, so empty cells rotate as gaps.
-                bool Predicate(Slot sideSlot) => !rotatedSlots.Contains(sideSlot) && !sideSlot.Water && IsValidElement(sideSlot.Element);
+                bool CanRotate(Slot sideSlot) => !rotatedSlots.Contains(sideSlot) && !sideSlot.Water && IsValidElement(sideSlot.Element);
 
-                var slots = slot.SideEightNodes.Where(Predicate).ToList();
+                var slots = slot.SideEightNodes.Where(CanRotate).ToList();
                 var elements = slots.Select(sideSlot => sideSlot.Element).ToList();
                 
                 // A ring of fewer than two cells has nothing to rotate, but its screw still fires
