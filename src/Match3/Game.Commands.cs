@@ -108,10 +108,10 @@ namespace ObroMex.Match3
                 LevelId = _game.LevelData.Id,
                 LevelTime = _game.LevelData.Data.System.Time,
                 Cohort = _game.LevelData.Cohort,
-                Debit = 1,
+                Debit = Constants.DebitSource,
                 Type = TransactionType.RewardGame,
                 Amount = balanceAdd,
-                Ref = 0,
+                Ref = Constants.TransactionRefLevelReward,
                 RefId = _game.LevelData.Id,
             });
         

@@ -35,10 +35,10 @@ namespace ObroMex.Match3
                             LevelId = _game.LevelData.Id,
                             LevelTime = _game.LevelData.Data.System.Time,
                             Cohort = _game.LevelData.Cohort,
-                            Debit = 0,
+                            Debit = Constants.DebitSink,
                             Type = ClickerUtils.ConvertBoosterType(boosterType),
                             Amount = 1,
-                            Ref = 1,
+                            Ref = Constants.TransactionRefLevelUse,
                             RefId = _game.LevelData.Id
                         });
                     }
